@@ -378,7 +378,7 @@ namespace SollaTro
 
                 //"ID_CUI3545"
                 { EnumContextMenu.BUTTONPROPERTIES_POP_EDIT_ADDSEPRATOR,
-                    "ID_CUI3545"},
+                    "ID_CUI3541"},
 
                 //"ID_CUI3542"
                 { EnumContextMenu.BUTTONPROPERTIES_POP_EDIT_MOVEFIRST,
@@ -461,7 +461,7 @@ namespace SollaTro
 
                 //"ID_CUI3418"
                 { EnumContextMenu.COMMANDLISTCONTAINERCTRL_POP_INSERT_NEWMACRO,
-                 "ID_CUI3418"},
+                 "ID_CUI3428"},
 
                 //"ID_CUI3810"
                 { EnumContextMenu.COMMANDLISTCONTAINERCTRL_POP_EDIT_TOUCHSCREEN_MAKEKEY,

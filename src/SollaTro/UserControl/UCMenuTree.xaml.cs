@@ -94,7 +94,7 @@ namespace SollaTro
 
             btnOpen.Click += new RoutedEventHandler(btnOpen_Click);
             btnSave.Click += new RoutedEventHandler(btnSave_Click);
-            btnOpen.ToolTip = CuiResourceUtil.GetString("ID_CUI3534"/*MSG0*/);
+            btnOpen.ToolTip = CuiResourceUtil.GetString("ID_CUI3594"/*MSG0*/);
             btnSave.ToolTip = CuiResourceUtil.GetString("ID_CUI3598"/*MSG0*/);
             btnImgManage.ToolTip = CuiResourceUtil.GetString("ID_CUI3599"/*MSG0*/);
 

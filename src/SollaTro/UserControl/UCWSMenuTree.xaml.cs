@@ -47,7 +47,7 @@ namespace SollaTro
         {
             InitializeComponent();
             this.BtnWSContent.Content = CuiResourceUtil.GetString("ID_CUI3493");// "工作空间内容";
-            this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3407");//"自定义工作空间";
+            this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3487");//"自定义工作空间";
 
             BtnCustom.Click += new RoutedEventHandler(BtnCustom_Click);
             this.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(UCWSMenuTree_MouseLeftButtonDown);
@@ -182,7 +182,7 @@ namespace SollaTro
                 case MsgType.MSGTYPE_WPF_CUSTOMFINISH:
                     {
                         #region 结束自定义
-                        this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3407");
+                        this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3487");
                         this.SendMessage(null, null, MsgType.MSGTYPE_WPF_COMMONCMD_NORMALWS, UCWSMenuTree.mpWorkSpace, null);
                         m_bCustom = false;
                         UCMenuTree.mIsInCustomWS = false;
@@ -201,7 +201,7 @@ namespace SollaTro
                 case MsgType.MSGTYPE_WPF_COMMONCMD_NORMALWS:
                     {
                         #region 退出自定义工作空间
-                        this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3407");
+                        this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3487");
                         this.m_bCustom = false;
                         UCMenuTree.mIsInCustomWS = false;
                         break;

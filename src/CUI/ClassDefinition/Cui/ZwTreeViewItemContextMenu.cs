@@ -73,7 +73,7 @@ namespace SollaTro
                 if (db != null && db.MenuGroup != null)
                 {
                     Header = string.Format(
-                        CuiResourceUtil.GetString("ID_CUI3525"), db.MenuGroup.MenuGroupName + ".CUIX");
+                        CuiResourceUtil.GetString("ID_CUI3527"), db.MenuGroup.MenuGroupName + ".CUIX");
                     string strFile = db.CuixFilePathName;
                     if (strFile != null)
                     {
@@ -117,7 +117,7 @@ namespace SollaTro
                 if (db != null && db.MenuGroup != null)
                 {
                     Header = string.Format(
-                        CuiResourceUtil.GetString("ID_CUI3526"), db.MenuGroup.MenuGroupName + ".CUIX");
+                        CuiResourceUtil.GetString("ID_CUI3528"), db.MenuGroup.MenuGroupName + ".CUIX");
                     Manager manager = Manager.GetManager();
                     if (manager != null)
                     {
@@ -556,7 +556,7 @@ namespace SollaTro
                 if (db != null && db.MenuGroup != null)
                 {
                     Header = string.Format(
-                        CuiResourceUtil.GetString("ID_CUI3535"), db.MenuGroup.MenuGroupName + ".CUIX");
+                        CuiResourceUtil.GetString("ID_CUI3595"), db.MenuGroup.MenuGroupName + ".CUIX");
                 }
             }
         }

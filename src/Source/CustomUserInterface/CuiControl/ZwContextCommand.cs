@@ -16,7 +16,7 @@ namespace SollaTro
         public CmdNewMenuMacroMenuCmd(SollaTro.UCCommand cmdWnd)
             : base(EnumContextMenu.CMD_LISTBAR_LIST_NEW)
         {
-            Header = CuiResourceUtil.GetString("ID_CUI3452");
+            Header = CuiResourceUtil.GetString("ID_CUI3453");
             ucCommand = cmdWnd;
         }
 
@@ -53,7 +53,7 @@ namespace SollaTro
         public CmdRenameMenuCommand(SollaTro.UCCommand cmdWnd)
             : base(EnumContextMenu.CMD_LISTBAR_LIST_RENAME)
         {
-            Header = CuiResourceUtil.GetString("ID_CUI3403");
+            Header = CuiResourceUtil.GetString("ID_CUI3423");
             ucCommand = cmdWnd;
         }
 
@@ -89,7 +89,7 @@ namespace SollaTro
         public CmdCopyMenuCommand()
             : base(EnumContextMenu.CMD_LISTBAR_ITEM_COPY)
         {
-            Header = CuiResourceUtil.GetString("ID_CUI3110");
+            Header = CuiResourceUtil.GetString("ID_CUI3111");
         }
 
         public override bool CanExecute(object parameter)
@@ -131,7 +131,7 @@ namespace SollaTro
         public CmdDuplicateMenuCommand(SollaTro.UCCommand cmdWnd)
             : base(EnumContextMenu.CMD_LISTBAR_ITEM_DUPLICATE)
         {
-            Header = CuiResourceUtil.GetString("ID_CUI3410");
+            Header = CuiResourceUtil.GetString("ID_CUI3420");
             ucCommand = cmdWnd;
         }
 
@@ -168,7 +168,7 @@ namespace SollaTro
         public CmdDeleteMenuCommand(SollaTro.UCCommand cmdWnd)
             : base(EnumContextMenu.CMD_LISTBAR_ITEM_DUPLICATE)
         {
-            Header = CuiResourceUtil.GetString("ID_CUI3404");
+            Header = CuiResourceUtil.GetString("ID_CUI3424");
             ucCommand = cmdWnd;
         }
 

@@ -1,0 +1,49 @@
+using System.Windows.Media;
+using SollaTro;
+using ZwRibbonBase;
+
+namespace ZcUd
+{
+    /// <summary>Labels of the data model's properties, from the one string table.</summary>
+    public static class DbResourceUtil
+    {
+        public static string GetString(string id)
+        {
+            return CuiStringTable.GetString(id);
+        }
+    }
+
+    /// <summary>Strings of the panel preview, from the one string table.</summary>
+    public static class UiCreatorResUtil
+    {
+        public static string GetString(string id)
+        {
+            return CuiStringTable.GetString(id);
+        }
+
+        public static void UpdateUIStyle()
+        {
+        }
+    }
+}
+
+namespace ZwRibbonControls
+{
+    /// <summary>Strings and placeholder images of the ribbon controls, from the one string table.</summary>
+    public static class RibbonControlResUtil
+    {
+        public static string GetString(string id)
+        {
+            return CuiStringTable.GetString(id);
+        }
+
+        public static ImageSource GetImageSource(string name, EnumResourceType type, int size)
+        {
+            return CuiResourceUtil.GetImageSource(name, type, size);
+        }
+
+        public static void UpdateUIStyle()
+        {
+        }
+    }
+}
