@@ -666,7 +666,7 @@ namespace SollaTro
 
             if (pCuiObject is CUIRootNode)
             {
-                var pDBSet = pCuiObject.DatabaseSetContext as ZcUd.DatabaseSet;
+                var pDBSet = pCuiObject.DatabaseSetContext as DatabaseSet;
                 if (pDBSet == null || pDBSet.NamedDicts == null)
                     return false;
                 if (pDBSet.NamedDicts.ContainsKey(name) == true)

@@ -9,7 +9,7 @@ using ZwSoft.ZwCAD.Ribbon;
 using ZwSoft.ZwCAD.ApplicationServices;
 
 using ZcRi = ZwRibbonControls;
-using ZcUd = SollaTro;
+using ZcUd;
 
 using ZwRibbonBindings;
 
@@ -52,7 +52,7 @@ namespace SollaTro
         protected Manager()
         { }
 
-        public ZcUd.DatabaseSet InternalNamedDatabaseSetBack
+        public DatabaseSet InternalNamedDatabaseSetBack
         {
             get
             {
@@ -176,7 +176,7 @@ namespace SollaTro
                     cuiContainerDisplyItems2.add(guiData.clone(db2));
             }
         }
-        internal void synQuickAccessToolbarDisplayItems(ZcUd.DatabaseSet sourceDbSet)
+        internal void synQuickAccessToolbarDisplayItems(DatabaseSet sourceDbSet)
         {
             if (sourceDbSet == null)
                 return;

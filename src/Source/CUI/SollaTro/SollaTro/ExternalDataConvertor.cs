@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using ZwSoft.Windows;
 using ZwSoft.Internal.Windows;
-using ZcUd = ZcUi.Database;
 
 namespace SollaTro
 {

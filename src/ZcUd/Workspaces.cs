@@ -1,0 +1,566 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace ZcUd
+{
+    public enum WSUpdateType
+    {
+        UpdateGeneral = 0,
+        UpdateChangeWorkspace,
+    }
+
+    public enum eRibbonTabDisplay
+    {
+        wsShown = 0,
+        wsOnlyShown,
+        wsHidden,
+    }
+
+    public class WorkspaceRoot : CuiObject, ICuiTreeNode
+    {
+        public WorkspaceRoot(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            return obj is WorkspaceConfig ? obj : null;
+        }
+
+        public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
+        {
+            commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewWorkspace", () => new WorkspaceConfig(null) { PropName = "Workspace", Display = true }));
+        }
+    }
+
+    /// <summary>A workspace as the list of workspaces holds it: its name, whether it is shown, current or the default, and its contents.</summary>
+    public class WorkspaceConfig : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WorkspaceConfig(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public Name WorkspaceName
+        {
+            get { return Child<Name>(); }
+        }
+
+        [XmlIgnore]
+        public override string PropName
+        {
+            get { return WorkspaceName.Value; }
+            set { WorkspaceName.Value = value; }
+        }
+
+        public bool Display { get; set; } = true;
+
+        /// <summary>The workspace the host runs now.</summary>
+        public bool myWorkspace { get; set; }
+
+        /// <summary>"true" for the default workspace.</summary>
+        public string DefaultWorkspace { get; set; }
+
+        [XmlIgnore]
+        public Workspace Workspace
+        {
+            get { return Child<Workspace>(); }
+        }
+
+        [XmlIgnore]
+        public override List<ICuiTreeNode> SubNodeList
+        {
+            get { return Workspace.SubNodeList; }
+        }
+
+        [XmlIgnore]
+        public override bool IsSupportCopyCmd
+        {
+            get { return true; }
+        }
+
+        [XmlIgnore]
+        public override bool IsSupportRenameCmd
+        {
+            get { return true; }
+        }
+    }
+
+    /// <summary>What a workspace shows: its quick access toolbar, ribbon tabs, toolbars, menus and palettes.</summary>
+    public class Workspace : CuiObject, ICuiTreeNode, ICuiWorkspaceContentRoot
+    {
+        public Workspace(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public WSQuickAccessToolbarRoot WSQuickAccessToolbarRoot
+        {
+            get { return Child<WSQuickAccessToolbarRoot>(); }
+        }
+
+        [XmlIgnore]
+        public WSRibbonRoot RibbonRoot
+        {
+            get { return Child<WSRibbonRoot>(); }
+        }
+
+        [XmlIgnore]
+        public WSToolBarRoot WSToolBarRoot
+        {
+            get { return Child<WSToolBarRoot>(); }
+        }
+
+        [XmlIgnore]
+        public WSPopRoot WSPopRoot
+        {
+            get { return Child<WSPopRoot>(); }
+        }
+
+        [XmlIgnore]
+        public WSESWRoot WSESWRoot
+        {
+            get { return Child<WSESWRoot>(); }
+        }
+
+        [XmlIgnore]
+        public override List<ICuiTreeNode> SubNodeList
+        {
+            get { return new List<ICuiTreeNode> { WSQuickAccessToolbarRoot, RibbonRoot, WSToolBarRoot, WSPopRoot }; }
+        }
+
+        /// <summary>The entry of this workspace that shows obj (a menu, toolbar, ribbon tab or quick access toolbar); null when it has none.</summary>
+        public CuiObject getWorkSpaceObject(CuiObject obj)
+        {
+            if (obj == null || obj.Database == null)
+                return null;
+            string group = obj.Database.MenuGroupName;
+            if (obj is PopMenu)
+                return WSPopRoot.getWSPopByPUID(group, obj.UID);
+            if (obj is Toolbar)
+                return WSToolBarRoot.getWSToolBarByPUID(group, obj.UID);
+            if (obj is RibbonTabSource)
+                return RibbonRoot.WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().FirstOrDefault(r => r.TabId == obj.UID && SameGroup(r.MenuGroup, group));
+            if (obj is QuickAccessToolbar)
+            {
+                WSQuickAccessToolbarReference qat = WSQuickAccessToolbarRoot.WSQuickAccessToolbarReference;
+                return qat != null && qat.ToolbarId == obj.UID ? qat : null;
+            }
+            return null;
+        }
+
+        internal static bool SameGroup(string a, string b)
+        {
+            return string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b) || string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Takes the entries of a partial file's workspace, for that file's menu group.</summary>
+        internal void MergeFrom(Workspace source, string groupName)
+        {
+            foreach (WSPop pop in source.WSPopRoot.SubElements.OfType<WSPop>())
+            {
+                if (WSPopRoot.getWSPopByPUID(groupName, pop.pUID) == null)
+                    WSPopRoot.AddSubElement(new WSPop(null) { MenuGroup = groupName, pUID = pop.pUID, Display = pop.Display });
+            }
+            foreach (WSToolBar tb in source.WSToolBarRoot.SubElements.OfType<WSToolBar>())
+            {
+                if (WSToolBarRoot.getWSToolBarByPUID(groupName, tb.pUID) == null)
+                    WSToolBarRoot.AddSubElement(new WSToolBar(null) { MenuGroup = groupName, pUID = tb.pUID, Display = tb.Display });
+            }
+            foreach (WSRibbonTabSourceReference tab in source.RibbonRoot.WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>())
+            {
+                if (!RibbonRoot.WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().Any(r => r.TabId == tab.TabId && SameGroup(r.MenuGroup, groupName)))
+                {
+                    CuiObject copy = tab.clone(null);
+                    ((WSRibbonTabSourceReference)copy).MenuGroup = groupName;
+                    RibbonRoot.WSRibbonTabSourceReferences.add(copy);
+                }
+            }
+        }
+
+        /// <summary>Drops the entries of a menu group (an unloaded partial file).</summary>
+        internal void RemoveGroup(string groupName)
+        {
+            foreach (WSPop pop in WSPopRoot.SubElements.OfType<WSPop>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
+                WSPopRoot.RemoveSubElement(pop);
+            foreach (WSToolBar tb in WSToolBarRoot.SubElements.OfType<WSToolBar>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
+                WSToolBarRoot.RemoveSubElement(tb);
+            CuiObjectContainer tabs = RibbonRoot.WSRibbonTabSourceReferences;
+            foreach (WSRibbonTabSourceReference tab in tabs.OfType<WSRibbonTabSourceReference>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
+                tabs.RemoveSubElement(tab);
+            WSQuickAccessToolbarReference qat = WSQuickAccessToolbarRoot.WSQuickAccessToolbarReference;
+            if (qat != null && string.Equals(qat.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase))
+                WSQuickAccessToolbarRoot.WSQuickAccessToolbarReference = null;
+        }
+    }
+
+    /// <summary>The menus of a workspace.</summary>
+    public class WSPopRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSPopRoot(Database db) : base(db) { }
+
+        public WSPop getWSPopByPUID(string menuGroup, string uid)
+        {
+            return SubElements.OfType<WSPop>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
+        }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        /// <summary>A menu ticked into the workspace: shown again, or added.</summary>
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            return obj is PopMenu ? new WSPop(null) { MenuGroup = obj.Database != null ? obj.Database.MenuGroupName : null, pUID = obj.UID, Display = "1" } : null;
+        }
+
+        public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
+        {
+            WSPop pop = obj is PopMenu && obj.Database != null ? getWSPopByPUID(obj.Database.MenuGroupName, obj.UID) : null;
+            if (pop == null)
+                return base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
+            pop.Display = "1";
+            ChangeModifiedRev(true);
+            return true;
+        }
+    }
+
+    /// <summary>A menu of a workspace: its group and UID, and whether it shows ("1") or not ("0").</summary>
+    public class WSPop : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSPop(Database db) : base(db) { }
+
+        public string MenuGroup { get; set; }
+
+        public string pUID { get; set; }
+
+        public string Display { get; set; }
+    }
+
+    /// <summary>The toolbars of a workspace.</summary>
+    public class WSToolBarRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSToolBarRoot(Database db) : base(db) { }
+
+        public WSToolBar getWSToolBarByPUID(string menuGroup, string uid)
+        {
+            return SubElements.OfType<WSToolBar>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
+        }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            return obj is Toolbar ? new WSToolBar(null) { MenuGroup = obj.Database != null ? obj.Database.MenuGroupName : null, pUID = obj.UID, Display = "1" } : null;
+        }
+
+        public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
+        {
+            WSToolBar tb = obj is Toolbar && obj.Database != null ? getWSToolBarByPUID(obj.Database.MenuGroupName, obj.UID) : null;
+            if (tb == null)
+                return base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
+            tb.Display = "1";
+            ChangeModifiedRev(true);
+            return true;
+        }
+    }
+
+    public class WSToolBar : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSToolBar(Database db) : base(db) { }
+
+        public string MenuGroup { get; set; }
+
+        public string pUID { get; set; }
+
+        public string Display { get; set; }
+
+        public string ToolbarOrient { get; set; }
+
+        public int xval { get; set; }
+
+        public int yval { get; set; }
+
+        public int rows { get; set; }
+    }
+
+    /// <summary>The palettes of a workspace.</summary>
+    public class WSESWRoot : CuiObject
+    {
+        public WSESWRoot(Database db) : base(db) { }
+    }
+
+    /// <summary>A palette of a workspace, by the command that opens it.</summary>
+    public class WSESW : CuiObject, ICuiWSTreeNode
+    {
+        public WSESW(Database db) : base(db) { }
+
+        public string CommandName { get; set; }
+
+        public string Show { get; set; }
+    }
+
+    /// <summary>The ribbon tabs of a workspace.</summary>
+    public class WSRibbonRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSRibbonRoot(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public CuiObjectContainer WSRibbonTabSourceReferences
+        {
+            get { return Container("WSRibbonTabSourceReferences"); }
+        }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        protected override CuiObject InsertTarget
+        {
+            get { return WSRibbonTabSourceReferences; }
+        }
+
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            return obj is RibbonTabSource ? obj : null;
+        }
+
+        public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
+        {
+            if (!canInsertCuiObject(obj, false))
+                return false;
+            AddTabReference((RibbonTabSource)obj, true);
+            ChangeModifiedRev(true);
+            return true;
+        }
+
+        /// <summary>Removes the reference to a tab (or a reference itself).</summary>
+        public override bool removeCuiObject(CuiObject obj)
+        {
+            CuiObject reference = obj is RibbonTabSource ? WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>()
+                .FirstOrDefault(r => r.TabId == obj.UID && obj.Database != null && Workspace.SameGroup(r.MenuGroup, obj.Database.MenuGroupName)) : obj;
+            return base.removeCuiObject(reference);
+        }
+
+        /// <summary>Shows a tab and its panels in this workspace, unless it shows it already.</summary>
+        internal void AddTabReference(RibbonTabSource tab, bool bShow)
+        {
+            string group = tab.Database != null ? tab.Database.MenuGroupName : null;
+            if (WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().Any(r => r.TabId == tab.UID && Workspace.SameGroup(r.MenuGroup, group)))
+                return;
+            WSRibbonTabSourceReference reference = new WSRibbonTabSourceReference(null) { MenuGroup = group, TabId = tab.UID, Show = bShow };
+            foreach (RibbonPanelSourceReference panel in tab.RibbonPanelSourceReferences.OfType<RibbonPanelSourceReference>())
+                reference.WSRibbonPanelSourceReferences.add(new WSRibbonPanelSourceReference(null) { PanelId = panel.PanelId, Show = bShow });
+            WSRibbonTabSourceReferences.add(reference);
+        }
+    }
+
+    /// <summary>A tab of a workspace: its group and id, whether it shows, and its panels.</summary>
+    public class WSRibbonTabSourceReference : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSRibbonTabSourceReference(Database db) : base(db) { }
+
+        public string MenuGroup { get; set; }
+
+        public string TabId { get; set; }
+
+        public bool Show { get; set; } = true;
+
+        [XmlIgnore]
+        public CuiObjectContainer WSRibbonPanelSourceReferences
+        {
+            get { return Container("WSRibbonPanelSourceReferences"); }
+        }
+
+        /// <summary>The reference to the panel panelId, taking the index-th of them (counted from 0) when the tab holds it more than once.</summary>
+        public WSRibbonPanelSourceReference getWSRPanelSourRefByPanelIdAndIndex(string panelId, int index)
+        {
+            List<WSRibbonPanelSourceReference> refs = WSRibbonPanelSourceReferences.OfType<WSRibbonPanelSourceReference>().Where(r => r.PanelId == panelId).ToList();
+            return index >= 0 && index < refs.Count ? refs[index] : null;
+        }
+    }
+
+    /// <summary>A panel of a workspace tab, by its id ("group.uid").</summary>
+    public class WSRibbonPanelSourceReference : CuiObject, ICuiWSTreeNode
+    {
+        public WSRibbonPanelSourceReference(Database db) : base(db) { }
+
+        public string PanelId { get; set; }
+
+        public bool Show { get; set; } = true;
+
+        public eRibbonTabDisplay AttShow { get; set; }
+    }
+
+    /// <summary>The quick access toolbar a workspace shows.</summary>
+    public class WSQuickAccessToolbarRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSQuickAccessToolbarRoot(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public WSQuickAccessToolbarReference WSQuickAccessToolbarReference
+        {
+            get { return SubElements.OfType<WSQuickAccessToolbarReference>().FirstOrDefault(); }
+            set
+            {
+                foreach (WSQuickAccessToolbarReference old in SubElements.OfType<WSQuickAccessToolbarReference>().ToList())
+                    RemoveSubElement(old);
+                if (value != null)
+                    AddSubElement(value);
+                ChangeModifiedRev(true);
+            }
+        }
+    }
+
+    public class WSQuickAccessToolbarReference : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    {
+        public WSQuickAccessToolbarReference(Database db) : base(db) { }
+
+        public override void init()
+        {
+            MenuGroup = Database != null ? Database.MenuGroupName : null;
+        }
+
+        public string MenuGroup { get; set; }
+
+        public string ToolbarId { get; set; }
+    }
+
+    public class QuickAccessToolbarRoot : CuiObject, ICuiTreeNode
+    {
+        public QuickAccessToolbarRoot(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public IEnumerable<QuickAccessToolbar> QuickAccessToolbars
+        {
+            get { return SubElements.OfType<QuickAccessToolbar>(); }
+        }
+
+        public QuickAccessToolbar GetQuickAccessToolbarById(string uid)
+        {
+            return QuickAccessToolbars.FirstOrDefault(q => q.UID == uid);
+        }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            return obj is QuickAccessToolbar ? obj : null;
+        }
+
+        public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
+        {
+            commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewQuickAccessToolbar", () => new QuickAccessToolbar(null) { PropName = "Quick Access Toolbar" }));
+        }
+    }
+
+    /// <summary>A quick access toolbar: its items, and the items the host shows now (ForDisplay).</summary>
+    public class QuickAccessToolbar : CuiObject, ICuiTreeNode, ICuiToolBarPreview
+    {
+        public QuickAccessToolbar(Database db) : base(db) { }
+
+        public string QuickAccessToolbarName { get; set; }
+
+        [XmlIgnore]
+        public override string PropName
+        {
+            get { return QuickAccessToolbarName; }
+            set { QuickAccessToolbarName = value; }
+        }
+
+        [XmlIgnore]
+        public CuiObjectContainer QuickAccessToolbarStandardItems
+        {
+            get { return Container("QuickAccessToolbarStandardItems"); }
+        }
+
+        [XmlIgnore]
+        public CuiObjectContainer QuickAccessToolbarStandardItemsForDisplay
+        {
+            get { return Container("QuickAccessToolbarStandardItemsForDisplay"); }
+        }
+
+        public CuiObject GetQuickAccessToolbarItemById(string uid)
+        {
+            return QuickAccessToolbarStandardItems.SubElements.FirstOrDefault(i => i.UID == uid);
+        }
+
+        [XmlIgnore]
+        public override List<ICuiTreeNode> SubNodeList
+        {
+            get { return QuickAccessToolbarStandardItems.SubElements.OfType<ICuiTreeNode>().ToList(); }
+        }
+
+        [XmlIgnore]
+        public override bool IsContainer
+        {
+            get { return true; }
+        }
+
+        [XmlIgnore]
+        public override bool IsSupportCopyCmd
+        {
+            get { return true; }
+        }
+
+        [XmlIgnore]
+        public override bool IsSupportRenameCmd
+        {
+            get { return true; }
+        }
+
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
+        }
+
+        protected override CuiObject InsertTarget
+        {
+            get { return QuickAccessToolbarStandardItems; }
+        }
+
+        protected override CuiObject Accept(CuiObject obj)
+        {
+            if (obj is QuickAccessToolbarStandardItem || obj is RibbonCommandButton || obj is RibbonSeparator)
+                return obj;
+            MenuMacro macro = obj as MenuMacro;
+            return macro != null ? new RibbonCommandButton(null) { Text = macro.PropCommandName, MenuMacroID = macro.UID } : null;
+        }
+    }
+
+    /// <summary>A built-in item of the quick access toolbar (Undo, Redo, Save, Open, New, Workspace...), by its id.</summary>
+    public class QuickAccessToolbarStandardItem : CuiObject, ICuiTreeNode
+    {
+        public QuickAccessToolbarStandardItem(Database db) : base(db) { }
+
+        private string mId;
+
+        [XmlIgnore]
+        public override string Id
+        {
+            get { return mId; }
+            set { mId = value; }
+        }
+
+        public string ItemId
+        {
+            get { return mId; }
+            set { mId = value; }
+        }
+    }
+}
