@@ -138,3 +138,49 @@ namespace ZwRibbonBase
         public override string ToString() { return CropName ?? string.Empty; }
     }
 }
+
+namespace ZwRibbonBase
+{
+    /// <summary>The host's loader of resource libraries: a library is a folder of image files, looked up in the resource folder.</summary>
+    public class CResourceCenter
+    {
+        private string mDirectory;
+
+        public void SetResourceFilesDirectory(string dir)
+        {
+            mDirectory = dir;
+        }
+
+        public IResource CreateResourceLibrary(string file, bool bShared, object owner)
+        {
+            string path = System.IO.Path.IsPathRooted(file) || mDirectory == null ? file : System.IO.Path.Combine(mDirectory, file);
+            return System.IO.Directory.Exists(path) ? new FolderResource(path) : null;
+        }
+
+        private class FolderResource : IResource
+        {
+            private readonly string mPath;
+
+            public FolderResource(string path)
+            {
+                mPath = path;
+            }
+
+            public object getResourceIcon(string name, System.Drawing.Size size)
+            {
+                return getResourceBitmap(name, size);
+            }
+
+            public object getResourceBitmap(string name, System.Drawing.Size size)
+            {
+                foreach (string ext in new[] { ".png", ".bmp", ".ico" })
+                {
+                    string file = System.IO.Path.Combine(mPath, name + ext);
+                    if (System.IO.File.Exists(file))
+                        return new System.Windows.Media.Imaging.BitmapImage(new System.Uri(file));
+                }
+                return null;
+            }
+        }
+    }
+}

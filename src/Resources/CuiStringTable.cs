@@ -44,6 +44,11 @@ namespace SollaTro
             return id != null && s_Strings.TryGetValue(id, out text) ? text : null;
         }
 
+        public static IEnumerable<string> Images
+        {
+            get { return s_Images; }
+        }
+
         public static bool IsImage(string name)
         {
             return name != null && s_Images.Contains(name);

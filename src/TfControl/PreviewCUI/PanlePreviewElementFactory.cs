@@ -14,6 +14,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.TextFormatting;
 using Size = System.Drawing.Size;
+using ZcRi = ZwRibbonControls;
 
 namespace SollaTro
 {

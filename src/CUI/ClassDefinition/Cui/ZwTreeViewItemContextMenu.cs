@@ -7,6 +7,7 @@ using ZcUd;
 using System.IO;
 using ZwRibbonBase;
 using ZwRibbonControls;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace SollaTro
 {
@@ -31,6 +32,18 @@ namespace SollaTro
         public bool CanExecute(object parameter)
         {
             return (mCuiCommand != null) && mCuiCommand.CanExecute(parameter);
+        }
+
+        /// <summary>Runs the command on the tree item it was opened on; a command of the data that changed it refreshes that item.</summary>
+        public void Execute(object parameter)
+        {
+            if (mCuiCommand == null || !mCuiCommand.Execute(parameter) || !mbCmdFromDB)
+                return;
+            ZwTreeViewItem node = parameter as ZwTreeViewItem;
+            if (node == null)
+                return;
+            node.UpdateNode();
+            ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.WM_MODIFYDATA, node.Tag, null);
         }
     }
 

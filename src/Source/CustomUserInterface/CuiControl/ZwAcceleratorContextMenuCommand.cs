@@ -7,6 +7,7 @@ using SollaTro;
 using System.Windows;
 using ZcUd;
 using ZwRibbonControls;
+using ICommand = System.Windows.Input.ICommand;
 
 
 namespace SollaTro

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZwRibbonBase;
 using SollaTro;
 using System.Windows;
+using ICommand = System.Windows.Input.ICommand;
 
 
 namespace SollaTro

@@ -6,6 +6,7 @@ using ZwRibbonBase;
 using SollaTro;
 using System.Windows;
 using ZcUd;
+using ICommand = System.Windows.Input.ICommand;
 
 
 namespace SollaTro

@@ -10,6 +10,8 @@ using ZwSoft.ZwCAD.ApplicationServices;
 
 using ZcRi = ZwRibbonControls;
 using ZcUd;
+using RibbonPanelSource = ZcUd.RibbonPanelSource;
+using RibbonControl = ZwSoft.Windows.RibbonControl;
 
 using ZwRibbonBindings;
 

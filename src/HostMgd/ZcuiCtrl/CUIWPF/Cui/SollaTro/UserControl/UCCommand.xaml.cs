@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Threading;
 using ZcUd;
+using MenuItem = System.Windows.Controls.MenuItem;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ZwRibbonBase;
