@@ -49,12 +49,8 @@ namespace ZcUd
 
         public string UID { get; set; }
 
-        [XmlIgnore]
-        public virtual string Id
-        {
-            get { return UID; }
-            set { UID = value; }
-        }
+        /// <summary>The id a ribbon element or quick access toolbar item is known by (beside its UID).</summary>
+        public string Id { get; set; }
 
         /// <summary>The kind of the object, its class name; the tree and the previews pick icons and views by it.</summary>
         [XmlIgnore]

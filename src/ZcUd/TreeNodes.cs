@@ -196,26 +196,31 @@ namespace ZcUd
         }
     }
 
-    /// <summary>Adds a sub-panel (a row panel with one row) to a panel or a row.</summary>
+    /// <summary>Adds a sub-panel (a row panel with one row) to a row, or in a new row to a panel.</summary>
     public class NewSubPanelMenuCmd : NewCuiObjectMenuCmd
     {
         public NewSubPanelMenuCmd(CuiObject owner)
-            : base(owner, "ZcUd_Cmd_NewSubPanel", () => WithRow(new RibbonRowPanel(null)))
+            : base(owner, "ZcUd_Cmd_NewSubPanel", () => InRow(owner, new RibbonRowPanel(null)))
         {
         }
 
-        internal static CuiObject WithRow(CuiObject panel)
+        /// <summary>The new sub-panel with one row, itself in a new row when it goes to a panel.</summary>
+        internal static CuiObject InRow(CuiObject owner, CuiObject panel)
         {
             panel.AddSubElement(new RibbonRow(null));
-            return panel;
+            if (!(owner is RibbonPanelSource))
+                return panel;
+            RibbonRow row = new RibbonRow(null);
+            row.AddSubElement(panel);
+            return row;
         }
     }
 
-    /// <summary>Adds a fold panel (with one row) to a panel or a row.</summary>
+    /// <summary>Adds a fold panel (with one row) to a row, or in a new row to a panel.</summary>
     public class NewFoldPanelMenuCmd : NewCuiObjectMenuCmd
     {
         public NewFoldPanelMenuCmd(CuiObject owner)
-            : base(owner, "ZcUd_Cmd_NewFoldPanel", () => NewSubPanelMenuCmd.WithRow(new RibbonFoldPanel(null) { DefaultSize = "Large", MinSize = "Small", MaxSize = "Large" }))
+            : base(owner, "ZcUd_Cmd_NewFoldPanel", () => NewSubPanelMenuCmd.InRow(owner, new RibbonFoldPanel(null) { DefaultSize = "Large", MinSize = "Small", MaxSize = "Large" }))
         {
         }
     }

@@ -547,20 +547,5 @@ namespace ZcUd
     public class QuickAccessToolbarStandardItem : CuiObject, ICuiTreeNode
     {
         public QuickAccessToolbarStandardItem(Database db) : base(db) { }
-
-        private string mId;
-
-        [XmlIgnore]
-        public override string Id
-        {
-            get { return mId; }
-            set { mId = value; }
-        }
-
-        public string ItemId
-        {
-            get { return mId; }
-            set { mId = value; }
-        }
     }
 }

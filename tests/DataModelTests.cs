@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SollaTro;
+using Xunit;
+using ZcUd;
+
+namespace CuiEditor.Tests
+{
+    public class DataModelTests
+    {
+        private static Database NewDatabase(DatabaseSet set, string name)
+        {
+            bool exists;
+            Database db = set.createDatabase(name, out exists);
+            db.MenuGroup.MenuGroupName = name;
+            return db;
+        }
+
+        private static MenuMacro NewCommand(Database db, string name)
+        {
+            MenuMacro macro = db.MenuGroup.NewCustomMenuMacro();
+            macro.PropCommandName = name;
+            return macro;
+        }
+
+        [Fact]
+        public void CreateDatabaseBuildsAnEmptyMainFileOnce()
+        {
+            DatabaseSet set = new DatabaseSet();
+            bool exists;
+            Database db = set.createDatabase("MAIN", out exists);
+            Assert.False(exists);
+            Assert.NotNull(db.ToolbarRoot);
+            Assert.Empty(db.ToolbarRoot.Toolbars);
+            Assert.Same(db, set.createDatabase("main", out exists));
+            Assert.True(exists);
+            Assert.Equal(new[] { "CUSTOM" }, set.getMenuGroupNames());
+            Assert.Same(db, set.removeDatabase("MAIN"));
+            Assert.Equal(0, set.Count);
+        }
+
+        [Fact]
+        public void SaveToCuixReportsEachOutcome()
+        {
+            DatabaseSet set = new DatabaseSet();
+            NewDatabase(set, "MAIN");
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cuix");
+            Assert.Equal(eCuixSave.kNoDatabase, set.saveToCuix(path, "OTHER", true));
+            Assert.Equal(eCuixSave.kInvalidPath, set.saveToCuix("", "MAIN", true));
+            Assert.Equal(eCuixSave.kComplete, set.saveToCuix(path, "MAIN", false));
+            Assert.Equal(eCuixSave.kFileAlreadyExist, set.saveToCuix(path, "MAIN", false));
+            Assert.Equal(eCuixSave.kComplete, set.saveToCuix(path, "MAIN", true));
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void ACommandDroppedOnAToolbarBecomesAButtonCallingIt()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            Toolbar toolbar = new Toolbar(null) { PropName = "Draw" };
+            Assert.True(db.ToolbarRoot.insertCuiObject(null, toolbar, false, false));
+            MenuMacro line = NewCommand(db, "Line");
+            db.Modified = false;
+
+            Assert.True(toolbar.canInsertCuiObject(line, true));
+            Assert.Empty(toolbar.SubElements);
+            Assert.False(db.Modified);
+
+            Assert.True(toolbar.insertCuiObject(null, line, false, false));
+            ToolbarButton button = Assert.IsType<ToolbarButton>(toolbar.SubElements.Single());
+            Assert.Equal(line.UID, button.CommandMenuMacroID);
+            Assert.Equal("Line", button.CommandLocalName);
+            Assert.True(db.Modified);
+            Assert.Same(line, db.GetMenuMarco(line.UID));
+        }
+
+        [Fact]
+        public void WhatMayGoUnderWhat()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            Toolbar toolbar = new Toolbar(null);
+            db.ToolbarRoot.AddSubElement(toolbar);
+            PopMenu menu = new PopMenu(null);
+            db.PopMenuRoot.AddSubElement(menu);
+
+            Assert.False(toolbar.canInsertCuiObject(menu, false));
+            Assert.False(db.ToolbarRoot.canInsertCuiObject(menu, false));
+            Assert.True(db.PopMenuRoot.canInsertCuiObject(menu, false));
+            Assert.False(toolbar.canInsertCuiObject(toolbar, false));
+            Assert.False(new ToolbarButton(null).canInsertCuiObject(NewCommand(db, "Line"), false));
+            Assert.False(toolbar.insertCuiObject(null, menu, true, false));
+            Assert.Empty(toolbar.SubElements);
+        }
+
+        [Fact]
+        public void MoveKeepsTheUidAndCopyGivesNewOnesBeforeOrAfterTheTarget()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            Toolbar a = new Toolbar(null) { PropName = "A" }, b = new Toolbar(null) { PropName = "B" }, c = new Toolbar(null) { PropName = "C" };
+            foreach (Toolbar t in new[] { a, b, c })
+                db.ToolbarRoot.AddSubElement(t);
+            ToolbarButton button = new ToolbarButton(null);
+            a.AddSubElement(button);
+            string uid = c.UID;
+
+            Assert.True(db.ToolbarRoot.insertCuiObject(a, c, false, true, CuiMenuCmdOp.CopyFromOther));
+            Assert.Equal(new[] { "C", "A", "B" }, db.ToolbarRoot.Toolbars.Select(t => t.PropName));
+            Assert.Equal(uid, db.ToolbarRoot.Toolbars.First().UID);
+
+            Assert.True(db.ToolbarRoot.insertCuiObject(a, a, true, false, CuiMenuCmdOp.CuiMenuNoRename));
+            List<Toolbar> toolbars = db.ToolbarRoot.Toolbars.ToList();
+            Assert.Equal(new[] { "C", "A", "A", "B" }, toolbars.Select(t => t.PropName));
+            Assert.NotEqual(a.UID, toolbars[2].UID);
+            Assert.NotEqual(button.UID, toolbars[2].SubElements.Single().UID);
+            Assert.Same(a, toolbars[1]);
+        }
+
+        [Fact]
+        public void CopyFromAnotherGroupBringsTheCommandsItCalls()
+        {
+            DatabaseSet set = new DatabaseSet();
+            Database main = NewDatabase(set, "MAIN"), partial = NewDatabase(set, "PART");
+            Toolbar source = new Toolbar(null) { PropName = "Tools" };
+            partial.ToolbarRoot.AddSubElement(source);
+            MenuMacro macro = NewCommand(partial, "Measure");
+            source.insertCuiObject(null, macro, false, false);
+
+            Assert.True(main.ToolbarRoot.insertCuiObject(null, source, true, false, CuiMenuCmdOp.CopyFromOtherMenuGroup));
+            Toolbar copy = main.ToolbarRoot.Toolbars.Single();
+            Assert.Same(main, copy.Database);
+            Assert.Single(partial.ToolbarRoot.Toolbars);
+            Assert.Equal("Measure", main.GetMenuMarco(macro.UID).PropCommandName);
+            Assert.Equal(macro.UID, ((ToolbarButton)copy.SubElements.Single()).CommandMenuMacroID);
+        }
+
+        [Fact]
+        public void RemoveTakesAChildOutAndMarksTheFileChanged()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            Toolbar toolbar = new Toolbar(null);
+            db.ToolbarRoot.AddSubElement(toolbar);
+            db.Modified = false;
+            Assert.False(db.PopMenuRoot.removeCuiObject(toolbar));
+            Assert.True(db.ToolbarRoot.removeCuiObject(toolbar));
+            Assert.Empty(db.ToolbarRoot.Toolbars);
+            Assert.True(db.Modified);
+        }
+
+        [Fact]
+        public void WorkspaceLookupsAndTicks()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            WorkspaceConfig drafting = new WorkspaceConfig(null) { PropName = "Drafting", DefaultWorkspace = "true" };
+            WorkspaceConfig hidden = new WorkspaceConfig(null) { PropName = "Hidden", Display = false };
+            db.WorkspaceRoot.AddSubElement(hidden);
+            db.WorkspaceRoot.AddSubElement(drafting);
+            PopMenu menu = new PopMenu(null) { PropName = "File" };
+            db.PopMenuRoot.AddSubElement(menu);
+
+            Assert.Equal("Drafting", db.DefaultWorkspaceName);
+            Assert.Same(drafting.Workspace, db.GetWorkspace("drafting"));
+            Assert.True(db.hasWorkSpace("Hidden", false));
+            Assert.False(db.hasWorkSpace("Hidden", true));
+            Assert.Null(db.GetWorkspace("None"));
+
+            Workspace ws = drafting.Workspace;
+            Assert.Null(ws.getWorkSpaceObject(menu));
+            Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
+            WSPop pop = Assert.IsType<WSPop>(ws.getWorkSpaceObject(menu));
+            Assert.Equal("1", pop.Display);
+            pop.Display = "0";
+            Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
+            Assert.Single(ws.WSPopRoot.SubElements);
+            Assert.Equal("1", pop.Display);
+        }
+
+        [Fact]
+        public void TheDataCommandsOfANodeAddWhatTheySay()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            List<CuiObjectMenuCommand> commands = new List<CuiObjectMenuCommand>();
+            db.RibbonRoot.RibbonPanelSourceCollection.getMenuCommands(commands);
+            CuiObjectMenuCommand newPanel = commands.Single();
+            Assert.Equal("New Panel", newPanel.Header);
+            Assert.True(newPanel.CanExecute(null));
+            Assert.True(newPanel.Execute(null));
+            RibbonPanelSource panel = db.RibbonRoot.RibbonPanelSourceCollection.OfType<RibbonPanelSource>().Single();
+            Assert.IsType<RibbonRow>(panel.SubElements.Single());
+
+            commands.Clear();
+            panel.getMenuCommands(commands);
+            Assert.Equal(new[] { "New Row", "New Sub-Panel", "New Fold Panel" }, commands.Select(c => c.Header));
+            Assert.True(commands[2].Execute(null));
+            RibbonFoldPanel fold = Assert.IsType<RibbonFoldPanel>(panel.SubElements.Last().SubElements.Single());
+            Assert.IsType<RibbonRow>(fold.SubElements.Single());
+
+            commands.Clear();
+            db.ToolbarRoot.getMenuCommands(commands);
+            commands.Single().Execute(null);
+            commands.Clear();
+            db.ToolbarRoot.Toolbars.Single().getMenuCommands(commands);
+            Assert.True(commands.Single(c => c.Header == "New Separator").Execute(null));
+            Assert.True(((ICuiCommand)db.ToolbarRoot.Toolbars.Single().SubElements.Single()).CmdIsSeparator);
+        }
+    }
+}
