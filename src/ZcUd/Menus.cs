@@ -384,7 +384,7 @@ namespace ZcUd
     }
 
     /// <summary>A toolbar button: the command it calls, or a separator ("true").</summary>
-    public class ToolbarButton : CuiObject, ICuiTreeNode, ICuiCommand
+    public class ToolbarButton : CuiObject, ICuiTreeNode, ICuiCommand, ICuiToolBarPreview
     {
         public ToolbarButton(Database db) : base(db) { }
 
@@ -472,7 +472,7 @@ namespace ZcUd
     }
 
     /// <summary>A flyout: a button that opens another toolbar.</summary>
-    public class ToolbarFlyout : CuiObject, ICuiTreeNode
+    public class ToolbarFlyout : CuiObject, ICuiTreeNode, ICuiToolBarPreview
     {
         public ToolbarFlyout(Database db) : base(db) { }
 
@@ -499,7 +499,7 @@ namespace ZcUd
     }
 
     /// <summary>A control on a toolbar (layer list, colour list...), by its name.</summary>
-    public class ToolbarControl : CuiObject, ICuiTreeNode, ICuiControl
+    public class ToolbarControl : CuiObject, ICuiTreeNode, ICuiControl, ICuiToolBarPreview
     {
         public ToolbarControl(Database db) : base(db) { }
 

@@ -297,7 +297,7 @@ namespace SollaTro
             if (cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHOUTTEXT_STYLE 
                 || cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHTEXT_STYLE)
             {
-                rBtn.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strLargeImage, new Size(16, 16));
+                rBtn.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strImage, new Size(16, 16));
             }
             else if (cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHTEXT_STYLE
                 || cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHOUTTEXT_STYLE)
@@ -516,7 +516,7 @@ namespace SollaTro
                 strLargeImageName = "ZWRC_MONOCHROME";
             }
             
-            if (strSmallImageName == null && strLargeImageName == null)
+            if (strSmallImageName == string.Empty && strLargeImageName == string.Empty)
             {
                 strSmallImageName = "ZWRC_TB_SMILEY";
                 strLargeImageName = "ZWRC_TB_SMILEY";
@@ -524,6 +524,12 @@ namespace SollaTro
             return true;
         }
 
+
+        // a control's MinWidth as the creators read it: none unless it is a width a control can take
+        private static string MinWidthText(int minWidth)
+        {
+            return minWidth > 0 ? minWidth.ToString() : null;
+        }
 
         protected string GetCuiFileNameByObj(CuiObject cuiObj)
         {
@@ -585,7 +591,7 @@ namespace SollaTro
                         if (cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHOUTTEXT_STYLE
                             || cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHTEXT_STYLE)
                         {
-                            ribbonSplitButton.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strLargeImageName, iconSize);
+                            ribbonSplitButton.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strSmallImageName, iconSize);
                         }
                         else if (cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHTEXT_STYLE
                             || cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHOUTTEXT_STYLE)
@@ -643,7 +649,7 @@ namespace SollaTro
                 if (cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHOUTTEXT_STYLE
                     || cbs == EnumCmdButtonStyle.ZCUI_CBR_SMALLWITHTEXT_STYLE)
                 {
-                    rBtn.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strLargeImageName, new Size(16, 16));
+                    rBtn.SmallImageSource = UiCreatorResUtil.GetImageFromFile(data.Database, data.Database.CuixFilePathName, strSmallImageName, new Size(16, 16));
                 }
                 else if (cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHTEXT_STYLE
                     || cbs == EnumCmdButtonStyle.ZCUI_CBR_LARGEWITHOUTTEXT_STYLE)
@@ -759,14 +765,14 @@ namespace SollaTro
                 RibbonControl item = data as RibbonControl;
                 strUID = item.UID;
                 strId = item.Id;
-                strMinWidth = item.MinWidth;
+                strMinWidth = MinWidthText(item.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl item = data as RibbonGalleryControl;
                 strUID = item.UID;
                 strId = item.Id;
-                strMinWidth = item.MinWidth;
+                strMinWidth = MinWidthText(item.MinWidth);
             }
             else
             {
@@ -901,7 +907,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
 
@@ -949,7 +955,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
 
             Image image = new Image();
@@ -997,7 +1003,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
 
@@ -1227,7 +1233,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
 
             numSpin.Height = 20;
@@ -1401,7 +1407,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
 
             Image img = new Image();
@@ -1509,14 +1515,14 @@ namespace SollaTro
                 RibbonControl ctrl = data as RibbonControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl ctrl = data as RibbonGalleryControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
 
             ZwRibbonControls.ZwListBox4MtextStyleGallery m_listBox = new ZwRibbonControls.ZwListBox4MtextStyleGallery();  
@@ -1587,14 +1593,14 @@ namespace SollaTro
                 RibbonControl ctrl = data as RibbonControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl ctrl = data as RibbonGalleryControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             ZwRibbonControls.ZwComboBox4MtextFontStyle m_comboBox = new ZwRibbonControls.ZwComboBox4MtextFontStyle();
          
@@ -1630,14 +1636,14 @@ namespace SollaTro
                 RibbonControl ctrl = data as RibbonControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl ctrl = data as RibbonGalleryControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             ZwRibbonControls.ZwComboBox4Color m_comboBox = new ZwRibbonControls.ZwComboBox4Color();
             ZcRi.ZwRibbonGalleryControl ctrlGallery = new ZcRi.ZwRibbonGalleryControl(strUID, parentElm, m_comboBox);
@@ -1678,14 +1684,14 @@ namespace SollaTro
                 RibbonControl ctrl = data as RibbonControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl ctrl = data as RibbonGalleryControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             ZwRibbonControls.ZwComboBox4MtextFontSize m_comboBox = new ZwRibbonControls.ZwComboBox4MtextFontSize();
      
@@ -1720,7 +1726,7 @@ namespace SollaTro
             grid.Margin = new Thickness(0);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
@@ -1765,7 +1771,7 @@ namespace SollaTro
             grid.Margin = new Thickness(0);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
@@ -1810,7 +1816,7 @@ namespace SollaTro
             grid.Margin = new Thickness(0);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
@@ -1940,7 +1946,7 @@ namespace SollaTro
             grid.Margin = new Thickness(0);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
@@ -2092,14 +2098,14 @@ namespace SollaTro
                 RibbonControl ctrl = data as RibbonControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
             else if (strName == "RibbonGalleryControl")
             {
                 RibbonGalleryControl ctrl = data as RibbonGalleryControl;
                 strUID = ctrl.UID;
                 strId = ctrl.Id;
-                strMinWidth = ctrl.MinWidth;
+                strMinWidth = MinWidthText(ctrl.MinWidth);
             }
 
             ZwRibbonControls.ZwComboBox4PointCloudExCropState m_comboBox = new ZwRibbonControls.ZwComboBox4PointCloudExCropState();
@@ -2219,7 +2225,7 @@ namespace SollaTro
             grid.Margin = new Thickness(1);
             ColumnDefinition cl0 = new ColumnDefinition();
             cl0.Width = GridLength.Auto;
-            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(cl0);
             grid.ColumnDefinitions.Add(new ColumnDefinition());
 
             Image img = new Image();

@@ -5,7 +5,17 @@ namespace ZwRibbonControls.CUIControls
     /// </summary>
     public class CUICustomToggleButton : SollaTro.CUIToggleButton
     {
-        /// <summary>The control the tile shows.</summary>
-        public object objControl { get; set; }
+        /// <summary>The control the tile shows, in place of the tile's own image and label.</summary>
+        public object objControl
+        {
+            get { return Content; }
+            set { Content = value; }
+        }
+
+        /// <summary>Stops listening to the tiles' messages.</summary>
+        public void UnRegistMSG()
+        {
+            UnInit();
+        }
     }
 }

@@ -59,6 +59,29 @@ namespace SollaTro
         #endregion
         #region 添加工具隔条或工具按钮或工具控件
         /// <summary>
+        /// Shows the items of the toolbar, or of the toolbar the given item is on
+        /// </summary>
+        /// <param name="data">a toolbar or one of its items</param>
+        public void setData(object data)
+        {
+            CuiObject obj = data as CuiObject;
+            while (null != obj && !(obj is Toolbar))
+            {
+                obj = obj.Parent;
+            }
+            mToolbar = obj as Toolbar;
+            this.clearItems(this.toolbarPreview);
+            this.toolbarPreview.Children.Clear();
+            if (null == mToolbar)
+            {
+                return;
+            }
+            foreach (CuiObject element in mToolbar.SubElements)
+            {
+                addSubElement(this.toolbarPreview, element);
+            }
+        }
+        /// <summary>
         /// 递归添加工具条子节点-可能是分割条或工具按钮或工具控件
         /// </summary>
         /// <param name="toolbar">基类是WrapPanel</param>
@@ -252,7 +275,7 @@ namespace SollaTro
             {
                 return;
             }
-            bool findPos = true;
+            bool findPos = false;
 
             CuiObject sourceObj = getSourceObject(e);
             if (null == sourceObj)
@@ -269,6 +292,10 @@ namespace SollaTro
                 btn.DrawLine = true;
                 btn.InvalidateVisual();
                 e.Effects = DragDropEffects.Copy;
+            }
+            else
+            {
+                e.Effects = DragDropEffects.None;
             }
             e.Handled = true;
             base.OnPreviewDragOver(e);
@@ -373,7 +400,7 @@ namespace SollaTro
             {
                 return;
             }
-            bool findPos = true;
+            bool findPos = false;
 
             CuiObject sourceObj = getSourceObject(e);
             if (null == sourceObj)
@@ -390,6 +417,10 @@ namespace SollaTro
                 btn.DrawLine = true;
                 btn.InvalidateVisual();
                 e.Effects = DragDropEffects.Copy;
+            }
+            else
+            {
+                e.Effects = DragDropEffects.None;
             }
             e.Handled = true;
             base.OnPreviewDragOver(e);

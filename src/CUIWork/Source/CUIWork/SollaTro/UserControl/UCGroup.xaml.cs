@@ -81,6 +81,7 @@ namespace SollaTro
         /// <param name="Data"></param>
         public void SetData(object Data)
         {
+            ClearItems(stackOwner);
             stackOwner.Children.Clear();
             this.mTmpObj = Data;
             RibbonPanelSource item = null;

@@ -10,6 +10,7 @@ namespace ZwRibbonControl.UIManage
     {
         public CZwUIHelpSkin()
         {
+            InitializeComponent();
         }
     }
 }
