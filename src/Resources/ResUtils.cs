@@ -24,6 +24,12 @@ namespace ZcUd
         public static void UpdateUIStyle()
         {
         }
+
+        /// <summary>An image of the .cuix db (read from cuixPath) by name, at size.</summary>
+        public static ImageSource GetImageFromFile(Database db, string cuixPath, string image, System.Drawing.Size size)
+        {
+            return db.getImageSouce(image, size);
+        }
     }
 }
 

@@ -70,7 +70,7 @@ namespace SollaTro
 				if (item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropName_DisplayName") ||
 					item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropCommandName_DisplayName"))
 				{
-					SendMessage(null,null, MsgType.ID_MSG_UPDATEMENU_COMMAND_COMMANDNAME, obj, null);
+					SendMessage(null,null, MsgType.CUIMSG_UPDATE_CMDLIST_SEL, obj, null);
 				}
 				else if (item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropSmallImage_DisplayName"))
 				{
@@ -79,12 +79,12 @@ namespace SollaTro
 					{
 						ZcUd.ICuiCommand macro = CuiObj as ZcUd.ICuiCommand;
 						if (macro != null)
-							SendMessage(this, null, MsgType.ID_MSG_PROPERTY_UPDATE_MENUCMD_IMAGE, macro, null);
+							SendMessage(this, null, MsgType.MsgType_SelectChanged, macro, null);
 					}
 				}
 				else if (item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropLargeImage_DisplayName"))
 				{
-					SendMessage(this, null, MsgType.ID_MSG_PROPERTY_UPDATE_MENUCMD_IMAGE, CuiObj, true);
+					SendMessage(this, null, MsgType.MsgType_SelectChanged, CuiObj, true);
 				}
 				if (item.Parent.Label == ZcUd.DbResourceUtil.GetString("IDPC_COMMAND_NAME") ||
 					item.Parent.Label == ZcUd.DbResourceUtil.GetString("IDPC_IMAGE_NAME"))
@@ -110,7 +110,7 @@ namespace SollaTro
 				}
 				else
 					CuiObj.ChangeModifiedRev(true);
-				SendMessage(null, null, MsgType.ID_MSG_PROPERTY_UPDATE_MENU_AccelItem, obj, null);
+				SendMessage(null, null, MsgType.UpdateAcceleratorData, obj, null);
 			}
 			else CuiObj.ChangeModifiedRev(true);
 			if (item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropName_DisplayName") ||
@@ -147,7 +147,7 @@ namespace SollaTro
 
 		private void PropertyGrid_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			var categoryField = PropertyGrid.SelectedObject.GetType().GetField("categorys", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			var categoryField = PropertyGrid.SelectedObject?.GetType().GetField("categorys", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 			if (categoryField != null)
 			{
 				var categorys = categoryField.GetValue(PropertyGrid.SelectedObject) as System.Collections.Generic.List<string>;
@@ -222,8 +222,11 @@ namespace SollaTro
 								ZcUd.ICuiCommand iCmd = obj as ZcUd.ICuiCommand;
 								if(iCmd!=null)
 								{
-									iCmd.CmdSmallImage = image;
-									iCmd.CmdBigImage = image;
+									// lParam: 1 small, 2 large, otherwise both
+									if (!(lParam is int) || (int)lParam != 2)
+										iCmd.CmdSmallImage = image;
+									if (!(lParam is int) || (int)lParam != 1)
+										iCmd.CmdBigImage = image;
 									SendMessage(null, null, MsgType.ID_MSG_UPDATE_COMMAND_TOOLBOX, null, null);
 									SendMessage(null,null, MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE, obj, null);
 

@@ -68,12 +68,12 @@ namespace ZcUd
             return null;
         }
 
-        /// <summary>A new custom command in the first macro group (made when the file has none).</summary>
+        /// <summary>A new custom command in the "User" macro group (made when the file has none), where the command list finds custom commands.</summary>
         public MenuMacro NewCustomMenuMacro()
         {
-            MacroGroup group = MacroGroups.OfType<MacroGroup>().FirstOrDefault();
+            MacroGroup group = MacroGroups.OfType<MacroGroup>().FirstOrDefault(g => g.MacroGroupName == "User");
             if (group == null)
-                MacroGroups.add(group = new MacroGroup(null) { MacroGroupName = MenuGroupName });
+                MacroGroups.add(group = new MacroGroup(null) { MacroGroupName = "User" });
             MenuMacro macro = new MenuMacro(null) { isCustomMenuMacro = true };
             macro.UID = "MMU_" + CuiRandom.GetRandom(8, true);
             macro.Macro.Command.NameText = "^C^C";
@@ -147,6 +147,7 @@ namespace ZcUd
 
         public bool IsCustomImage { get; set; }
 
+        [CuiDisplayName("ZcUd_PropCommandName_DisplayName"), CuiCategory("IDPC_COMMAND_NAME")]
         public string PropCommandName { get; set; }
 
         [XmlIgnore]
@@ -175,14 +176,14 @@ namespace ZcUd
             get { return Database != null ? Database.MenuGroupName : null; }
         }
 
-        [XmlIgnore]
+        [XmlIgnore, CuiDisplayName("ZcUd_PropSmallImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string CmdSmallImage
         {
             get { return Macro.SmallImage.SmallImageName; }
             set { Macro.SmallImage.SmallImageName = value; }
         }
 
-        [XmlIgnore]
+        [XmlIgnore, CuiDisplayName("ZcUd_PropLargeImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string CmdBigImage
         {
             get { return Macro.LargeImage.LargeImageName; }

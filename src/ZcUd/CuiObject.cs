@@ -64,6 +64,7 @@ namespace ZcUd
         }
 
         /// <summary>The name a user sees and edits.</summary>
+        [CuiDisplayName("ZcUd_PropName_DisplayName")]
         public virtual string PropName { get; set; }
 
         [XmlIgnore]

@@ -407,7 +407,7 @@ namespace ZcUd
         }
 
         /// <summary>The small image of the command the button calls.</summary>
-        [XmlIgnore]
+        [XmlIgnore, CuiDisplayName("ZcUd_PropSmallImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string PropSmallImage
         {
             get { return CmdSmallImage; }
@@ -503,6 +503,7 @@ namespace ZcUd
     {
         public ToolbarControl(Database db) : base(db) { }
 
+        [CuiDisplayName("ZcUd_PropControl_DisplayName")]
         public string Control { get; set; }
 
         public override object getData()
@@ -823,6 +824,7 @@ namespace ZcUd
     {
         public DoubleClickAction(Database db) : base(db) { }
 
+        [CuiDisplayName("ZcUd_PropObjectName_DisplayName")]
         public string DxfName { get; set; }
 
         [XmlIgnore]

@@ -560,14 +560,14 @@ namespace ZcUd
             get { return Database != null ? Database.GetMenuMarco(MenuMacroID) : null; }
         }
 
-        [XmlIgnore]
+        [XmlIgnore, CuiDisplayName("ZcUd_PropSmallImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string PropSmallImage
         {
             get { return CmdSmallImage; }
             set { CmdSmallImage = value; }
         }
 
-        [XmlIgnore]
+        [XmlIgnore, CuiDisplayName("ZcUd_PropLargeImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string PropLargeImage
         {
             get { return CmdBigImage; }

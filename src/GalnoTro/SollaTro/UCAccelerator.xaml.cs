@@ -173,14 +173,14 @@ namespace SollaTro
                 else
                 {
                     bool bRepet = false;
-                    for (int k = j + 1; k < mAcceleratorList.Count; k++)
+                    for (int k = 0; k < mAcceleratorList.Count; k++)
                     {
                         ICuiAccelerator cmpitem = mAcceleratorList.ElementAt(k);
-                        if (cmpitem == null)
+                        if (cmpitem == null || k == j)
                         {
                             continue;
                         }
-                        if (string.Compare(cmpitem.MainKeyProp, item.MainKeyProp) == 0)
+                        if (string.Compare(cmpitem.MainKeyProp, item.MainKeyProp, true) == 0)
                         {
                             item.StatusProp = eAcceleratorStatus.Repeat;
                             bRepet = true;
@@ -220,7 +220,7 @@ namespace SollaTro
                 mAcceleratorList = pAcceleratorCollection.AccelerateKeys;
                 if (pAcceleratorCollection.TypeProp == eAcceleratorType.None)
                 {
-                    ComBoxType.SelectedIndex = 1;
+                    ComBoxType.SelectedIndex = 0;
                     ComBoxType.IsEnabled = false;
                 }
                 else if (pAcceleratorCollection.TypeProp == eAcceleratorType.ShortCut)
@@ -303,7 +303,7 @@ namespace SollaTro
             ContextMenu pContextMenu = new ContextMenu();
             AcceleratorDeleteMenuCommand AcceleratorDel = new AcceleratorDeleteMenuCommand(LstAccelerator);
             ZwAcceleratorContextMenuCommand ContextMenu = new ZwAcceleratorContextMenuCommand(AcceleratorDel);
-            MenuItem pMenuItem = new MenuItem();
+            System.Windows.Controls.MenuItem pMenuItem = new System.Windows.Controls.MenuItem();
             pMenuItem.CommandParameter = pItem;
             pMenuItem.Command = ContextMenu;
             pMenuItem.IsEnabled = !AcceleratorDel.IsDisable;

@@ -125,7 +125,7 @@ namespace SollaTro
 
         public virtual void SendMessage(object sender, object oTarget, MsgType nId, object wParam, object lParam)
         {
-            m_MsgCenter.SendMessage(this, null, MsgType.CUIMENU_TOGNGLEBUTTON_MSG, this, null);
+            m_MsgCenter.SendMessage(sender, oTarget, nId, wParam, lParam);
         }
 
         public virtual void PostMessage(object sender, object oTarget, MsgType nId, object wParam, object lParam)

@@ -49,7 +49,7 @@ namespace SollaTro
 
         private void CuiSearch_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (Keyboard.Modifiers == ModifierKeys.Alt && e.KeyStates == Keyboard.GetKeyStates(Key.N))
+            if (Keyboard.Modifiers == ModifierKeys.Alt && e.SystemKey == Key.N)
             {
                 BtnNext_Click(this, null);
             }
@@ -86,7 +86,7 @@ namespace SollaTro
             cmbFindText.Text = m_txt;
             if (m_obj == 0)
             {
-                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CUIDLGMSG_CMD_SEARCH_MSG, cmbFindText.Text.Trim(), bFirstSearch);
+                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CUIMSG_LOAD_AND_SELECTED, cmbFindText.Text.Trim(), bFirstSearch);
             }
             else if (m_obj == 1)
             {

@@ -166,7 +166,7 @@ namespace SollaTro
     {
         SollaTro.UCCommand ucCommand;
         public CmdDeleteMenuCommand(SollaTro.UCCommand cmdWnd)
-            : base(EnumContextMenu.CMD_LISTBAR_ITEM_DUPLICATE)
+            : base(EnumContextMenu.Cmd_Del)
         {
             Header = CuiResourceUtil.GetString("ID_CUI3424");
             ucCommand = cmdWnd;

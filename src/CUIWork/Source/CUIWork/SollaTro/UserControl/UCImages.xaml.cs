@@ -81,7 +81,7 @@ namespace SollaTro
             System.Windows.Media.Color scolor = System.Windows.Media.Color.FromRgb(255, 255, 255);
             System.Windows.Media.Color imgborder = System.Windows.Media.Color.FromRgb(56, 62, 70);
             System.Windows.Media.Color imghoverborder = System.Windows.Media.Color.FromRgb(82, 92, 103);
-            ZwRibbonBindings.Manager mgr = ZwRibbonBindings.Manager.GetManager();
+            Manager mgr = Manager.GetManager();
             if (mgr != null)
             {
                 imagepanelbkg = System.Windows.Media.Color.FromRgb(mgr.RibbonListCtrlBkgColor.R, mgr.RibbonListCtrlBkgColor.G, mgr.RibbonListCtrlBkgColor.B);
@@ -498,7 +498,7 @@ namespace SollaTro
             {
                 flag = 0;
             }
-            ZwWpfHelp.m_MsgCenter.SendMessage(btn, null, MsgType.MsgType_CuiImageButtonClicked, btn.objData, flag);
+            ZwWpfHelp.m_MsgCenter.SendMessage(btn, null, MsgType.ID_MSG_PROPERTY_CMD_IMAGE_SELECTED, btn.objData, flag);
             ImgCurrent.Source = btn.SmallImageSource;
             if (btn.objData is string)
             {

@@ -211,8 +211,6 @@ namespace SollaTro
                         list.Add ( macro );
 
                     }
-
-                    break;
                 }
 
                
@@ -250,6 +248,7 @@ namespace SollaTro
 
             // 新建按钮
             rNew.ToolTip = CuiResourceUtil.GetString ( "ID_CUI3451" );
+            imgFind.ToolTip = CuiResourceUtil.GetString ( "ID_RB3453" );
 
 
             
@@ -637,9 +636,6 @@ namespace SollaTro
             mDicCmdGroup.Clear ();
             mDicCustomCmd.Clear ();
 
-            // 设置自定义用户UI界面的选择项数据过滤器
-            CmbCmd.SelectedIndex = 0;
-
             if ( EditDatabaseSet == null || EditDatabaseSet.NamedDicts == null )
                 return;
 
@@ -671,6 +667,9 @@ namespace SollaTro
             }
 
             InitCmbInfo ();
+
+            // 设置自定义用户UI界面的选择项数据过滤器
+            CmbCmd.SelectedIndex = 0;
 
             // 加载 mDicCmdGroup 数据
             foreach ( List<ICuiCommand> commandList in mDicCmdGroup.Values )
@@ -864,7 +863,14 @@ namespace SollaTro
                 m_OldSelectedItem = m_SelectedItem;
                 m_SelectedItem = lbi;
                 m_bIsNewCommand = false;
+                renameCommand ( lbi );
             }
+
+            lbi.KeyUp -= UCCommand_KeyUp;
+            lbi.KeyDown -= newItem_KeyDown;
+            lbi.MouseRightButtonUp -= UCCommandItem_MouseRightButtonUp;
+            lbi.PreviewMouseLeftButtonUp -= newItem_PreviewMouseLeftButtonUp;
+            lbi.ContextMenuClosing -= newItem_ContextMenuClosing;
 
 
             if ( bIsCustome )
@@ -1155,11 +1161,13 @@ namespace SollaTro
 
             group.RemoveMenuMacro ( macro );
 
-
+            foreach ( List<ICuiCommand> commandList in mDicCmdGroup.Values.Concat ( mDicCustomCmd.Values ) )
+                commandList?.Remove ( macro );
 
             //从ListBox控件中移除元素
             int nIndex = LstCommand.Items.IndexOf ( macro );
-            LstCommand.Items.RemoveAt ( nIndex );
+            if ( nIndex >= 0 )
+                LstCommand.Items.RemoveAt ( nIndex );
 
             if ( nIndex >= LstCommand.Items.Count )
                 nIndex = LstCommand.Items.Count - 1;
@@ -1169,7 +1177,7 @@ namespace SollaTro
             if ( nIndex >= 0 )
             {
                 ListBoxItem tmp = LstCommand.ItemContainerGenerator.ContainerFromIndex ( nIndex ) as ListBoxItem;
-                tmp.Focus ();
+                tmp?.Focus ();
                 LstCommand.ScrollIntoView ( LstCommand.Items[nIndex] );
             }
 
@@ -1320,7 +1328,6 @@ namespace SollaTro
                 if ( clonedCar == null )
                     return false;
 
-                group.AddSubElement ( clonedCar );
                 clonedCar.UID = 
                     "ID_MM_181_" + 
                     CuiRandom.GetRandom ( 5 , true );
@@ -1328,6 +1335,11 @@ namespace SollaTro
                 // UID随机数重复
                 if ( mDicMenuItem.ContainsKey ( clonedCar.UID ) )
                     return false;
+
+                group.MenuMacros.add ( clonedCar );
+                foreach ( List<ICuiCommand> commandList in mDicCmdGroup.Values.Concat ( mDicCustomCmd.Values ) )
+                    if ( commandList != null && commandList.Contains ( copyMacro ) )
+                        commandList.Add ( clonedCar );
 
                 // 将新增数据push
                 LstCommand.Items.Add ( clonedCar );
@@ -1367,7 +1379,6 @@ namespace SollaTro
                 case MsgType.CUIMSG_TABSEL_COMMAND: // 选中指令
                 case MsgType.CUIMSG_TREEVIEW_SELCHANGED1:
                     {
-                        m_bChangeNode = false;
                         if ( wParam == null || !( wParam is ICuiCommand ) )
                             return;
 
@@ -1400,7 +1411,7 @@ namespace SollaTro
 
                 case MsgType.CUIMSG_LOAD_AND_SELECTED: // 选择
                     {
-                        int i = LstCommand.SelectedIndex < 0 ? 0 : LstCommand.SelectedIndex;
+                        int i = LstCommand.SelectedIndex + 1;
                         int j = i;
                         bool isFind = false;
 
@@ -1450,7 +1461,7 @@ namespace SollaTro
 
                         ICuiCommand cmd = wParam as ICuiCommand;
 
-                        ICuiCommand commandItem = LstCommand.Items.Cast<ICuiCommand> ().FirstOrDefault ( s => string.Compare ( cmd.CommandMenuMacroID, s.CommandMenuMacroID, true ) == 0 );
+                        ICuiCommand commandItem = LstCommand.Items.OfType<ICuiCommand> ().FirstOrDefault ( s => string.Compare ( cmd.CommandMenuMacroID, s.CommandMenuMacroID, true ) == 0 );
                         if ( commandItem == null )
                             break;
 
@@ -1515,7 +1526,7 @@ namespace SollaTro
                         if ( cmd == null )
                             break;
 
-                        ICuiCommand commandItem = LstCommand.Items.Cast<ICuiCommand> ().FirstOrDefault ( s => string.Compare ( cmd.CommandMenuMacroID, s.CommandMenuMacroID, true ) == 0 );
+                        ICuiCommand commandItem = LstCommand.Items.OfType<ICuiCommand> ().FirstOrDefault ( s => string.Compare ( cmd.CommandMenuMacroID, s.CommandMenuMacroID, true ) == 0 );
                         if ( commandItem == null )
                             break;
 
@@ -1528,7 +1539,7 @@ namespace SollaTro
                         if ( image1 == null )
                             break;
 
-                        ZwWpfHelp.m_MsgCenter.SendMessage ( null , null , MsgType.CUIMSG_RENEWICON1 , null , commandItem );
+                        ZwWpfHelp.m_MsgCenter.SendMessage ( null , null , MsgType.MsgType_CuiUpdateAllImageData , null , commandItem );
                         image1.Source = ZwWpfHelp.G_TempImage as ImageSource;
                     }
                     break;
@@ -1543,7 +1554,7 @@ namespace SollaTro
         private void imgFind_PreviewMouseLeftButtonDown ( object sender , MouseButtonEventArgs e )
         {
             ZwFrmSearch fs = new ZwFrmSearch ();
-            fs.SetSource ( 1 );
+            fs.SetSource ( 0 );
 
             fs.ShowDialog ();
         }
