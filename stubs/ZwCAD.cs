@@ -82,6 +82,26 @@ namespace ZwSoft.ZwCAD.Runtime
         public string DxfName { get; private set; }
         public RXClass MyParent { get; private set; }
 
+        private readonly Dictionary<RXClass, object> mExtensions = new Dictionary<RXClass, object>();
+
+        /// <summary>Attaches a protocol extension object to this class.</summary>
+        public void AddX(RXClass protocolClass, object extension)
+        {
+            mExtensions[protocolClass] = extension;
+        }
+
+        /// <summary>The protocol extension attached to this class or to a parent, or null.</summary>
+        public object QueryX(RXClass protocolClass)
+        {
+            for (RXClass cls = this; cls != null; cls = cls.MyParent)
+            {
+                object extension;
+                if (protocolClass != null && cls.mExtensions.TryGetValue(protocolClass, out extension))
+                    return extension;
+            }
+            return null;
+        }
+
         public bool IsDerivedFrom(RXClass other)
         {
             for (RXClass cls = this; cls != null; cls = cls.MyParent)
@@ -240,6 +260,9 @@ namespace ZwSoft.ZwCAD.Internal.PropertyInspector
     {
         /// <summary>The class of the object whose properties were asked for.</summary>
         public RXClass ObjectClass { get; internal set; }
+
+        /// <summary>The object's properties: (category, property name).</summary>
+        public List<KeyValuePair<string, string>> Properties { get; internal set; }
     }
 
     public static class ObjectPropertyManagerPropertyUtility
@@ -269,11 +292,30 @@ namespace ZwSoft.ZwCAD.Internal.PropertyInspector
             get { return mVetoedClasses; }
         }
 
+        private static readonly Dictionary<string, List<KeyValuePair<string, string>>> mClassProperties =
+            new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The properties each class adds to those of its parent classes: (category, property name).</summary>
+        public static IDictionary<string, List<KeyValuePair<string, string>>> ClassProperties
+        {
+            get { return mClassProperties; }
+        }
+
         public static bool GetProperties(ObjectId id, QuickPropertyObjectInfo info)
         {
             if (id.IsNull || info == null)
                 return false;
             info.ObjectClass = id.Entity.ObjectClass;
+            info.Properties = new List<KeyValuePair<string, string>>();
+            List<RXClass> classes = new List<RXClass>();
+            for (RXClass cls = info.ObjectClass; cls != null; cls = cls.MyParent)
+                classes.Insert(0, cls);
+            foreach (RXClass cls in classes)
+            {
+                List<KeyValuePair<string, string>> properties;
+                if (mClassProperties.TryGetValue(cls.Name, out properties))
+                    info.Properties.AddRange(properties);
+            }
             return true;
         }
 

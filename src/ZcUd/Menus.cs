@@ -902,9 +902,15 @@ namespace ZcUd
     }
 
     /// <summary>The object types and properties rollover tooltips show.</summary>
-    public class RolloverTooltipRoot : QuickPropertiesRoot
+    public class RolloverTooltipRoot : CuiObject, ICuiTreeNode
     {
         public RolloverTooltipRoot(Database db) : base(db) { }
+
+        [XmlIgnore]
+        public override List<ICuiTreeNode> SubNodeList
+        {
+            get { return new List<ICuiTreeNode>(); }
+        }
     }
 
     /// <summary>One object type of the quick properties or rollover tooltips, with the properties shown for it.</summary>

@@ -176,6 +176,9 @@ namespace SollaTro
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiChangePropertyGridObject);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile);
             quickProperty.UnInit();
+            rolloverTooltip.UnInit();
+            accelerator.UnInit();
+            toolbarPreview.unInit();
             ID_MainTree.UnInit();
             ID_Command.UnInit();
             group.UnInit();
@@ -254,6 +257,7 @@ namespace SollaTro
                 }
             }
             quickProperty.ApplyQuickPropertyEdits(false);
+            rolloverTooltip.ApplyQuickPropertyEdits(false);
             if (BtnApply.IsEnabled)
             {
                 SetWSCurrent(EditCurrentWorkSpace);
@@ -294,6 +298,7 @@ namespace SollaTro
                 }
             }
             quickProperty.ApplyQuickPropertyEdits(true);
+            rolloverTooltip.ApplyQuickPropertyEdits(true);
             SetWSCurrent(EditCurrentWorkSpace);
             SaveCuiFile();
             BtnApply.IsEnabled = false;
@@ -434,7 +439,7 @@ namespace SollaTro
             }
             if (theSelectedObj is QuickPropertiesRoot)
             {
-                if (rolloverTooltip.HasAnyObjectNeedRemove() == false)
+                if (quickProperty.HasAnyObjectNeedRemove() == false)
                 {
                     if (bQPNodeInit == false)
                     {
@@ -454,6 +459,7 @@ namespace SollaTro
             {
                 if (bToolTipNodeInit == false)
                 {
+                    bToolTipNodeInit = true;
                     rolloverTooltip.IsRolloverToolTip = true;
                     rolloverTooltip.AddObjectTypesFromCUIFile(theSelectedObj);
                     rolloverTooltip.SortByDisplayName();
