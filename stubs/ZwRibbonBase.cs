@@ -17,8 +17,6 @@ namespace ZwRibbonBase
         ZCUI_CBR_LARGEWITHOUTTEXT_STYLE
     }
 
-    public enum EnumResourceType { RTBitmap, SmallImage, Imagefilename, RT_SVG, IdsName }
-
     /// <summary>A ribbon element: a WPF element in a tree of elements.</summary>
     public interface IWPFElement
     {
