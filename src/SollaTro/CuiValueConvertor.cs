@@ -157,8 +157,9 @@ namespace SollaTro
         /// </summary>
         public static object? mCopyNode = null;
 
-        public static System.Windows.Media.ImageSource? mDuplicateImage = null;
-        public static System.Windows.Media.ImageSource? mNormalImage = null;
+        // ImageSources kept as object, so that the class loads where WPF does not
+        public static object? mDuplicateImage = null;
+        public static object? mNormalImage = null;
 
         public static System.Windows.Media.ImageSource? getDuplicateImage()
         {
@@ -167,7 +168,7 @@ namespace SollaTro
                 mNormalImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                         ("ZWRC_CUIDBCLICK3", EnumResourceType.Imagefilename, 16);
             }
-            return mNormalImage;
+            return (System.Windows.Media.ImageSource?)mNormalImage;
         }
 
         public static System.Windows.Media.ImageSource? getNormalImage()
@@ -177,7 +178,7 @@ namespace SollaTro
                 mDuplicateImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                             ("ZWRC_CUIDBCLICK2", EnumResourceType.Imagefilename, 16);
             }
-            return mDuplicateImage;
+            return (System.Windows.Media.ImageSource?)mDuplicateImage;
         }
 
         public class ZwMenuItem : System.Windows.Controls.MenuItem, IZwWpfMsg
@@ -470,6 +471,26 @@ namespace SollaTro
                 //"ID_CUI4100"
                 { EnumContextMenu.COMMANDLISTCONTAINERCTRL_POP_INSERT_ADDCOMMAND,
                   "ID_CUI4100" },
+
+                { EnumContextMenu.Cmd_RestorCUIX, "ID_CUI3527" },
+                { EnumContextMenu.Cmd_ResetCUIX, "ID_CUI3528" },
+                { EnumContextMenu.Cmd_ReName, "ID_CUI3423" },
+                { EnumContextMenu.Cmd_Copy, "ID_CUI3111" },
+                { EnumContextMenu.Cmd_Duplicate, "ID_CUI3420" },
+                { EnumContextMenu.Cmd_Paste, "ID_CUI3524" },
+                { EnumContextMenu.Cmd_Del, "ID_CUI3424" },
+                { EnumContextMenu.Cmd_DefineWorkspace, "ID_CUI3487" },
+                { EnumContextMenu.Cmd_QuitDefineWorkspace, "ID_CUI3494" },
+                { EnumContextMenu.Cmd_RibbonTabVisibilityConsole, "ID_CUI3591" },
+                { EnumContextMenu.Cmd_LoadPartialMenu, "ID_CUI3008" },
+                { EnumContextMenu.Cmd_UnLoadPartialMenu, "ID_CUI3595" },
+                { EnumContextMenu.Cmd_SaveAsPartialMenu, "ID_CUI3592" },
+                { EnumContextMenu.Cmd_Delete_FromWorkspace, "ID_CUI3593" },
+                { EnumContextMenu.Cmd_RestoreDefaultSettings, "ID_CUI3600" },
+                { EnumContextMenu.CMD_LISTBAR_LIST_NEW, "ID_CUI3453" },
+                { EnumContextMenu.CMD_LISTBAR_LIST_RENAME, "ID_CUI3423" },
+                { EnumContextMenu.CMD_LISTBAR_ITEM_COPY, "ID_CUI3111" },
+                { EnumContextMenu.CMD_LISTBAR_ITEM_DUPLICATE, "ID_CUI3420" },
         };
 
     }

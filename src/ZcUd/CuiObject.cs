@@ -87,9 +87,10 @@ namespace ZcUd
         [XmlIgnore]
         public object CuiObjectEntityNode { get; set; }
 
+        /// <summary>The name the tree shows: PropName, or for a node without one (a root) the label of its kind.</summary>
         public virtual object getData()
         {
-            return PropName;
+            return PropName ?? DbResourceUtil.GetString(string.Format("ZcUd_{0}", Name));
         }
 
         public virtual void setData(object data)

@@ -60,6 +60,13 @@ namespace ZcUd
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewMenu", () => new PopMenu(null) { PropName = "Menu" }));
         }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
+        }
     }
 
     /// <summary>The menus that show when no drawing is open.</summary>
@@ -308,6 +315,13 @@ namespace ZcUd
         public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewToolbar", () => new Toolbar(null) { PropName = "Toolbar" }));
+        }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
         }
     }
 
@@ -636,6 +650,13 @@ namespace ZcUd
     public class AccessKeyRoot : AcceleratorMenuRoot
     {
         public AccessKeyRoot(Database db) : base(db) { }
+
+        /// <summary>The tree shows the shortcut keys under it.</summary>
+        [XmlIgnore]
+        public override List<ICuiTreeNode> SubNodeList
+        {
+            get { return Database != null ? new List<ICuiTreeNode> { Database.AcceleratorRoot } : new List<ICuiTreeNode>(); }
+        }
     }
 
     public class MenuAccelerator : CuiObject, ICuiTreeNode, ICuiAccelerator

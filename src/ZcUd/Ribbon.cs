@@ -41,6 +41,13 @@ namespace ZcUd
         {
             get { return new List<ICuiTreeNode> { RibbonTabSourceCollection, RibbonPanelSourceCollection }; }
         }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
+        }
     }
 
     public class RibbonTabSourceCollection : CuiObjectContainer, ICuiTreeNode
@@ -55,6 +62,13 @@ namespace ZcUd
         public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewTab", () => new RibbonTabSource(null) { Text = "Tab", NameEx = "Tab" }));
+        }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
         }
     }
 
@@ -141,7 +155,7 @@ namespace ZcUd
         }
     }
 
-    public class RibbonTabSource : RibbonSourceCuiObject, ICuiWSTreeNode
+    public class RibbonTabSource : RibbonSourceCuiObject
     {
         public RibbonTabSource(Database db) : base(db) { }
 

@@ -80,7 +80,7 @@ namespace ZcUd
             mNodes.Add(db.PopMenuRoot);
             mNodes.Add(db.QuickPropertiesRoot);
             mNodes.Add(db.RolloverTooltipRoot);
-            mNodes.Add(new AcceleratorMenuRoot(db));
+            mNodes.Add(new AccessKeyRoot(db));
             mNodes.Add(db.DoubleClickRoot);
             mNodes.Add(db.MouseButtonRoot);
             mNodes.Add(db.LSPFiles);
@@ -124,6 +124,13 @@ namespace ZcUd
         {
             get { return true; }
         }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
+        }
     }
 
     /// <summary>The "Partial Customization Files" node: one root node per loaded partial file.</summary>
@@ -153,6 +160,13 @@ namespace ZcUd
         public override object getData()
         {
             return DbResourceUtil.GetString("ZcUd_PartialCuixFiles");
+        }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
         }
     }
     #endregion

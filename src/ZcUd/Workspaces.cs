@@ -40,7 +40,7 @@ namespace ZcUd
     }
 
     /// <summary>A workspace as the list of workspaces holds it: its name, whether it is shown, current or the default, and its contents.</summary>
-    public class WorkspaceConfig : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    public class WorkspaceConfig : CuiObject, ICuiTreeNode, ICuiWorkspaceContentRoot
     {
         public WorkspaceConfig(Database db) : base(db) { }
 
@@ -465,6 +465,13 @@ namespace ZcUd
         public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewQuickAccessToolbar", () => new QuickAccessToolbar(null) { PropName = "Quick Access Toolbar" }));
+        }
+
+        /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
+        [XmlIgnore]
+        public override bool IsSupportWSCustom
+        {
+            get { return true; }
         }
     }
 

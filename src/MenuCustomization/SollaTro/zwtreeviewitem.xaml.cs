@@ -16,6 +16,7 @@ using System.IO;
 
 using ZcUd;
 using ZwRibbonBase;
+using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace SollaTro
 {
@@ -410,7 +411,7 @@ namespace SollaTro
                 return;
 
             var pCUIRoot = (pQPRoot.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
-            var pZwTreeViewItem = pCUIRoot.Items[6] as ZwTreeViewItem;
+            var pZwTreeViewItem = FindQPItem(pCUIRoot);
             if (e.Source.Equals(pZwTreeViewItem) == true)
             { //have focus is QP
                 pQPRoot.IsQuickPropertyLostFocus = true;
@@ -432,7 +433,7 @@ namespace SollaTro
             }
 
             var pCUIRoot = (pQPRoot.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
-            var pZwTreeViewItem = pCUIRoot.Items[6] as ZwTreeViewItem;
+            var pZwTreeViewItem = FindQPItem(pCUIRoot);
 
             //needToSave judge.
             if (pQPRoot.IsQuickPropertyLostFocus == true && e.Source.Equals(pZwTreeViewItem) == false)
@@ -451,6 +452,12 @@ namespace SollaTro
 
             pQPRoot.IsQuickPropertyLostFocus = false;
             return;
+        }
+
+        /// <summary>The quick properties node among the children of the tree's root node.</summary>
+        private static ZwTreeViewItem FindQPItem(ZwTreeViewItem pCUIRoot)
+        {
+            return pCUIRoot.Items.OfType<ZwTreeViewItem>().FirstOrDefault(item => item.Tag != null && item.Tag.GetType() == typeof(QuickPropertiesRoot));
         }
 
         private bool IsNeedChangeSelectNode()
@@ -475,7 +482,7 @@ namespace SollaTro
                     else
                     {
                         var pCUIRoot1 = (pCuiMainWnd.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
-                        var pZwTreeViewItem1 = pCUIRoot1.Items[6] as ZwTreeViewItem;
+                        var pZwTreeViewItem1 = FindQPItem(pCUIRoot1);
                         pZwTreeViewItem1.Focus();
 
                         if (this.Parent is UCTreeView && IsExpanded == false)
@@ -777,7 +784,7 @@ namespace SollaTro
 
                 #region
                 if (UCMenuTree.mIsInCustomWS == false)
-                    m_MsgCenter.SendMessage(this, null, MsgType.WM_NOTIFY_UPDATETREE, this, null);
+                    m_MsgCenter.SendMessage(this, null, MsgType.MSG_SET_TREE_SELECTED_NODE, this, null);
                 #endregion
                 #endregion
             }
@@ -1649,7 +1656,7 @@ namespace SollaTro
             MouseLeftButtonDown += new MouseButtonEventHandler(ZwTreeViewItem_MouseLeftButtonDown);
             MouseLeftButtonUp += new MouseButtonEventHandler(ZwTreeViewItem_MouseLeftButtonUp);
 
-            m_MsgCenter.SendMessage(null, null, MsgType.WM_UPDATETREE_NODE_UID, this, null);
+            m_MsgCenter.SendMessage(null, null, MsgType.MSGTYPE_WPF_TREEVIEWLOCATEITEM, this, null);
 
             pCuiObject.CuiObjectEntityNode = this;
             #endregion
@@ -1745,7 +1752,7 @@ namespace SollaTro
         {
             #region
             if (UCMenuTree.mIsInCustomWS == false)
-                m_MsgCenter.SendMessage(this, null, MsgType.WM_NOTIFY_UPDATETREE, this, null);
+                m_MsgCenter.SendMessage(this, null, MsgType.MSG_SET_TREE_SELECTED_NODE, this, null);
             #endregion
 
 
@@ -1984,8 +1991,6 @@ namespace SollaTro
 
         public void UpdateNode()
         {
-            mIsInUpdateNode = true;
-
             Items.Clear();
 
             if (Tag == null)
@@ -1994,6 +1999,8 @@ namespace SollaTro
             var pCuiTreeNode = Tag as ICuiTreeNode;
             if (pCuiTreeNode == null)
                 return;
+
+            mIsInUpdateNode = true;
 
             var subNodeList = pCuiTreeNode.SubNodeList;
             if (subNodeList != null)
@@ -2318,14 +2325,14 @@ namespace SollaTro
             {
                 #region
                 if (item == null)
-                    return;
+                    continue;
 
                 if (item.Tag == null)
-                    return;
+                    continue;
 
                 var pCuiObject = item.Tag as CuiObject;
                 if (pCuiObject == null)
-                    return;
+                    continue;
 
                 if(item.m_check != null)
                 {
@@ -2361,14 +2368,14 @@ namespace SollaTro
             {
                 #region
                 if (item == null)
-                    return;
+                    continue;
 
                 if (item.Tag == null)
-                    return;
+                    continue;
 
                 var pCuiObject = item.Tag as CuiObject;
                 if (pCuiObject == null)
-                    return;
+                    continue;
 
                 if (item.m_check != null)
                 {
@@ -2497,7 +2504,7 @@ namespace SollaTro
                 }
             }
 
-            SendMessage(null, null, MsgType.WM_NOTIFY_WSCUSTOM_REDRAW_TREENODE, cuiObject, null);
+            SendMessage(null, null, MsgType.MSGTYPE_WPF_CUSTOMREADY, cuiObject, null);
 
             ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.WM_MODIFYDATA, pCuiObject, null);
         }
@@ -2609,9 +2616,9 @@ namespace SollaTro
                                     {
                                         if (item != null && item.m_check != null && item!=this)
                                         {
-                                            item.m_check.Unchecked -= m_check_Unchecked;
+                                            item.m_check.Unchecked -= item.m_check_Unchecked;
                                             item.m_check.IsChecked = false;
-                                            item.m_check.Unchecked += m_check_Unchecked;
+                                            item.m_check.Unchecked += item.m_check_Unchecked;
                                         }
                                     }
                             }
@@ -2636,7 +2643,7 @@ namespace SollaTro
                 }
             }
 
-            SendMessage(null, null, MsgType.WM_NOTIFY_WSCUSTOM_REDRAW_TREENODE, cuiObject, null);
+            SendMessage(null, null, MsgType.MSGTYPE_WPF_CUSTOMREADY, cuiObject, null);
 
             ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.WM_MODIFYDATA,pCuiObject, null);
 
@@ -2697,7 +2704,11 @@ namespace SollaTro
                                 bool sucRestore = pUCMenuTree.RestoreAndResetCUIX(db, targetPath);
 
                                 if (sucRestore == true)
+                                {
+                                    foreach (var item in pUCMenuTree.EditDatabaseSet.NamedDicts)
+                                        item.Value.Modified = true;
                                     SendMessage(null, null, MsgType.WM_MODIFYDATA, nRootNode, null);
+                                }
                                 return sucRestore;
                             }
                         }

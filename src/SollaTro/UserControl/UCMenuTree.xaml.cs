@@ -430,6 +430,7 @@ namespace SollaTro
         {
             if (EditDatabaseSet == null) return;
             CmbCuiFile.Items.Clear();
+            mCmbIndex = 0;
             string strAllCui = CuiResourceUtil.GetString("ID_CUI3597")/*全部思域*/;
             string strMainCui = CuiResourceUtil.GetString("ID_CUI3583")/*主CUI（默认）*/;
 

@@ -248,6 +248,10 @@ namespace SollaTro
                     return;
                 }
                 ExpandPanelChildren(item, dbObj);
+                if (dbObj.CuiObjectEntityNode != null)
+                {
+                    return;
+                }
                 item.IsExpanded = false;
             }
         }
@@ -426,6 +430,7 @@ namespace SollaTro
                                 #endregion
 
                                 ZwTreeViewItem treeView = m_Items[nStart];
+                                m_selected = treeView;
                                 Expend(treeView);
                                 treeView.IsSelected = true;
                                 treeView.BringIntoView();
@@ -451,6 +456,7 @@ namespace SollaTro
                                     #endregion
 
                                     ZwTreeViewItem treeView = m_Items[nStart];
+                                    m_selected = treeView;
                                     Expend(treeView);
                                     treeView.IsSelected = true;
                                     treeView.BringIntoView();

@@ -195,6 +195,7 @@ namespace SollaTro
                         this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3494");
                         this.m_bCustom = true;
                         UCMenuTree.mIsInCustomWS = true;
+                        this.SendMessage(null, null, MsgType.WM_UPDATE_WS_CHECK_STATE, wParam, null);
                         break;
                         #endregion
                     }
@@ -204,6 +205,7 @@ namespace SollaTro
                         this.BtnCustom.Content = CuiResourceUtil.GetString("ID_CUI3487");
                         this.m_bCustom = false;
                         UCMenuTree.mIsInCustomWS = false;
+                        this.SendMessage(null, null, MsgType.WM_RESET_WS_TREEVIEW, null, null);
                         break;
                         #endregion
                     }

@@ -472,7 +472,7 @@ namespace SollaTro
             if (currentCuiEntity == null)
                 return false;
 
-            ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.Workspace_Define, currentCuiEntity, null);
+            ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.MSGTYPE_WPF_COMMONCMD_CUSTOMWS, currentCuiEntity, null);
             return false; // must return false, Don't remove
         }
     }
@@ -505,7 +505,7 @@ namespace SollaTro
             if (currentCuiEntity == null)
                 return false;
 
-            ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.Workspace_QuitDefine, currentCuiEntity, null);
+            ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.MSGTYPE_WPF_COMMONCMD_NORMALWS, currentCuiEntity, null);
             return false; // must return false, Don't remove
         }
     }

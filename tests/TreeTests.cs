@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SollaTro;
+using Xunit;
+using ZcUd;
+
+namespace CuiEditor.Tests
+{
+    /// <summary>The data steps the CUI tree's jobs take in the model.</summary>
+    public class TreeTests
+    {
+        private static Database NewDb(DatabaseSet set, string name)
+        {
+            bool exists;
+            Database db = set.createDatabase(name, out exists);
+            db.MenuGroup.MenuGroupName = name;
+            db.Modified = false;
+            return db;
+        }
+
+        private static T Add<T>(CuiObject owner, T obj) where T : CuiObject
+        {
+            Assert.True(owner.insertCuiObject(null, obj, false, false));
+            return (T)owner.SubNodeList.Last();
+        }
+
+        [Fact]
+        public void TreeOfAllFilesListsTheRootsAndThePartialFiles()
+        {
+            var set = new DatabaseSet();
+            Database main = NewDb(set, "MAIN"), part = NewDb(set, "PART");
+            // UCMenuTree.GetTreeNode for all files
+            var root = new CUIRootNode(main, true);
+            var partials = new CUIPartialNode(main);
+            partials.AddSubNode(new CUIRootNode(part, true, CuiRootNodeType.ePatrialRoot));
+            root.AddPatrilCuiNode(partials);
+
+            List<ICuiTreeNode> nodes = root.SubNodeList;
+            Assert.Equal("MAIN", ((CuiObject)root).getData());
+            Assert.Equal("Toolbars", main.ToolbarRoot.getData());
+            Assert.Equal("PART", ((CuiObject)partials.SubNodeList.Single()).getData());
+            // CommandType 1 opens the shortcut keys under the keyboard shortcuts node
+            AccessKeyRoot keys = nodes.OfType<AccessKeyRoot>().Single();
+            Assert.Same(main.AcceleratorRoot, keys.SubNodeList.Single());
+            // the quick properties node is found by its type, not its place
+            Assert.Single(nodes, n => n.GetType() == typeof(QuickPropertiesRoot));
+        }
+
+        [Fact]
+        public void RenamingTheRootRenamesTheMenuGroupAndReKeysTheSet()
+        {
+            var set = new DatabaseSet();
+            Database main = NewDb(set, "MAIN");
+            NewDb(set, "PART");
+            var root = new CUIRootNode(main, true);
+
+            Assert.True(set.NamedDicts.ContainsKey("part")); // IsLegalName refuses a group name in use
+            root.setData("RENAMED");
+            // UCMenuTree.UpdateMenuGroupName
+            Assert.Same(main, set.removeDatabase(main));
+            set.addDatabase(main.MenuGroup.MenuGroupName, main);
+
+            Assert.Same(main, set.getDatabaseByName("RENAMED"));
+            Assert.True(main.Modified);
+        }
+
+        [Fact]
+        public void DroppingACommandOnAToolbarAddsAButtonBeforeTheTarget()
+        {
+            var set = new DatabaseSet();
+            Database db = NewDb(set, "MAIN");
+            Toolbar bar = Add(db.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
+            var first = Add(bar, new ToolbarButton(null) { PropName = "Line" });
+            var macro = new MenuMacro(null);
+            db.MenuGroup.MacroGroups.OfType<MacroGroup>().First().MenuMacros.add(macro);
+
+            Assert.True(bar.canInsertCuiObject(macro, true));
+            Assert.True(bar.insertCuiObject(first, macro, false, true, CuiMenuCmdOp.CopyFromOther));
+
+            var button = (ToolbarButton)bar.SubNodeList.First();
+            Assert.Equal(macro.UID, button.MenuItem.MacroRef.MenuMacroID);
+            Assert.Same(first, bar.SubNodeList.Last());
+        }
+
+        [Fact]
+        public void TheModelsOwnCommandAddsANode()
+        {
+            Database db = NewDb(new DatabaseSet(), "MAIN");
+            var commands = new List<CuiObjectMenuCommand>();
+            db.ToolbarRoot.getMenuCommands(commands);
+            CuiObjectMenuCommand newToolbar = commands.Single();
+
+            Assert.Equal("New Toolbar", newToolbar.Header);
+            Assert.True(newToolbar.CanExecute(null));
+            Assert.True(newToolbar.Execute(null));
+            Assert.IsType<Toolbar>(db.ToolbarRoot.SubNodeList.Single());
+            Assert.True(db.Modified);
+        }
+
+        [Fact]
+        public void DuplicateAndPasteInsertCopiesWithNewIds()
+        {
+            var set = new DatabaseSet();
+            Database main = NewDb(set, "MAIN"), part = NewDb(set, "PART");
+            Toolbar bar = Add(main.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
+            // CuiObjectDuplicateMenuCommand
+            Assert.True(main.ToolbarRoot.insertCuiObject(bar, bar, true, false, CuiMenuCmdOp.CuiMenuNoRename));
+            // CuiObjectPasteMenuCommand into another file's container
+            Assert.True(part.ToolbarRoot.insertCuiObject(null, bar, true, false, CuiMenuCmdOp.CuiMenuNoRename));
+
+            Assert.Equal(new[] { "Draw", "Draw" }, main.ToolbarRoot.SubNodeList.Cast<CuiObject>().Select(o => o.PropName));
+            var copy = (Toolbar)part.ToolbarRoot.SubNodeList.Single();
+            Assert.NotEqual(bar.UID, copy.UID);
+            Assert.Same(part, copy.Database);
+        }
+
+        [Fact]
+        public void TickingAMenuInAndOutOfAWorkspace()
+        {
+            Database db = NewDb(new DatabaseSet(), "MAIN");
+            var config = Add(db.WorkspaceRoot, new WorkspaceConfig(null) { PropName = "Drafting" });
+            PopMenu menu = Add(db.PopMenuRoot, new PopMenu(null) { PropName = "File" });
+            Workspace ws = db.GetWorkspace("Drafting");
+            Assert.IsAssignableFrom<ICuiWorkspaceContentRoot>(config); // UCWSMenuTree.mpWorkSpace as WorkspaceConfig
+
+            // m_check_Checked
+            Assert.True(ws.WSPopRoot.canInsertCuiObject(menu, false));
+            ws.WSPopRoot.insertCuiObject(null, menu, false, true);
+            var pop = (WSPop)ws.getWorkSpaceObject(menu);
+            Assert.Equal("1", pop.Display);
+            // m_check_Unchecked
+            ws.WSPopRoot.getWSPopByPUID(menu.MGroupName, menu.UID).Display = "0";
+            Assert.Equal("0", ((WSPop)ws.getWorkSpaceObject(menu)).Display);
+            // CuiObjectDeleteFromWorkspaceMenuCommand
+            Assert.True(ws.WSPopRoot.removeCuiObject(pop));
+            Assert.Null(ws.getWorkSpaceObject(menu));
+        }
+
+        [Fact]
+        public void TickingATabAndAQuickAccessToolbar()
+        {
+            Database db = NewDb(new DatabaseSet(), "MAIN");
+            Add(db.WorkspaceRoot, new WorkspaceConfig(null) { PropName = "Drafting" });
+            Workspace ws = db.GetWorkspace("Drafting");
+            RibbonTabSource tab = Add(db.RibbonRoot.RibbonTabSourceCollection, new RibbonTabSource(null) { Text = "Home" });
+            QuickAccessToolbar qat1 = Add(db.QuickAccessToolbarRoot, new QuickAccessToolbar(null));
+            QuickAccessToolbar qat2 = Add(db.QuickAccessToolbarRoot, new QuickAccessToolbar(null));
+
+            var list = new CuiObjectContainer();
+            list.add(ws);
+            db.doMergeRibbonTabSource(list, tab, true); // doMergeRibTabSourceInner
+            Assert.NotNull(ws.getWorkSpaceObject(tab));
+            Assert.True(ws.RibbonRoot.removeCuiObject(tab));
+            Assert.Null(ws.getWorkSpaceObject(tab));
+
+            // one quick access toolbar at a time
+            foreach (QuickAccessToolbar qat in new[] { qat1, qat2 })
+            {
+                var reference = new WSQuickAccessToolbarReference(db);
+                reference.init();
+                reference.ToolbarId = qat.UID;
+                ws.WSQuickAccessToolbarRoot.WSQuickAccessToolbarReference = reference;
+            }
+            Assert.Null(ws.getWorkSpaceObject(qat1));
+            Assert.NotNull(ws.getWorkSpaceObject(qat2));
+        }
+
+        [Fact]
+        public void SavingAPartialFileAsANewFileWritesItsGroup()
+        {
+            Database part = NewDb(new DatabaseSet(), "PART");
+            Add(part.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cuix");
+            try
+            {
+                Assert.Equal(FilerStatus.FilerNoError, part.write(path)); // SaveAsPartialCUIXMenuCmd
+                var read = new Database(new DatabaseSet(), true);
+                Assert.Equal(FilerStatus.FilerNoError, read.read(path, false));
+                Assert.Equal("PART", read.MenuGroupName);
+                Assert.Equal("Draw", read.ToolbarRoot.SubNodeList.Cast<CuiObject>().Single().PropName);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
