@@ -62,7 +62,7 @@ namespace SollaTro
 			{
 				ZcUd.DoubleClickAction action = CuiObj as ZcUd.DoubleClickAction;
 				if (item.Label == ZcUd.DbResourceUtil.GetString("ZcUd_PropObjectName_DisplayName") && action.CuiObjectEntityNode != null)
-					SendMessage( this, action.CuiObjectEntityNode, MsgType.ID_MSG_PROPERTY_DBLCLICK_ACTION_ITEM_OBJ_CHANGED, e.OldValue, null);
+					SendMessage( this, action.CuiObjectEntityNode, MsgType.WM_UPDATE_DOUBLECLICK, e.OldValue, null);
 			}
 
 			if (CuiObj is ZcUd.ICuiCommand)
@@ -180,6 +180,8 @@ namespace SollaTro
 			m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_NEW_POPUP_CREATED);
 			m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_NEW_QAT_ADD_CMD);
 			m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_PROPERTY_NEW_DATARESET);
+			m_MsgCenter.SubscribeMsg(this, MsgType.WM_UPDATEPROPERTY);
+			m_MsgCenter.SubscribeMsg(this, MsgType.CUIMSG_NEWITEM_SELECTED);
 
 		}
 
@@ -190,6 +192,8 @@ namespace SollaTro
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_NEW_POPUP_CREATED);
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_NEW_QAT_ADD_CMD);
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_PROPERTY_NEW_DATARESET);
+			m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_UPDATEPROPERTY);
+			m_MsgCenter.UnSubscribeMsg(this, MsgType.CUIMSG_NEWITEM_SELECTED);
 		}
 
 		private ZwRibbonBase.CWpfMessageCenter m_MsgCenter = ZwWpfHelp.m_MsgCenter;
@@ -249,6 +253,7 @@ namespace SollaTro
 						break;
 					}
 				case MsgType.ID_MSG_PROPERTY_NEW_DATARESET:
+				case MsgType.WM_UPDATEPROPERTY:
 					if (wParam != null)
 					{
 						PropertyGrid.SelectedObject = wParam;
@@ -257,6 +262,7 @@ namespace SollaTro
 				case MsgType.ID_MSG_NEW_MENU_SEP_CREATED:
 				case MsgType.ID_MSG_NEW_POPUP_CREATED:
 				case MsgType.ID_MSG_NEW_QAT_ADD_CMD:
+				case MsgType.CUIMSG_NEWITEM_SELECTED:
 					{
 						PropertyGrid.SelectedObject = null;
 						if (wParam != null && lParam != null && lParam is UCCommand)

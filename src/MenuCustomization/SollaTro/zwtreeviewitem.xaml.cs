@@ -1636,6 +1636,7 @@ namespace SollaTro
             m_MsgCenter.SubscribeMsg(this, MsgType.WM_RENAME_TREE_NODE);
             m_MsgCenter.SubscribeMsg(this, MsgType.WM_UPDATE_WS_CHECK_STATE);
             m_MsgCenter.SubscribeMsg(this, MsgType.WM_RESET_WS_TREEVIEW);
+            m_MsgCenter.SubscribeMsg(this, MsgType.WM_UPDATE_DOUBLECLICK);
 
             #region
             if (!(data is ICuiTreeNode) || !(data is CuiObject))
@@ -1699,6 +1700,7 @@ namespace SollaTro
             m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_RENAME_TREE_NODE);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_UPDATE_WS_CHECK_STATE);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_RESET_WS_TREEVIEW);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_UPDATE_DOUBLECLICK);
 
             Selected -= new RoutedEventHandler(ZwTreeViewItem_Selected);
             MouseLeftButtonDown -= new MouseButtonEventHandler(ZwTreeViewItem_MouseLeftButtonDown);

@@ -87,6 +87,7 @@ namespace SollaTro
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_SET_TREE_SELECTED_NODE);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_UTILES_CUIX_PART_LOAD);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_CUI_TREE_REFRESH);
+            m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_HaveCuiNodeUpdate);
 
             imgOpen.Source = CuiResourceUtil.GetImageSource("ZWRC_OPEN"/*NOXLATE*/, EnumResourceType.RT_SVG, new System.Drawing.Size(16, 16)); 
             imgSave.Source = CuiResourceUtil.GetImageSource("ZWRC_SAVE"/*NOXLATE*/, EnumResourceType.RT_SVG, new System.Drawing.Size(16, 16)); 
@@ -155,6 +156,7 @@ namespace SollaTro
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_SET_TREE_SELECTED_NODE);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_UTILES_CUIX_PART_LOAD);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_CUI_TREE_REFRESH);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_HaveCuiNodeUpdate);
             if (TrMenus.Items.Count > 0)
             {
                 foreach (ZwTreeViewItem item in TrMenus.Items)
@@ -949,6 +951,7 @@ namespace SollaTro
 
                 // 修改结束后更新Tree Item的label
                 case MsgType.MSG_CUI_TREE_REFRESH:
+                case MsgType.MSG_ID_HaveCuiNodeUpdate:
                     if (m_ObjNode != null && m_ObjNode is ZwTreeViewItem)
                     {
                         ZwTreeViewItem tmptmpitem = m_ObjNode as ZwTreeViewItem;

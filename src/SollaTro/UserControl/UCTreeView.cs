@@ -26,6 +26,8 @@ namespace SollaTro
             ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.MSGTYPE_WPF_COMMONCMD_MASK);
             ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.MSGTYPE_WPF_TREENOTIFY);
             ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.MSGTYPE_WPF_COMMONCMD_LOCATEITEM);
+            ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.kMsgEditSelectItem);
+            ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.Preview_CuiDataInit);
             this.PreviewMouseRightButtonDown += new System.Windows.Input.MouseButtonEventHandler(UCTreeView_PreviewMouseRightButtonDown);
         }
 
@@ -130,6 +132,8 @@ namespace SollaTro
             ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.MSGTYPE_WPF_COMMONCMD_MASK);
             ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.MSGTYPE_WPF_TREENOTIFY);
             ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.MSGTYPE_WPF_COMMONCMD_LOCATEITEM);
+            ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.kMsgEditSelectItem);
+            ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.Preview_CuiDataInit);
 
             m_Items.Clear();
         }
@@ -272,6 +276,8 @@ namespace SollaTro
             switch (nId)
             {
                 case MsgType.MSGTYPE_WPF_COMMONCMD_LOCATEITEM:
+                case MsgType.kMsgEditSelectItem:
+                case MsgType.Preview_CuiDataInit:
                     {
                         #region 定位目标在树上的位置，并设置为selected
                         UCMenuTree pMenu = ZwWpfHelp.FindVisualParent<UCMenuTree>(this);

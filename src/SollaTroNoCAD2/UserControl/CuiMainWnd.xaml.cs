@@ -59,6 +59,7 @@ namespace SollaTro
             this.Focus();
             BtnApply.IsEnabled = false;
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiPropertyValueChange);
+            m_MsgCenter.SubscribeMsg(this, MsgType.WM_MODIFYDATA);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiChangePropertyGridObject);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile);
             BtnOK.Content = CuiResourceUtil.GetString("ID_CUI3555");
@@ -173,6 +174,7 @@ namespace SollaTro
         public void UnInit()
         {
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiPropertyValueChange);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_MODIFYDATA);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiChangePropertyGridObject);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile);
             quickProperty.UnInit();
@@ -907,6 +909,7 @@ namespace SollaTro
             switch (nId)
             {
                 case MsgType.MSG_ID_CuiPropertyValueChange:
+                case MsgType.WM_MODIFYDATA:
                     BtnApply.IsEnabled = true;
                     Saved = false;
                     if (wParam != null && wParam is CuiObject)

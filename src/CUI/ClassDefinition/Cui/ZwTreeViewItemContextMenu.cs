@@ -764,7 +764,7 @@ namespace SollaTro
             if (openok)
             {
                 ZwWpfHelp.m_MsgCenter.SendMessage(null, null,
-                    MsgType.Quickpro_Init_SubCommandXml, currentCuiEntity, null);
+                    MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile, currentCuiEntity, null);
 
                 return true;
             }

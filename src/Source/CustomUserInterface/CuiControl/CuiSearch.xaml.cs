@@ -90,7 +90,7 @@ namespace SollaTro
             }
             else if (m_obj == 1)
             {
-                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CUIDLGMSG_MENU_SEARCH_MSG, cmbFindText.Text.Trim(), bFirstSearch);
+                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.MSGTYPE_WPF_COMMONCMD_MASK, cmbFindText.Text.Trim(), bFirstSearch);
             }
         }
         

@@ -27,6 +27,8 @@ namespace SollaTro
             toolbarPreview.AllowDrop = true;
             ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.kMsgCmdMouseOver);
             ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.kMsgCmdSmallImageChange);
+            ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.WM_ECHO_CURRENT_ITEM);
+            ZwWpfHelp.m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE);
             this.updateStyle();
         }
         public void unInit()
@@ -36,6 +38,8 @@ namespace SollaTro
             mToolbar = null;
             ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.kMsgCmdMouseOver);
             ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.kMsgCmdSmallImageChange);
+            ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_ECHO_CURRENT_ITEM);
+            ZwWpfHelp.m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE);
         }
         public void updateStyle()
         {
@@ -576,6 +580,7 @@ namespace SollaTro
             switch (nId)
             {
                 case MsgType.kMsgCmdMouseOver:
+                case MsgType.WM_ECHO_CURRENT_ITEM:
                     {                        
                         if (null == wParam
                             || !(wParam is ICuiCommand))
@@ -655,6 +660,7 @@ namespace SollaTro
                     }
                     break;
                 case MsgType.kMsgCmdSmallImageChange:
+                case MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE:
                     {                        
                         if (null == wParam && !(wParam is ICuiCommand))
                         {

@@ -57,6 +57,8 @@ namespace SollaTro
             InitializeComponent();
             m_MsgCenter.SubscribeMsg(this, MsgType.MsgType_SelectChanged);
             m_MsgCenter.SubscribeMsg(this, MsgType.MsgType_CuiUpdateAllImageData);
+            m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiSelectCommand);
+            m_MsgCenter.SubscribeMsg(this, MsgType.kMsgLoadSmallImage);
 
             BtnEdit.Click += BtnEdit_Click;
 
@@ -116,6 +118,8 @@ namespace SollaTro
         {
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MsgType_SelectChanged);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MsgType_CuiUpdateAllImageData);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiSelectCommand);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.kMsgLoadSmallImage);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MsgType_CuiImageButtonClicked);
             panel.Children.Clear();
             foreach (CUIToggleButton btn in m_UIButtons)
@@ -551,6 +555,7 @@ namespace SollaTro
             switch (nId)
             {
                 case MsgType.MsgType_SelectChanged:
+                case MsgType.MSG_ID_CuiSelectCommand:
                     {
                         if (wParam != null && wParam is ICuiCommand)
                         {
@@ -623,6 +628,7 @@ namespace SollaTro
                     }
                     break;
                 case MsgType.MsgType_CuiUpdateAllImageData:
+                case MsgType.kMsgLoadSmallImage:
                     {
                         if (lParam != null)
                         {

@@ -272,6 +272,10 @@ namespace SollaTro
             m_MsgCenter.SubscribeMsg ( this , MsgType.CUIMSG_RENEWICON );
             m_MsgCenter.SubscribeMsg ( this , MsgType.CUIMSG_OPERATION_GROUPSWITCHINGONOFF );
             m_MsgCenter.SubscribeMsg ( this , MsgType.CUIMSG_CUIMAINWND_PREDELETE_TREENODE );
+            m_MsgCenter.SubscribeMsg ( this , MsgType.WM_ECHO_CURRENT_ITEM );
+            m_MsgCenter.SubscribeMsg ( this , MsgType.MSG_CUX_SORT_TYPE_TO_LIST );
+            m_MsgCenter.SubscribeMsg ( this , MsgType.MSG_UTILES_CUIX_PART_LOAD );
+            m_MsgCenter.SubscribeMsg ( this , MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE );
 
 
             TxtSearch.FontStyle = FontStyles.Italic;
@@ -339,6 +343,10 @@ namespace SollaTro
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.CUIMSG_RENEWICON );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.CUIMSG_OPERATION_GROUPSWITCHINGONOFF );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.CUIMSG_CUIMAINWND_PREDELETE_TREENODE );
+            m_MsgCenter.UnSubscribeMsg ( this , MsgType.WM_ECHO_CURRENT_ITEM );
+            m_MsgCenter.UnSubscribeMsg ( this , MsgType.MSG_CUX_SORT_TYPE_TO_LIST );
+            m_MsgCenter.UnSubscribeMsg ( this , MsgType.MSG_UTILES_CUIX_PART_LOAD );
+            m_MsgCenter.UnSubscribeMsg ( this , MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE );
 
 
             LstCommand.Items.Clear ();
@@ -1378,6 +1386,7 @@ namespace SollaTro
             {
                 case MsgType.CUIMSG_TABSEL_COMMAND: // 选中指令
                 case MsgType.CUIMSG_TREEVIEW_SELCHANGED1:
+                case MsgType.WM_ECHO_CURRENT_ITEM:
                     {
                         if ( wParam == null || !( wParam is ICuiCommand ) )
                             return;
@@ -1479,6 +1488,7 @@ namespace SollaTro
 
                 // 加载了新的菜单组
                 case MsgType.CUIMSG_POSTLOADMENU:
+                case MsgType.MSG_UTILES_CUIX_PART_LOAD:
                     {
                         if ( wParam == null || lParam == null )
                             break;
@@ -1497,6 +1507,7 @@ namespace SollaTro
 
                 // 切换菜单组
                 case MsgType.CUIMSG_OPERATION_CHANGEGROUPLISTSEL:
+                case MsgType.MSG_CUX_SORT_TYPE_TO_LIST:
                     {
                         string sGroupName = wParam as string;
                         if ( sGroupName == null || lParam == null || !( lParam is int ) )
@@ -1518,6 +1529,7 @@ namespace SollaTro
 
                 // 强制刷新指令的图标
                 case MsgType.CUIMSG_RENEWICON:
+                case MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE:
                     {
                         if ( wParam == null || !( wParam is ICuiCommand ) )
                             break;
