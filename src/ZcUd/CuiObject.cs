@@ -66,11 +66,15 @@ namespace ZcUd
         /// <summary>The name a user sees and edits.</summary>
         public virtual string PropName { get; set; }
 
+        /// <summary>Owned by a database, or built into the live ribbon.</summary>
         [XmlIgnore]
         public bool IsInitialized
         {
-            get { return Database != null; }
+            get { return mInitialized || Database != null; }
+            set { mInitialized = value; }
         }
+
+        private bool mInitialized;
 
         /// <summary>The live object (ribbon tab, panel, toolbar) built from this one; never written.</summary>
         public object getTag()
@@ -499,6 +503,8 @@ namespace ZcUd
         {
             if (obj == null)
                 return;
+            if (mViewOf != null)
+                mViewOf.AddSubElement(obj);
             if (obj.Parent == null)
                 AddSubElement(obj);
             else
@@ -509,7 +515,11 @@ namespace ZcUd
         public void clear()
         {
             foreach (CuiObject obj in SubElements.ToList())
+            {
                 RemoveSubElement(obj);
+                if (mViewOf != null)
+                    mViewOf.RemoveSubElement(obj);
+            }
         }
 
         public IEnumerator GetEnumerator()
@@ -521,6 +531,18 @@ namespace ZcUd
         public override bool IsContainer
         {
             get { return true; }
+        }
+
+        private CuiObject mViewOf;
+
+        /// <summary>A list of the children of obj (a panel's rows): what is added to or cleared from it is added to or removed from obj.</summary>
+        public static CuiObjectContainer ViewOf(CuiObject obj)
+        {
+            CuiObjectContainer list = new CuiObjectContainer();
+            foreach (CuiObject sub in obj.SubElements)
+                list.add(sub);
+            list.mViewOf = obj;
+            return list;
         }
     }
 }

@@ -73,7 +73,7 @@ namespace ZcUd
 
     /// <summary>
     /// One .cuix file: its roots (menu group, menus, toolbars, workspaces, ribbon, keys...), its images and where it lives.
-    /// A .cuix is a zip package with one XML part per root, "&lt;root class&gt;.cui", and its images under "Images/".
+    /// A .cuix is a zip package with one XML part per root, "&lt;root class&gt;.cui", and its images beside them.
     /// </summary>
     public class Database
     {
@@ -107,7 +107,7 @@ namespace ZcUd
         #region Roots
         private T Root<T>() where T : CuiObject
         {
-            T root = mRoots.OfType<T>().FirstOrDefault();
+            T root = (T)mRoots.FirstOrDefault(r => r.GetType() == typeof(T)); // RolloverTooltipRoot is a QuickPropertiesRoot too
             if (root == null)
             {
                 root = (T)Activator.CreateInstance(typeof(T), new object[] { null });
@@ -374,12 +374,8 @@ namespace ZcUd
                 return FilerStatus.eXmlException;
             }
             mDictImagePathMap.Clear();
-            string imageDir = Path.Combine(dir, "Images");
-            if (Directory.Exists(imageDir))
-            {
-                foreach (string file in Directory.GetFiles(imageDir))
-                    mDictImagePathMap[Path.GetFileName(file)] = file;
-            }
+            foreach (string file in Directory.GetFiles(dir).Where(f => !f.EndsWith(".cui", StringComparison.OrdinalIgnoreCase)))
+                mDictImagePathMap[Path.GetFileName(file)] = file;
             CuixTempPath = dir;
             CuixFilePathName = path;
             Modified = false;
@@ -404,7 +400,7 @@ namespace ZcUd
                 foreach (KeyValuePair<string, string> image in mDictImagePathMap)
                 {
                     if (File.Exists(image.Value))
-                        zip.CreateEntryFromFile(image.Value, "Images/" + image.Key);
+                        zip.CreateEntryFromFile(image.Value, image.Key);
                 }
             }
             if (File.Exists(path))

@@ -93,7 +93,8 @@ namespace ZcUd
 
         public string NameEx { get; set; }
 
-        public string TagEx { get; set; }
+        /// <summary>The Tag of the live tab, panel or item; never written.</summary>
+        public object TagEx { get; set; }
 
         public bool IsVisible { get; set; } = true;
 
@@ -222,17 +223,11 @@ namespace ZcUd
             get { return SubElements.OfType<DialogBoxLauncher>().FirstOrDefault(); }
         }
 
-        /// <summary>The rows of the panel (and its panel break and dialog launcher).</summary>
+        /// <summary>The rows of the panel (and its panel break and dialog launcher); what is added to it goes into the panel.</summary>
         [XmlIgnore]
         public CuiObjectContainer RibbonPanelSourceSubElements
         {
-            get
-            {
-                CuiObjectContainer list = new CuiObjectContainer();
-                foreach (CuiObject obj in SubElements)
-                    list.add(obj);
-                return list;
-            }
+            get { return CuiObjectContainer.ViewOf(this); }
         }
 
         [XmlIgnore]
@@ -315,7 +310,7 @@ namespace ZcUd
     }
 
     /// <summary>A sub-panel: rows inside a row.</summary>
-    public class RibbonRowPanel : CuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren
+    public class RibbonRowPanel : ItemCuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren
     {
         public RibbonRowPanel(Database db) : base(db) { }
 
@@ -406,7 +401,8 @@ namespace ZcUd
 
         public string NameEx { get; set; }
 
-        public string TagEx { get; set; }
+        /// <summary>The Tag of the live tab, panel or item; never written.</summary>
+        public object TagEx { get; set; }
 
         [XmlIgnore]
         public CuiObjectContainer RibbonSubPanelSourceSubElements
@@ -456,7 +452,8 @@ namespace ZcUd
 
         public string KeyTip { get; set; }
 
-        public string TagEx { get; set; }
+        /// <summary>The Tag of the live tab, panel or item; never written.</summary>
+        public object TagEx { get; set; }
 
         public bool ShowText { get; set; } = true;
 
@@ -553,7 +550,7 @@ namespace ZcUd
 
         public string Macro { get; set; }
 
-        public int CheckState { get; set; }
+        public bool CheckState { get; set; }
 
         private MenuMacro MenuMacro
         {
@@ -623,7 +620,7 @@ namespace ZcUd
     {
         public RibbonToggleButton(Database db) : base(db) { }
 
-        public int CheckState { get; set; }
+        public bool CheckState { get; set; }
 
         public bool IsThreeState { get; set; }
 
@@ -749,7 +746,7 @@ namespace ZcUd
     {
         public RibbonGalleryControl(Database db) : base(db) { }
 
-        public int DisplayMode { get; set; }
+        public string DisplayMode { get; set; }
     }
 
     public class RibbonList : ItemCuiObject

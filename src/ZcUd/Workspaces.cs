@@ -358,9 +358,9 @@ namespace ZcUd
             string group = tab.Database != null ? tab.Database.MenuGroupName : null;
             if (WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().Any(r => r.TabId == tab.UID && Workspace.SameGroup(r.MenuGroup, group)))
                 return;
-            WSRibbonTabSourceReference reference = new WSRibbonTabSourceReference(null) { MenuGroup = group, TabId = tab.UID, Show = bShow };
+            WSRibbonTabSourceReference reference = new WSRibbonTabSourceReference(null) { MenuGroup = group, TabId = tab.UID, Show = bShow ? "true" : "false" };
             foreach (RibbonPanelSourceReference panel in tab.RibbonPanelSourceReferences.OfType<RibbonPanelSourceReference>())
-                reference.WSRibbonPanelSourceReferences.add(new WSRibbonPanelSourceReference(null) { PanelId = panel.PanelId, Show = bShow });
+                reference.WSRibbonPanelSourceReferences.add(new WSRibbonPanelSourceReference(null) { PanelId = panel.PanelId, Show = bShow ? "true" : "false" });
             WSRibbonTabSourceReferences.add(reference);
         }
     }
@@ -374,7 +374,7 @@ namespace ZcUd
 
         public string TabId { get; set; }
 
-        public bool Show { get; set; } = true;
+        public string Show { get; set; } = "true";
 
         [XmlIgnore]
         public CuiObjectContainer WSRibbonPanelSourceReferences
@@ -388,6 +388,12 @@ namespace ZcUd
             List<WSRibbonPanelSourceReference> refs = WSRibbonPanelSourceReferences.OfType<WSRibbonPanelSourceReference>().Where(r => r.PanelId == panelId).ToList();
             return index >= 0 && index < refs.Count ? refs[index] : null;
         }
+
+        /// <summary>A new reference (as the live ribbon's tabs come back) is to a tab of its own database.</summary>
+        public override void init()
+        {
+            MenuGroup = Database != null ? Database.MenuGroupName : null;
+        }
     }
 
     /// <summary>A panel of a workspace tab, by its id ("group.uid").</summary>
@@ -397,7 +403,7 @@ namespace ZcUd
 
         public string PanelId { get; set; }
 
-        public bool Show { get; set; } = true;
+        public string Show { get; set; } = "true";
 
         public eRibbonTabDisplay AttShow { get; set; }
     }

@@ -49,7 +49,7 @@ namespace SollaTro
 
         protected bool mbNeedRefreshRibbonUI = false;
         protected ZwRibbonBase.ICUIWorkSpace mCuiWS = null;
-        protected HwndSource mHwndRoot = null;
+        protected object mHwndRoot = null; // an HwndSource; an object field, so that Manager loads where WPF is absent
 
         protected Manager()
         { }
@@ -268,7 +268,7 @@ namespace SollaTro
             {
                 if (dbSet.Count == 1)
                 {
-                    string sPath = System.IO.Path.GetDirectoryName(cuixFile) + "\\";
+                    string sPath = System.IO.Path.GetDirectoryName(cuixFile) + System.IO.Path.DirectorySeparatorChar;
                     if ((es = loadRelatedPartialCuix(sPath, true, null, dbSet, version)) != ZcUd.FilerStatus.eOk)
                         return es;
                 }
@@ -283,7 +283,7 @@ namespace SollaTro
             {
                 if (InternalNamedDatabaseSet.Count == 1)
                 {
-                    string sPath = System.IO.Path.GetDirectoryName(cuixFile) + "\\";
+                    string sPath = System.IO.Path.GetDirectoryName(cuixFile) + System.IO.Path.DirectorySeparatorChar;
                     loadRelatedPartialCuix(sPath, true, null);
                     mMainCuixFileDir = sPath;
                 }
@@ -529,7 +529,7 @@ namespace SollaTro
             if (dbSet.FirstDatabase == null)
                 return FilerStatus.readError;
             if (!dbSet.FirstDatabase.hasPartialCuix || dbSet.FirstDatabase.PartialCuiMerged)
-                return FilerStatus.invalidPathname;
+                return es;
             foreach (ZcUd.PartialMenuFile file in dbSet.FirstDatabase.PartialCuixs)
             {
                 if (file != null)
@@ -918,7 +918,7 @@ namespace SollaTro
             if (mOriginalPathName == null)
                 return false;
             string strFileName = System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetFileName(mOriginalPathName));
-            string strPathName = System.IO.Path.GetDirectoryName(mOriginalPathName) + "\\" + strFileName + ".bak.cuix";
+            string strPathName = System.IO.Path.GetDirectoryName(mOriginalPathName) + System.IO.Path.DirectorySeparatorChar + strFileName + ".bak.cuix";
             System.IO.File.Copy(mOriginalPathName, strPathName, true);
             return true;
         }
@@ -1711,10 +1711,10 @@ namespace SollaTro
 
             if (mHwndRoot != null)
             {
-                mHwndRoot.RootVisual = (Visual)createRibbonMenu();
+                ((HwndSource)mHwndRoot).RootVisual = (Visual)createRibbonMenu();
                 notifyChangeRibbonTabPosition(nIncreasedHeight);
 
-                if ((mHwndRoot.RootVisual != null) & bNotifyRibbonUIRecreated)
+                if ((((HwndSource)mHwndRoot).RootVisual != null) & bNotifyRibbonUIRecreated)
                     notifyRibbonUIRecreated();
             }
 
@@ -1735,7 +1735,7 @@ namespace SollaTro
                 ZwWpfHelp.m_MsgCenter.UnRegAllObj();
 
             if (mHwndRoot != null)
-                mHwndRoot.RootVisual = null;
+                ((HwndSource)mHwndRoot).RootVisual = null;
         }
 
         public void saveCurTab()

@@ -159,15 +159,20 @@ namespace SollaTro
                 if (subItem is RibbonRowBreak)
                 {
                     bNewRow = true;
-                    curRow = new ZcUd.RibbonRow(targetDb);
-                    curRow.init();
-                    cuiElm.AddSubElement(curRow);
+                    curRow = null;
                     continue; //Continue to the first item group in the new row.
                 }
                 ZcUd.CuiObject subElm = convertRibbonSubElement(targetDb, subItem);
 
                 if (bNewRow == true)
                 {
+                    //Open the new row at its first item, so that the break after the last row adds no empty row.
+                    if (curRow == null)
+                    {
+                        curRow = new ZcUd.RibbonRow(targetDb);
+                        curRow.init();
+                        cuiElm.AddSubElement(curRow);
+                    }
                     //Insert the item into the new row.
                     curRow.AddSubElement(subElm);
                 }
@@ -337,6 +342,14 @@ namespace SollaTro
             cuiElm.IsSplit = splitButtonChl.IsSplit;
 
             cuiElm.IsSynchronizedWithCurrentItem = splitButtonChl.IsSynchronizedWithCurrentItem;
+
+            //Behavior, as createRibbonSplitButton reads it
+            if (!splitButtonChl.IsSynchronizedWithCurrentItem)
+                cuiElm.Behavior = "SplitNoFollow";
+            else if (splitButtonChl.SynchronizeOption == RibbonListButton.RibbonListButtonSynchronizeOption.Text)
+                cuiElm.Behavior = "SplitFollowStaticText";
+            else if (splitButtonChl.SynchronizeOption == RibbonListButton.RibbonListButtonSynchronizeOption.ImageText)
+                cuiElm.Behavior = "SplitFollow";
 
             cuiElm.SynchronizeOption = (int)splitButtonChl.SynchronizeOption;
 

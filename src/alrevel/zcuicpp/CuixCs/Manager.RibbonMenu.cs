@@ -1,0 +1,25 @@
+using ZwRibbonBase;
+using ZwRibbonControls;
+
+// the tests reach Manager's internal file jobs (restore, clone of the unmerged set) as the editor calls them
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("CuiEditor.Tests")]
+
+namespace SollaTro
+{
+    public partial class Manager
+    {
+        /// <summary>The workspace of the host's ribbon window: the ribbon menu that Manager forwards its ribbon calls to.</summary>
+        private class CuiWorkSpace : ICUIWorkSpace
+        {
+            public IRibbonMenu RibbonMenu { get; set; }
+        }
+
+        /// <summary>Creates the ribbon window and its ribbon menu; returns the window, the root visual of mHwndRoot.</summary>
+        public object createRibbonMenu()
+        {
+            CuiRibbon ribbon = new CuiRibbon();
+            mCuiWS = new CuiWorkSpace { RibbonMenu = new ZwRibbonMenu("RibbonMenu", ribbon) };
+            return ribbon;
+        }
+    }
+}
