@@ -63,11 +63,15 @@ namespace ZcUd
         [CuiDisplayName("ZcUd_PropName_DisplayName")]
         public virtual string PropName { get; set; }
 
+        /// <summary>Owned by a database, or built into the live ribbon.</summary>
         [XmlIgnore]
         public bool IsInitialized
         {
-            get { return Database != null; }
+            get { return mInitialized || Database != null; }
+            set { mInitialized = value; }
         }
+
+        private bool mInitialized;
 
         /// <summary>The live object (ribbon tab, panel, toolbar) built from this one; never written.</summary>
         public object getTag()
@@ -497,6 +501,8 @@ namespace ZcUd
         {
             if (obj == null)
                 return;
+            if (mViewOf != null)
+                mViewOf.AddSubElement(obj);
             if (obj.Parent == null)
                 AddSubElement(obj);
             else
@@ -507,7 +513,11 @@ namespace ZcUd
         public void clear()
         {
             foreach (CuiObject obj in SubElements.ToList())
+            {
                 RemoveSubElement(obj);
+                if (mViewOf != null)
+                    mViewOf.RemoveSubElement(obj);
+            }
         }
 
         public IEnumerator GetEnumerator()
@@ -519,6 +529,18 @@ namespace ZcUd
         public override bool IsContainer
         {
             get { return true; }
+        }
+
+        private CuiObject mViewOf;
+
+        /// <summary>A list of the children of obj (a panel's rows): what is added to or cleared from it is added to or removed from obj.</summary>
+        public static CuiObjectContainer ViewOf(CuiObject obj)
+        {
+            CuiObjectContainer list = new CuiObjectContainer();
+            foreach (CuiObject sub in obj.SubElements)
+                list.add(sub);
+            list.mViewOf = obj;
+            return list;
         }
     }
 }

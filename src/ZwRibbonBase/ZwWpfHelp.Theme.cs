@@ -1,14 +1,129 @@
 namespace ZwRibbonBase
 {
     /// <summary>
-    /// Temporary: the theme colours the previews paint with (set through Manager's Ribbon*Color properties);
-    /// the lead merges this with the Manager helper's file of the same name.
+    /// The host's theme, set through Manager's Ribbon*Color properties and read by the screens that paint with it,
+    /// and the host's language and program folder.
     /// </summary>
     public static partial class ZwWpfHelp
     {
+        public static string m_sCurLanguageShortName;
+        public static string m_sZcadProgramPath;
+
+        public static System.Drawing.Color mRibbonTitleForgColor;
+        public static System.Drawing.Color mRibbonTitleBkgColor;
+        public static System.Drawing.Color mRibbonListCtrlItemForgColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBkgColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBkgHoverColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBkgSelectColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBorderColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBorderHoverColor;
+        public static System.Drawing.Color mRibbonListCtrlItemBorderSelectColor;
+        public static System.Drawing.Color mRibbonAppIconForgColor;
+        public static System.Drawing.Color mRibbonAppIconBkgColor;
+        public static System.Drawing.Color mRibbonAppIconBkgHoverColor;
+        public static System.Drawing.Color mRibbonAppIconBkgSelectColor;
+        public static System.Drawing.Color mRibbonAppIconBorderColor;
+        public static System.Drawing.Color mRibbonAppIconBorderHoverColor;
+        public static System.Drawing.Color mRibbonAppIconBorderSelectColor;
+        public static System.Drawing.Color mRibbonListCtrlForgColor;
+        public static System.Drawing.Color mRibbonListCtrlBkgColor;
+        public static System.Drawing.Color mRibbonListCtrlBkgHoverColor;
+        public static System.Drawing.Color mRibbonListCtrlBkgSelectColor;
+        public static System.Drawing.Color mRibbonListCtrlBorderColor;
+        public static System.Drawing.Color mRibbonListCtrlBorderHoverColor;
+        public static System.Drawing.Color mRibbonListCtrlBorderSelectColor;
+        public static System.Drawing.Color mRibbonComboCtrForgColor;
+        public static System.Drawing.Color mRibbonComboCtrBkgColor;
+        public static System.Drawing.Color mRibbonComboCtrBkgHoverColor;
+        public static System.Drawing.Color mRibbonComboCtrBkgSelectColor;
+        public static System.Drawing.Color mRibbonComboCtrBorderColor;
+        public static System.Drawing.Color mRibbonComboCtrBorderHoverColor;
+        public static System.Drawing.Color mRibbonComboCtrBorderSelectColor;
+        public static System.Drawing.Color mRibbonComboItemForgColor;
+        public static System.Drawing.Color mRibbonComboItemBkgColor;
+        public static System.Drawing.Color mRibbonComboItemBkgHoverColor;
+        public static System.Drawing.Color mRibbonComboItemBkgSelectColor;
+        public static System.Drawing.Color mRibbonComboItemBorderColor;
+        public static System.Drawing.Color mRibbonComboItemBorderHoverColor;
+        public static System.Drawing.Color mRibbonComboItemBorderSelectColor;
+        public static System.Drawing.Color mRibbonEditCtrlForgColor;
+        public static System.Drawing.Color mRibbonEditCtrlBkgColor;
+        public static System.Drawing.Color mRibbonEditCtrlBkgHoverColor;
+        public static System.Drawing.Color mRibbonEditCtrlBkgSelectColor;
+        public static System.Drawing.Color mRibbonEditCtrlBorderColor;
+        public static System.Drawing.Color mRibbonEditCtrlBorderHoverColor;
+        public static System.Drawing.Color mRibbonEditCtrlBorderSelectColor;
+        public static System.Drawing.Color mRibbonTabCaptionForgColor;
+        public static System.Drawing.Color mRibbonTabCaptionForgSelectedColor;
+        public static System.Drawing.Color mRibbonTabCaptionBkgColor;
+        public static System.Drawing.Color mRibbonTabCaptionBkgHoverColor;
+        public static System.Drawing.Color mRibbonTabCaptionBkgSelectColor;
+        public static System.Drawing.Color mRibbonTabCaptionBorderColor;
+        public static System.Drawing.Color mRibbonTabCaptionBorderHoverColor;
+        public static System.Drawing.Color mRibbonTabCaptionBorderSelectColor;
+        public static System.Drawing.Color mRibbonTabPaneForgColor;
+        public static System.Drawing.Color mRibbonTabPaneBkgColor;
+        public static System.Drawing.Color mRibbonTabPaneBkgHoverColor;
+        public static System.Drawing.Color mRibbonTabPaneBkgSelectColor;
+        public static System.Drawing.Color mRibbonTabPaneBorderColor;
+        public static System.Drawing.Color mRibbonTabPaneBorderHoverColor;
+        public static System.Drawing.Color mRibbonTabPaneBorderSelectColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomForgColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBkgColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBkgHoverColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBkgSelectColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBorderColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBorderHoverColor;
+        public static System.Drawing.Color mRibbonTabColumnBottomBorderSelectColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnForgColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBkgColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBkgHoverColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBkgSelectColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBorderColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBorderHoverColor;
+        public static System.Drawing.Color mRibbonPaneIconBtnBorderSelectColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnForgColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBkgColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBkgHoverColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBkgSelectColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBorderColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBorderHoverColor;
+        public static System.Drawing.Color mRibbonTitleMinMaxBtnBorderSelectColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnForgColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBkgColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBkgHoverColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBkgSelectColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBorderColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBorderHoverColor;
+        public static System.Drawing.Color mRibbonTitleCloseBtnBorderSelectColor;
         public static System.Drawing.Color mRibbonMenuBkgColor;
-        public static System.Drawing.Color mRibbonMenuBorderBkgColor;
+        public static System.Drawing.Color mRibbonMenuBkgGrayColor;
         public static System.Drawing.Color mRibbonMenuForgColor;
         public static System.Drawing.Color mRibbonMenuSelectedBkgColor;
+        public static System.Drawing.Color mRibbonMenuSelectedForgColor;
+        public static System.Drawing.Color mRibbonMenuHoverHLBkgColor;
+        public static System.Drawing.Color mRibbonMenuHoverHLForgColor;
+        public static System.Drawing.Color mRibbonComboDropDownForgColor;
+        public static System.Drawing.Color mRibbonComboDropDownBkgColor;
+        public static System.Drawing.Color mRibbonComboDropDownBkgHoverColor;
+        public static System.Drawing.Color mRibbonComboDropDownBkgSelectColor;
+        public static System.Drawing.Color mRibbonComboDropDownBorderColor;
+        public static System.Drawing.Color mRibbonComboDropDownBorderHoverColor;
+        public static System.Drawing.Color mRibbonComboDropDownBorderSelectColor;
+        public static System.Drawing.Color mRibbonButtonBkgColor;
+        public static System.Drawing.Color mRibbonButtonForgColor;
+        public static System.Drawing.Color mRibbonButtonSelectedBkgColor;
+        public static System.Drawing.Color mRibbonButtonSelectedForgColor;
+        public static System.Drawing.Color mRibbonButtonHoverHLBkgColor;
+        public static System.Drawing.Color mRibbonButtonHoverHLForgColor;
+        public static System.Drawing.Color mRibbonMenuBorderBkgColor;
+        public static System.Drawing.Color mRibbonMenuBorderSelectedBkgColor;
+        public static System.Drawing.Color mRibbonMenuBorderHoverHLBkgColor;
+        public static System.Drawing.Color mRibbonButtonBorderBkgColor;
+        public static System.Drawing.Color mRibbonButtonBorderSelectedBkgColor;
+        public static System.Drawing.Color mRibbonButtonBorderHoverHLBkgColor;
+        public static System.Drawing.Color mRibbonApplicationButtonBkgColor;
+        public static System.Drawing.Color mRibbonApplicationButtonBorderBkgColor;
+        public static System.Drawing.Color mRibbonTextboxDisableBkgColor;
     }
 }
