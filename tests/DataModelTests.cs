@@ -169,6 +169,7 @@ namespace CuiEditor.Tests
             Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
             WSPop pop = Assert.IsType<WSPop>(ws.getWorkSpaceObject(menu));
             Assert.Equal("1", pop.Display);
+            Assert.Equal("File", pop.getData());
             pop.Display = "0";
             Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
             Assert.Single(ws.WSPopRoot.SubElements);

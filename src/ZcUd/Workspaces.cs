@@ -156,6 +156,16 @@ namespace ZcUd
             return string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b) || string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>The name of what a workspace entry shows, found in the loaded file of its menu group.</summary>
+        internal static object RefName(CuiObject entry, string group, Func<Database, CuiObject> find)
+        {
+            Database db = entry.Database;
+            if (db != null && db.DatabaseSetContext != null && !string.IsNullOrEmpty(group))
+                db = db.DatabaseSetContext.getDatabaseByName(group) ?? db;
+            CuiObject obj = db != null ? find(db) : null;
+            return obj != null ? obj.getData() : null;
+        }
+
         /// <summary>Takes the entries of a partial file's workspace, for that file's menu group.</summary>
         internal void MergeFrom(Workspace source, string groupName)
         {
@@ -239,6 +249,11 @@ namespace ZcUd
         public string pUID { get; set; }
 
         public string Display { get; set; }
+
+        public override object getData()
+        {
+            return Workspace.RefName(this, MenuGroup, db => db.PopMenuRoot.GetPopMenuByUID(pUID));
+        }
     }
 
     /// <summary>The toolbars of a workspace.</summary>
@@ -290,6 +305,11 @@ namespace ZcUd
         public int yval { get; set; }
 
         public int rows { get; set; }
+
+        public override object getData()
+        {
+            return Workspace.RefName(this, MenuGroup, db => db.ToolbarRoot.Toolbars.FirstOrDefault(t => t.UID == pUID));
+        }
     }
 
     /// <summary>The palettes of a workspace.</summary>
@@ -389,6 +409,11 @@ namespace ZcUd
             return index >= 0 && index < refs.Count ? refs[index] : null;
         }
 
+        public override object getData()
+        {
+            return Workspace.RefName(this, MenuGroup, db => db.RibbonRoot.GetTabSourceById(TabId, null));
+        }
+
         /// <summary>A new reference (as the live ribbon's tabs come back) is to a tab of its own database.</summary>
         public override void init()
         {
@@ -406,6 +431,12 @@ namespace ZcUd
         public string Show { get; set; } = "true";
 
         public eRibbonTabDisplay AttShow { get; set; }
+
+        public override object getData()
+        {
+            int dot = PanelId != null ? PanelId.LastIndexOf('.') : -1;
+            return Workspace.RefName(this, dot > 0 ? PanelId.Substring(0, dot) : null, db => db.GetRibbonPanelSource(PanelId, null));
+        }
     }
 
     /// <summary>The quick access toolbar a workspace shows.</summary>
@@ -440,6 +471,11 @@ namespace ZcUd
         public string MenuGroup { get; set; }
 
         public string ToolbarId { get; set; }
+
+        public override object getData()
+        {
+            return Workspace.RefName(this, MenuGroup, db => db.QuickAccessToolbarRoot.GetQuickAccessToolbarById(ToolbarId));
+        }
     }
 
     public class QuickAccessToolbarRoot : CuiObject, ICuiTreeNode

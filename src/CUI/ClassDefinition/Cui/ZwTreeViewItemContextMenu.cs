@@ -425,7 +425,7 @@ namespace SollaTro
             if (pObj.removeCuiObject(pObj2))
             {
                 if (mListBox != null)
-                    mListBox.Items.Remove(currentListBoxItem);
+                    mListBox.Items.Remove(currentObj);
 
                 ZwTreeViewItem parentNode = pObj.CuiObjectEntityNode as ZwTreeViewItem;
                 if (parentNode != null)
@@ -433,7 +433,7 @@ namespace SollaTro
                     parentNode.UpdateNode();
                 }
 
-                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.Quickpro_Wright_Accelerator, pObj, null);
+                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.UpdateAcceleratorData, pObj, null);
 
                 ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CommandSet_Update, pObj, null);
 

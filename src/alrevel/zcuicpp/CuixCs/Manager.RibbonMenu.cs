@@ -18,7 +18,10 @@ namespace SollaTro
         public object createRibbonMenu()
         {
             CuiRibbon ribbon = new CuiRibbon();
-            mCuiWS = new CuiWorkSpace { RibbonMenu = new ZwRibbonMenu("RibbonMenu", ribbon) };
+            ZwRibbonMenu menu = new ZwRibbonMenu("RibbonMenu", ribbon);
+            mCuiWS = new CuiWorkSpace { RibbonMenu = menu };
+            // the panel preview builds the controls that belong to the live ribbon only once it exists
+            UiCreator.sRibbonRootCtrl = menu;
             return ribbon;
         }
     }
