@@ -49,11 +49,7 @@ namespace ZcUd
             set { MenuGroupName = value; }
         }
 
-        [XmlIgnore]
-        public CuiObjectContainer MacroGroups
-        {
-            get { return Container("MacroGroups"); }
-        }
+        public CuiObjectContainer MacroGroups => Container("MacroGroups");
 
         public MenuMacro GetmMenuMarcoByMacroId(string macroId)
         {
@@ -96,11 +92,7 @@ namespace ZcUd
             set { MacroGroupName = value; }
         }
 
-        [XmlIgnore]
-        public CuiObjectContainer MenuMacros
-        {
-            get { return Container("MenuMacros"); }
-        }
+        public CuiObjectContainer MenuMacros => Container("MenuMacros");
 
         public MenuMacro GetMenuMacroById(string macroId)
         {
@@ -131,17 +123,9 @@ namespace ZcUd
     {
         public MenuMacro(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public Macro Macro
-        {
-            get { return Child<Macro>(); }
-        }
+        public Macro Macro => Child<Macro>();
 
-        [XmlIgnore]
-        public MacroGroup MacroGroup
-        {
-            get { return (Parent != null ? Parent.Parent : null) as MacroGroup; }
-        }
+        public MacroGroup MacroGroup => (Parent != null ? Parent.Parent : null) as MacroGroup;
 
         public bool isCustomMenuMacro { get; set; }
 
@@ -164,17 +148,9 @@ namespace ZcUd
             set { PropCommandName = value; }
         }
 
-        [XmlIgnore]
-        public string CommandMenuMacroID
-        {
-            get { return UID; }
-        }
+        public string CommandMenuMacroID => UID;
 
-        [XmlIgnore]
-        public string CommandSource
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string CommandSource => Database != null ? Database.MenuGroupName : null;
 
         [XmlIgnore, CuiDisplayName("ZcUd_PropSmallImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
         public string CmdSmallImage
@@ -190,23 +166,11 @@ namespace ZcUd
             set { Macro.LargeImage.LargeImageName = value; }
         }
 
-        [XmlIgnore]
-        public bool CmdIsSeparator
-        {
-            get { return false; }
-        }
+        public bool CmdIsSeparator => false;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
     }
 
     /// <summary>What a command runs and shows: the macro text, its kind and its images.</summary>
@@ -220,23 +184,11 @@ namespace ZcUd
 
         public string Tag { get; set; }
 
-        [XmlIgnore]
-        public Command Command
-        {
-            get { return Child<Command>(); }
-        }
+        public Command Command => Child<Command>();
 
-        [XmlIgnore]
-        public SmallImage SmallImage
-        {
-            get { return Child<SmallImage>(); }
-        }
+        public SmallImage SmallImage => Child<SmallImage>();
 
-        [XmlIgnore]
-        public LargeImage LargeImage
-        {
-            get { return Child<LargeImage>(); }
-        }
+        public LargeImage LargeImage => Child<LargeImage>();
     }
 
     public class Command : CuiObject
@@ -278,11 +230,7 @@ namespace ZcUd
     {
         public MenuItem(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public MacroRef MacroRef
-        {
-            get { return Child<MacroRef>(); }
-        }
+        public MacroRef MacroRef => Child<MacroRef>();
 
         string ICuiMacroUser.MacroId
         {

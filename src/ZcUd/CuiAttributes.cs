@@ -11,10 +11,7 @@ namespace ZcUd
     {
         public CuiDisplayNameAttribute(string id) : base(id) { }
 
-        public override string DisplayName
-        {
-            get { return DbResourceUtil.GetString(DisplayNameValue) ?? DisplayNameValue; }
-        }
+        public override string DisplayName => DbResourceUtil.GetString(DisplayNameValue) ?? DisplayNameValue;
     }
 
     /// <summary>A property's category in the property grid: the text of a string id (IDPC_...).</summary>

@@ -41,11 +41,7 @@ namespace ZcUd
             set { mDatabase = value; }
         }
 
-        [XmlIgnore]
-        public IDatabaseSet DatabaseSetContext
-        {
-            get { return Database != null ? Database.DatabaseSetContext : null; }
-        }
+        public IDatabaseSet DatabaseSetContext => Database != null ? Database.DatabaseSetContext : null;
 
         public string UID { get; set; }
 
@@ -53,11 +49,7 @@ namespace ZcUd
         public string Id { get; set; }
 
         /// <summary>The kind of the object, its class name; the tree and the previews pick icons and views by it.</summary>
-        [XmlIgnore]
-        public virtual string Name
-        {
-            get { return GetType().Name; }
-        }
+        public virtual string Name => GetType().Name;
 
         /// <summary>The name a user sees and edits.</summary>
         [CuiDisplayName("ZcUd_PropName_DisplayName")]
@@ -107,16 +99,9 @@ namespace ZcUd
         #endregion
 
         #region Children
-        [XmlIgnore]
-        public List<CuiObject> SubElements
-        {
-            get { return mSubElements; }
-        }
+        public List<CuiObject> SubElements => mSubElements;
 
-        public int ChildCount
-        {
-            get { return mSubElements.Count; }
-        }
+        public int ChildCount => mSubElements.Count;
 
         public void AddSubElement(CuiObject obj, int idx = -1)
         {
@@ -170,11 +155,7 @@ namespace ZcUd
         }
 
         /// <summary>The aliases of a pop menu, shortcut menu or command.</summary>
-        [XmlIgnore]
-        public CuiObjectContainer Aliass
-        {
-            get { return Container("Aliass"); }
-        }
+        public CuiObjectContainer Aliass => Container("Aliass");
 
         /// <summary>The nodes the tree shows under this one: by default every child that is a tree node.</summary>
         [XmlIgnore]
@@ -194,49 +175,21 @@ namespace ZcUd
             }
         }
 
-        [XmlIgnore]
-        public int SubNodeCount
-        {
-            get { return SubNodeList.Count; }
-        }
+        public int SubNodeCount => SubNodeList.Count;
 
-        [XmlIgnore]
-        public bool HasSubNode
-        {
-            get { return SubNodeCount > 0; }
-        }
+        public bool HasSubNode => SubNodeCount > 0;
 
-        [XmlIgnore]
-        public virtual bool PropertyGridVisible
-        {
-            get { return true; }
-        }
+        public virtual bool PropertyGridVisible => true;
         #endregion
 
         #region Editing rules
-        [XmlIgnore]
-        public virtual bool IsContainer
-        {
-            get { return false; }
-        }
+        public virtual bool IsContainer => false;
 
-        [XmlIgnore]
-        public virtual bool IsSupportCopyCmd
-        {
-            get { return false; }
-        }
+        public virtual bool IsSupportCopyCmd => false;
 
-        [XmlIgnore]
-        public virtual bool IsSupportRenameCmd
-        {
-            get { return false; }
-        }
+        public virtual bool IsSupportRenameCmd => false;
 
-        [XmlIgnore]
-        public virtual bool IsSupportWSCustom
-        {
-            get { return false; }
-        }
+        public virtual bool IsSupportWSCustom => false;
 
         /// <summary>The list that takes the children a user inserts; null when this object takes none.</summary>
         protected virtual CuiObject InsertTarget
@@ -525,11 +478,7 @@ namespace ZcUd
             return SubElements.GetEnumerator();
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         private CuiObject mViewOf;
 

@@ -125,10 +125,7 @@ namespace ZcUd
 
         public MenuGroup MenuGroup { get { return Root<MenuGroup>(); } }
 
-        public string MenuGroupName
-        {
-            get { return MenuGroup.MenuGroupName; }
-        }
+        public string MenuGroupName => MenuGroup.MenuGroupName;
 
         public PopMenuRoot PopMenuRoot { get { return Root<PopMenuRoot>(); } }
 
@@ -207,10 +204,7 @@ namespace ZcUd
         #endregion
 
         #region Workspaces
-        public IEnumerable<WorkspaceConfig> WorkspaceConfigs
-        {
-            get { return WorkspaceRoot.SubElements.OfType<WorkspaceConfig>(); }
-        }
+        public IEnumerable<WorkspaceConfig> WorkspaceConfigs => WorkspaceRoot.SubElements.OfType<WorkspaceConfig>();
 
         public Workspace GetWorkspace(string name)
         {
@@ -244,15 +238,9 @@ namespace ZcUd
         #endregion
 
         #region Partial CUIX files
-        public CuiObjectContainer PartialCuixs
-        {
-            get { return PartialCuixRoot.PartialMenuFiles; }
-        }
+        public CuiObjectContainer PartialCuixs => PartialCuixRoot.PartialMenuFiles;
 
-        public bool hasPartialCuix
-        {
-            get { return PartialCuixs.ChildCount > 0; }
-        }
+        public bool hasPartialCuix => PartialCuixs.ChildCount > 0;
 
         public bool PartialCuiMerged { get; set; }
 

@@ -33,11 +33,7 @@ namespace ZcUd
     {
         public PopMenuRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<PopMenu> PopMenus
-        {
-            get { return SubElements.OfType<PopMenu>(); }
-        }
+        public IEnumerable<PopMenu> PopMenus => SubElements.OfType<PopMenu>();
 
         public PopMenu GetPopMenuByUID(string uid)
         {
@@ -45,11 +41,7 @@ namespace ZcUd
         }
 
         /// <summary>Shortcut menus (those with an alias such as GRIPS or CMDEFAULT) and the menus of the menu bar.</summary>
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -62,11 +54,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     /// <summary>The menus that show when no drawing is open.</summary>
@@ -79,11 +67,7 @@ namespace ZcUd
     {
         public PopMenu(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public Name PopMenuName
-        {
-            get { return Child<Name>(); }
-        }
+        public Name PopMenuName => Child<Name>();
 
         [XmlIgnore]
         public override string PropName
@@ -92,39 +76,19 @@ namespace ZcUd
             set { PopMenuName.AbcText = value; }
         }
 
-        [XmlIgnore]
-        public string MGroupName
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string MGroupName => Database != null ? Database.MenuGroupName : null;
 
         public bool IsAcceleratorMenu { get; set; }
 
         public bool IsDocLessPopMenu { get; set; }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -156,42 +120,23 @@ namespace ZcUd
         }
     }
 
-    public class PopMenuItem : CuiObject, ICuiTreeNode, ICuiCommand
+    /// <summary>An item that calls a command through its MenuItem (a menu item, a toolbar button), or a separator.</summary>
+    public class MacroItemCuiObject : CuiObject, ICuiTreeNode, ICuiCommand
     {
-        public PopMenuItem(Database db) : base(db) { }
+        public MacroItemCuiObject(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public MenuItem MenuItem
-        {
-            get { return Child<MenuItem>(); }
-        }
+        public MenuItem MenuItem => Child<MenuItem>();
 
-        public bool IsSeparator { get; set; }
-
-        public bool IsDocLessPopMenuItem { get; set; }
+        private MenuMacro Macro => MenuItem.MacroRef.getMenuMacro();
 
         public override object getData()
         {
-            return IsSeparator ? "--" : PropName;
+            return CmdIsSeparator ? "--" : PropName;
         }
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return !IsSeparator; }
-        }
+        public override bool IsSupportCopyCmd => !CmdIsSeparator;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return !IsSeparator; }
-        }
-
-        #region ICuiCommand: the command the item calls
-        private MenuMacro Macro
-        {
-            get { return MenuItem.MacroRef.getMenuMacro(); }
-        }
+        public override bool IsSupportRenameCmd => !CmdIsSeparator;
 
         [XmlIgnore]
         public string CommandLocalName
@@ -200,17 +145,9 @@ namespace ZcUd
             set { PropName = value; }
         }
 
-        [XmlIgnore]
-        public string CommandMenuMacroID
-        {
-            get { return MenuItem.MacroRef.MenuMacroID; }
-        }
+        public string CommandMenuMacroID => MenuItem.MacroRef.MenuMacroID;
 
-        [XmlIgnore]
-        public string CommandSource
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string CommandSource => Database != null ? Database.MenuGroupName : null;
 
         [XmlIgnore]
         public string CmdSmallImage
@@ -226,12 +163,18 @@ namespace ZcUd
             set { if (Macro != null) Macro.CmdBigImage = value; }
         }
 
-        [XmlIgnore]
-        public bool CmdIsSeparator
-        {
-            get { return IsSeparator; }
-        }
-        #endregion
+        public virtual bool CmdIsSeparator => false;
+    }
+
+    public class PopMenuItem : MacroItemCuiObject
+    {
+        public PopMenuItem(Database db) : base(db) { }
+
+        public bool IsSeparator { get; set; }
+
+        public bool IsDocLessPopMenuItem { get; set; }
+
+        public override bool CmdIsSeparator => IsSeparator;
     }
 
     /// <summary>A sub menu: a reference to another menu of the same root, by UID.</summary>
@@ -259,17 +202,9 @@ namespace ZcUd
             get { PopMenu menu = getRefPopMenu(); return menu != null ? menu.SubNodeList : new List<ICuiTreeNode>(); }
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
         protected override CuiObject InsertTarget
         {
@@ -295,17 +230,9 @@ namespace ZcUd
     {
         public ToolbarRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<Toolbar> Toolbars
-        {
-            get { return SubElements.OfType<Toolbar>(); }
-        }
+        public IEnumerable<Toolbar> Toolbars => SubElements.OfType<Toolbar>();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -318,11 +245,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     public class Toolbar : CuiObject, ICuiTreeNode, ICuiToolBarPreview
@@ -342,35 +265,15 @@ namespace ZcUd
 
         public string ToolbarVisible { get; set; }
 
-        [XmlIgnore]
-        public string MGroupName
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string MGroupName => Database != null ? Database.MenuGroupName : null;
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -398,27 +301,11 @@ namespace ZcUd
     }
 
     /// <summary>A toolbar button: the command it calls, or a separator ("true").</summary>
-    public class ToolbarButton : CuiObject, ICuiTreeNode, ICuiCommand, ICuiToolBarPreview
+    public class ToolbarButton : MacroItemCuiObject, ICuiToolBarPreview
     {
         public ToolbarButton(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public MenuItem MenuItem
-        {
-            get { return Child<MenuItem>(); }
-        }
-
         public string IsSeparator { get; set; }
-
-        private bool Separator
-        {
-            get { return string.Equals(IsSeparator, "true", StringComparison.OrdinalIgnoreCase); }
-        }
-
-        private MenuMacro Macro
-        {
-            get { return MenuItem.MacroRef.getMenuMacro(); }
-        }
 
         /// <summary>The small image of the command the button calls.</summary>
         [XmlIgnore, CuiDisplayName("ZcUd_PropSmallImage_DisplayName"), CuiCategory("IDPC_IMAGE_NAME")]
@@ -428,61 +315,7 @@ namespace ZcUd
             set { CmdSmallImage = value; }
         }
 
-        public override object getData()
-        {
-            return Separator ? "--" : PropName;
-        }
-
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return !Separator; }
-        }
-
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return !Separator; }
-        }
-
-        [XmlIgnore]
-        public string CommandLocalName
-        {
-            get { return PropName; }
-            set { PropName = value; }
-        }
-
-        [XmlIgnore]
-        public string CommandMenuMacroID
-        {
-            get { return MenuItem.MacroRef.MenuMacroID; }
-        }
-
-        [XmlIgnore]
-        public string CommandSource
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
-
-        [XmlIgnore]
-        public string CmdSmallImage
-        {
-            get { return Macro != null ? Macro.CmdSmallImage : null; }
-            set { if (Macro != null) Macro.CmdSmallImage = value; }
-        }
-
-        [XmlIgnore]
-        public string CmdBigImage
-        {
-            get { return Macro != null ? Macro.CmdBigImage : null; }
-            set { if (Macro != null) Macro.CmdBigImage = value; }
-        }
-
-        [XmlIgnore]
-        public bool CmdIsSeparator
-        {
-            get { return Separator; }
-        }
+        public override bool CmdIsSeparator => string.Equals(IsSeparator, "true", StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>A flyout: a button that opens another toolbar.</summary>
@@ -499,17 +332,9 @@ namespace ZcUd
             return Database != null ? Database.ToolbarRoot.Toolbars.FirstOrDefault(t => t.UID == ToolbarId) : null;
         }
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
     }
 
     /// <summary>A control on a toolbar (layer list, colour list...), by its name.</summary>
@@ -525,17 +350,9 @@ namespace ZcUd
             return Control;
         }
 
-        [XmlIgnore]
-        public string ControlName
-        {
-            get { return Control; }
-        }
+        public string ControlName => Control;
 
-        [XmlIgnore]
-        public string ControlType
-        {
-            get { return "ToolbarControl"; }
-        }
+        public string ControlType => "ToolbarControl";
     }
 
     /// <summary>A toolbar control as the command list offers it.</summary>
@@ -592,29 +409,13 @@ namespace ZcUd
     {
         public AcceleratorRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public List<ICuiAccelerator> AccelerateKeys
-        {
-            get { return SubElements.OfType<ICuiAccelerator>().ToList(); }
-        }
+        public List<ICuiAccelerator> AccelerateKeys => SubElements.OfType<ICuiAccelerator>().ToList();
 
-        [XmlIgnore]
-        public eAcceleratorType TypeProp
-        {
-            get { return eAcceleratorType.None; }
-        }
+        public eAcceleratorType TypeProp => eAcceleratorType.None;
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return new List<ICuiTreeNode>(); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -634,17 +435,9 @@ namespace ZcUd
     {
         public AcceleratorMenuRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public List<ICuiAccelerator> AccelerateKeys
-        {
-            get { return Database != null ? Database.AcceleratorRoot.AccelerateKeys : new List<ICuiAccelerator>(); }
-        }
+        public List<ICuiAccelerator> AccelerateKeys => Database != null ? Database.AcceleratorRoot.AccelerateKeys : new List<ICuiAccelerator>();
 
-        [XmlIgnore]
-        public eAcceleratorType TypeProp
-        {
-            get { return eAcceleratorType.None; }
-        }
+        public eAcceleratorType TypeProp => eAcceleratorType.None;
     }
 
     /// <summary>The access keys part of the keyboard shortcuts node.</summary>
@@ -666,23 +459,11 @@ namespace ZcUd
 
         public eAcceleratorType Type { get; set; } = eAcceleratorType.ShortCut;
 
-        [XmlIgnore]
-        public Accelerator Accelerator
-        {
-            get { return Child<Accelerator>(); }
-        }
+        public Accelerator Accelerator => Child<Accelerator>();
 
-        [XmlIgnore]
-        public eAcceleratorType TypeProp
-        {
-            get { return Type; }
-        }
+        public eAcceleratorType TypeProp => Type;
 
-        [XmlIgnore]
-        public string MainKeyProp
-        {
-            get { return Accelerator.KeyCombo.ToString(); }
-        }
+        public string MainKeyProp => Accelerator.KeyCombo.ToString();
 
         [XmlIgnore]
         public string NameProp
@@ -690,20 +471,12 @@ namespace ZcUd
             get { MenuMacro macro = Accelerator.MenuItem.MacroRef.getMenuMacro(); return macro != null ? macro.PropCommandName : PropName; }
         }
 
-        [XmlIgnore]
-        public string SourceProp
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string SourceProp => Database != null ? Database.MenuGroupName : null;
 
         [XmlIgnore]
         public eAcceleratorStatus StatusProp { get; set; }
 
-        [XmlIgnore]
-        public ICuiAcceleratorCollection ParentObject
-        {
-            get { return Parent as ICuiAcceleratorCollection; }
-        }
+        public ICuiAcceleratorCollection ParentObject => Parent as ICuiAcceleratorCollection;
 
         public override object getData()
         {
@@ -716,17 +489,9 @@ namespace ZcUd
     {
         public Accelerator(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public KeyCombo KeyCombo
-        {
-            get { return Child<KeyCombo>(); }
-        }
+        public KeyCombo KeyCombo => Child<KeyCombo>();
 
-        [XmlIgnore]
-        public MenuItem MenuItem
-        {
-            get { return Child<MenuItem>(); }
-        }
+        public MenuItem MenuItem => Child<MenuItem>();
     }
 
     /// <summary>Modifier keys (accKeys, e.g. "CONTROL+SHIFT") and the key: a virtual key name or a character.</summary>
@@ -753,11 +518,7 @@ namespace ZcUd
     {
         public MouseButtonRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<ButtonGroup> ButtonGroups
-        {
-            get { return SubElements.OfType<ButtonGroup>(); }
-        }
+        public IEnumerable<ButtonGroup> ButtonGroups => SubElements.OfType<ButtonGroup>();
     }
 
     /// <summary>The buttons of one mouse-button alias (AUX1, ...).</summary>
@@ -774,17 +535,9 @@ namespace ZcUd
             set { PropAliasName = value; }
         }
 
-        [XmlIgnore]
-        public IEnumerable<ButtonItem> ButtonItems
-        {
-            get { return SubElements.OfType<ButtonItem>(); }
-        }
+        public IEnumerable<ButtonItem> ButtonItems => SubElements.OfType<ButtonItem>();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -803,11 +556,7 @@ namespace ZcUd
     {
         public ButtonItem(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public MenuItem MenuItem
-        {
-            get { return Child<MenuItem>(); }
-        }
+        public MenuItem MenuItem => Child<MenuItem>();
 
         /// <summary>A button that calls no command.</summary>
         public bool BlankLine { get; set; }
@@ -817,17 +566,9 @@ namespace ZcUd
     {
         public DoubleClickRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<DoubleClickAction> DoubleClickActions
-        {
-            get { return SubElements.OfType<DoubleClickAction>(); }
-        }
+        public IEnumerable<DoubleClickAction> DoubleClickActions => SubElements.OfType<DoubleClickAction>();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -848,23 +589,11 @@ namespace ZcUd
         [CuiDisplayName("ZcUd_PropObjectName_DisplayName")]
         public string DxfName { get; set; }
 
-        [XmlIgnore]
-        public MenuItem MenuItem
-        {
-            get { return Child<MenuItem>(); }
-        }
+        public MenuItem MenuItem => Child<MenuItem>();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
         protected override CuiObject InsertTarget
         {
@@ -891,11 +620,7 @@ namespace ZcUd
     {
         public LSPFiles(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<LSPFile> LISPFiles
-        {
-            get { return SubElements.OfType<LSPFile>(); }
-        }
+        public IEnumerable<LSPFile> LISPFiles => SubElements.OfType<LSPFile>();
     }
 
     public class LSPFile : CuiObject, ICuiTreeNode
@@ -917,11 +642,7 @@ namespace ZcUd
     {
         public QuickPropertiesRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return new List<ICuiTreeNode>(); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>();
     }
 
     /// <summary>The object types and properties rollover tooltips show.</summary>
@@ -929,11 +650,7 @@ namespace ZcUd
     {
         public RolloverTooltipRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return new List<ICuiTreeNode>(); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>();
     }
 
     /// <summary>One object type of the quick properties or rollover tooltips, with the properties shown for it.</summary>
@@ -945,11 +662,7 @@ namespace ZcUd
 
         public string SubtypeGUID { get; set; }
 
-        [XmlIgnore]
-        public Name TypeName
-        {
-            get { return Child<Name>(); }
-        }
+        public Name TypeName => Child<Name>();
 
         /// <summary>The properties shown, separated by ';'.</summary>
         public string Properties { get; set; }
@@ -959,11 +672,7 @@ namespace ZcUd
     {
         public PartialCuixRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public CuiObjectContainer PartialMenuFiles
-        {
-            get { return Container("PartialMenuFiles"); }
-        }
+        public CuiObjectContainer PartialMenuFiles => Container("PartialMenuFiles");
     }
 
     /// <summary>A partial .cuix the main file loads: its path, or its bare name when it is on the search path.</summary>

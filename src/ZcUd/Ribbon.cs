@@ -17,17 +17,9 @@ namespace ZcUd
     {
         public RibbonRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public RibbonTabSourceCollection RibbonTabSourceCollection
-        {
-            get { return Child<RibbonTabSourceCollection>(); }
-        }
+        public RibbonTabSourceCollection RibbonTabSourceCollection => Child<RibbonTabSourceCollection>();
 
-        [XmlIgnore]
-        public RibbonPanelSourceCollection RibbonPanelSourceCollection
-        {
-            get { return Child<RibbonPanelSourceCollection>(); }
-        }
+        public RibbonPanelSourceCollection RibbonPanelSourceCollection => Child<RibbonPanelSourceCollection>();
 
         /// <summary>A tab by its UID; tag, when given, is the live tab built from it.</summary>
         public RibbonTabSource GetTabSourceById(string id, object tag)
@@ -43,11 +35,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     public class RibbonTabSourceCollection : CuiObjectContainer, ICuiTreeNode
@@ -65,11 +53,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     public class RibbonPanelSourceCollection : CuiObjectContainer, ICuiTreeNode
@@ -137,34 +121,18 @@ namespace ZcUd
             set { Text = value; }
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
     }
 
     public class RibbonTabSource : RibbonSourceCuiObject
     {
         public RibbonTabSource(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public CuiObjectContainer RibbonPanelSourceReferences
-        {
-            get { return Container("RibbonPanelSourceReferences"); }
-        }
+        public CuiObjectContainer RibbonPanelSourceReferences => Container("RibbonPanelSourceReferences");
 
         /// <summary>Which of the references to panelId (counted from 0) the reference uid is.</summary>
         public int FindPanelIdIndexFromZero(string uid, string panelId)
@@ -180,11 +148,7 @@ namespace ZcUd
             return -1;
         }
 
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
 
         protected override CuiObject InsertTarget
         {
@@ -231,24 +195,12 @@ namespace ZcUd
         [XmlIgnore]
         public object DialogLauncherExternal { get; set; }
 
-        [XmlIgnore]
-        public DialogBoxLauncher DialogBoxLauncher
-        {
-            get { return SubElements.OfType<DialogBoxLauncher>().FirstOrDefault(); }
-        }
+        public DialogBoxLauncher DialogBoxLauncher => SubElements.OfType<DialogBoxLauncher>().FirstOrDefault();
 
         /// <summary>The rows of the panel (and its panel break and dialog launcher); what is added to it goes into the panel.</summary>
-        [XmlIgnore]
-        public CuiObjectContainer RibbonPanelSourceSubElements
-        {
-            get { return CuiObjectContainer.ViewOf(this); }
-        }
+        public CuiObjectContainer RibbonPanelSourceSubElements => CuiObjectContainer.ViewOf(this);
 
-        [XmlIgnore]
-        public List<CuiObject> Children
-        {
-            get { return SubElements; }
-        }
+        public List<CuiObject> Children => SubElements;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -282,11 +234,7 @@ namespace ZcUd
             }
         }
 
-        [XmlIgnore]
-        public RibbonPanelSource RibbonPanelSource
-        {
-            get { return RibbonPanelOf(this); }
-        }
+        public RibbonPanelSource RibbonPanelSource => RibbonPanelOf(this);
 
         internal static RibbonPanelSource RibbonPanelOf(CuiObject obj)
         {
@@ -301,11 +249,7 @@ namespace ZcUd
             return "Row";
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -328,11 +272,7 @@ namespace ZcUd
     {
         public RibbonRowPanel(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<RibbonRow> RibbonRows
-        {
-            get { return SubElements.OfType<RibbonRow>(); }
-        }
+        public IEnumerable<RibbonRow> RibbonRows => SubElements.OfType<RibbonRow>();
 
         /// <summary>The sub-panel source it shows, when it shows one.</summary>
         [XmlIgnore]
@@ -355,17 +295,9 @@ namespace ZcUd
 
         public string TopJustify { get; set; }
 
-        [XmlIgnore]
-        public RibbonPanelSource RibbonPanelSource
-        {
-            get { return RibbonRow.RibbonPanelOf(this); }
-        }
+        public RibbonPanelSource RibbonPanelSource => RibbonRow.RibbonPanelOf(this);
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -418,11 +350,7 @@ namespace ZcUd
         /// <summary>The Tag of the live tab, panel or item; never written.</summary>
         public object TagEx { get; set; }
 
-        [XmlIgnore]
-        public CuiObjectContainer RibbonSubPanelSourceSubElements
-        {
-            get { return Container("RibbonSubPanelSourceSubElements"); }
-        }
+        public CuiObjectContainer RibbonSubPanelSourceSubElements => Container("RibbonSubPanelSourceSubElements");
     }
 
     /// <summary>The break between the always-shown part of a panel and its slide-out part.</summary>
@@ -508,23 +436,11 @@ namespace ZcUd
             set { Text = value; }
         }
 
-        [XmlIgnore]
-        public RibbonPanelSource RibbonPanelSource
-        {
-            get { return RibbonRow.RibbonPanelOf(this); }
-        }
+        public RibbonPanelSource RibbonPanelSource => RibbonRow.RibbonPanelOf(this);
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
     }
 
     public class CommandItemCuiObject : ItemCuiObject
@@ -597,17 +513,9 @@ namespace ZcUd
             set { Text = value; }
         }
 
-        [XmlIgnore]
-        public string CommandMenuMacroID
-        {
-            get { return MenuMacroID; }
-        }
+        public string CommandMenuMacroID => MenuMacroID;
 
-        [XmlIgnore]
-        public string CommandSource
-        {
-            get { return Database != null ? Database.MenuGroupName : null; }
-        }
+        public string CommandSource => Database != null ? Database.MenuGroupName : null;
 
         [XmlIgnore]
         public string CmdSmallImage
@@ -623,11 +531,7 @@ namespace ZcUd
             set { if (MenuMacro != null) MenuMacro.CmdBigImage = value; }
         }
 
-        [XmlIgnore]
-        public bool CmdIsSeparator
-        {
-            get { return false; }
-        }
+        public bool CmdIsSeparator => false;
     }
 
     public class RibbonToggleButton : RibbonButton, ICuiMacroUser
@@ -675,23 +579,11 @@ namespace ZcUd
         [XmlIgnore]
         public CuiObject Current { get; set; }
 
-        [XmlIgnore]
-        public CuiObjectContainer RibboSplitButtonSubElements
-        {
-            get { return Container("RibboSplitButtonSubElements"); }
-        }
+        public CuiObjectContainer RibboSplitButtonSubElements => Container("RibboSplitButtonSubElements");
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return RibboSplitButtonSubElements.SubElements.OfType<ICuiTreeNode>().ToList(); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => RibboSplitButtonSubElements.SubElements.OfType<ICuiTreeNode>().ToList();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject InsertTarget
         {
@@ -738,17 +630,9 @@ namespace ZcUd
 
         public string LargeImage { get; set; }
 
-        [XmlIgnore]
-        public string ControlName
-        {
-            get { return Id; }
-        }
+        public string ControlName => Id;
 
-        [XmlIgnore]
-        public string ControlType
-        {
-            get { return "RibbonControl"; }
-        }
+        public string ControlType => "RibbonControl";
 
         public override object getData()
         {
@@ -776,11 +660,7 @@ namespace ZcUd
 
         public double MaxDropDownHeight { get; set; }
 
-        [XmlIgnore]
-        public CuiObjectContainer Items
-        {
-            get { return Container("Items"); }
-        }
+        public CuiObjectContainer Items => Container("Items");
     }
 
     public class RibbonCombo : RibbonList
@@ -791,11 +671,7 @@ namespace ZcUd
 
         public string EditableTex { get; set; }
 
-        [XmlIgnore]
-        public CuiObjectContainer MenuItems
-        {
-            get { return Container("MenuItems"); }
-        }
+        public CuiObjectContainer MenuItems => Container("MenuItems");
     }
 
     /// <summary>The contextual tab states of the ribbon.</summary>

@@ -98,11 +98,7 @@ namespace ZcUd
                 mNodes.Add(node);
         }
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return new List<ICuiTreeNode>(mNodes); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>(mNodes);
 
         /// <summary>The node shows the menu group name; renaming it renames the group.</summary>
         public override object getData()
@@ -119,18 +115,10 @@ namespace ZcUd
             Database.Modified = true;
         }
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     /// <summary>The "Partial Customization Files" node: one root node per loaded partial file.</summary>
@@ -151,11 +139,7 @@ namespace ZcUd
             mNodes.Remove(node);
         }
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return new List<ICuiTreeNode>(mNodes); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>(mNodes);
 
         public override object getData()
         {
@@ -163,11 +147,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
     #endregion
 

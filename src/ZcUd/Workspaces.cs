@@ -22,11 +22,7 @@ namespace ZcUd
     {
         public WorkspaceRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -44,11 +40,7 @@ namespace ZcUd
     {
         public WorkspaceConfig(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public Name WorkspaceName
-        {
-            get { return Child<Name>(); }
-        }
+        public Name WorkspaceName => Child<Name>();
 
         [XmlIgnore]
         public override string PropName
@@ -65,29 +57,13 @@ namespace ZcUd
         /// <summary>"true" for the default workspace.</summary>
         public string DefaultWorkspace { get; set; }
 
-        [XmlIgnore]
-        public Workspace Workspace
-        {
-            get { return Child<Workspace>(); }
-        }
+        public Workspace Workspace => Child<Workspace>();
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return Workspace.SubNodeList; }
-        }
+        public override List<ICuiTreeNode> SubNodeList => Workspace.SubNodeList;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
     }
 
     /// <summary>What a workspace shows: its quick access toolbar, ribbon tabs, toolbars, menus and palettes.</summary>
@@ -95,35 +71,15 @@ namespace ZcUd
     {
         public Workspace(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public WSQuickAccessToolbarRoot WSQuickAccessToolbarRoot
-        {
-            get { return Child<WSQuickAccessToolbarRoot>(); }
-        }
+        public WSQuickAccessToolbarRoot WSQuickAccessToolbarRoot => Child<WSQuickAccessToolbarRoot>();
 
-        [XmlIgnore]
-        public WSRibbonRoot RibbonRoot
-        {
-            get { return Child<WSRibbonRoot>(); }
-        }
+        public WSRibbonRoot RibbonRoot => Child<WSRibbonRoot>();
 
-        [XmlIgnore]
-        public WSToolBarRoot WSToolBarRoot
-        {
-            get { return Child<WSToolBarRoot>(); }
-        }
+        public WSToolBarRoot WSToolBarRoot => Child<WSToolBarRoot>();
 
-        [XmlIgnore]
-        public WSPopRoot WSPopRoot
-        {
-            get { return Child<WSPopRoot>(); }
-        }
+        public WSPopRoot WSPopRoot => Child<WSPopRoot>();
 
-        [XmlIgnore]
-        public WSESWRoot WSESWRoot
-        {
-            get { return Child<WSESWRoot>(); }
-        }
+        public WSESWRoot WSESWRoot => Child<WSESWRoot>();
 
         [XmlIgnore]
         public override List<ICuiTreeNode> SubNodeList
@@ -216,11 +172,7 @@ namespace ZcUd
             return SubElements.OfType<WSPop>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         /// <summary>A menu ticked into the workspace: shown again, or added.</summary>
         protected override CuiObject Accept(CuiObject obj)
@@ -266,11 +218,7 @@ namespace ZcUd
             return SubElements.OfType<WSToolBar>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -333,17 +281,9 @@ namespace ZcUd
     {
         public WSRibbonRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public CuiObjectContainer WSRibbonTabSourceReferences
-        {
-            get { return Container("WSRibbonTabSourceReferences"); }
-        }
+        public CuiObjectContainer WSRibbonTabSourceReferences => Container("WSRibbonTabSourceReferences");
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject InsertTarget
         {
@@ -396,11 +336,7 @@ namespace ZcUd
 
         public string Show { get; set; } = "true";
 
-        [XmlIgnore]
-        public CuiObjectContainer WSRibbonPanelSourceReferences
-        {
-            get { return Container("WSRibbonPanelSourceReferences"); }
-        }
+        public CuiObjectContainer WSRibbonPanelSourceReferences => Container("WSRibbonPanelSourceReferences");
 
         /// <summary>The reference to the panel panelId, taking the index-th of them (counted from 0) when the tab holds it more than once.</summary>
         public WSRibbonPanelSourceReference getWSRPanelSourRefByPanelIdAndIndex(string panelId, int index)
@@ -482,22 +418,14 @@ namespace ZcUd
     {
         public QuickAccessToolbarRoot(Database db) : base(db) { }
 
-        [XmlIgnore]
-        public IEnumerable<QuickAccessToolbar> QuickAccessToolbars
-        {
-            get { return SubElements.OfType<QuickAccessToolbar>(); }
-        }
+        public IEnumerable<QuickAccessToolbar> QuickAccessToolbars => SubElements.OfType<QuickAccessToolbar>();
 
         public QuickAccessToolbar GetQuickAccessToolbarById(string uid)
         {
             return QuickAccessToolbars.FirstOrDefault(q => q.UID == uid);
         }
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
         protected override CuiObject Accept(CuiObject obj)
         {
@@ -510,11 +438,7 @@ namespace ZcUd
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
     }
 
     /// <summary>A quick access toolbar: its items, and the items the host shows now (ForDisplay).</summary>
@@ -531,52 +455,24 @@ namespace ZcUd
             set { QuickAccessToolbarName = value; }
         }
 
-        [XmlIgnore]
-        public CuiObjectContainer QuickAccessToolbarStandardItems
-        {
-            get { return Container("QuickAccessToolbarStandardItems"); }
-        }
+        public CuiObjectContainer QuickAccessToolbarStandardItems => Container("QuickAccessToolbarStandardItems");
 
-        [XmlIgnore]
-        public CuiObjectContainer QuickAccessToolbarStandardItemsForDisplay
-        {
-            get { return Container("QuickAccessToolbarStandardItemsForDisplay"); }
-        }
+        public CuiObjectContainer QuickAccessToolbarStandardItemsForDisplay => Container("QuickAccessToolbarStandardItemsForDisplay");
 
         public CuiObject GetQuickAccessToolbarItemById(string uid)
         {
             return QuickAccessToolbarStandardItems.SubElements.FirstOrDefault(i => i.UID == uid);
         }
 
-        [XmlIgnore]
-        public override List<ICuiTreeNode> SubNodeList
-        {
-            get { return QuickAccessToolbarStandardItems.SubElements.OfType<ICuiTreeNode>().ToList(); }
-        }
+        public override List<ICuiTreeNode> SubNodeList => QuickAccessToolbarStandardItems.SubElements.OfType<ICuiTreeNode>().ToList();
 
-        [XmlIgnore]
-        public override bool IsContainer
-        {
-            get { return true; }
-        }
+        public override bool IsContainer => true;
 
-        [XmlIgnore]
-        public override bool IsSupportCopyCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportCopyCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportRenameCmd
-        {
-            get { return true; }
-        }
+        public override bool IsSupportRenameCmd => true;
 
-        [XmlIgnore]
-        public override bool IsSupportWSCustom
-        {
-            get { return true; }
-        }
+        public override bool IsSupportWSCustom => true;
 
         protected override CuiObject InsertTarget
         {
