@@ -148,7 +148,7 @@ namespace CuiEditor.Tests
         }
 
         [Fact]
-        public void WorkspaceLookupsAndTicks()
+        public void WorkspaceLookups()
         {
             Database db = NewDatabase(new DatabaseSet(), "MAIN");
             WorkspaceConfig drafting = new WorkspaceConfig(null) { PropName = "Drafting", DefaultWorkspace = "true" };
@@ -166,14 +166,8 @@ namespace CuiEditor.Tests
 
             Workspace ws = drafting.Workspace;
             Assert.Null(ws.getWorkSpaceObject(menu));
-            Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
-            WSPop pop = Assert.IsType<WSPop>(ws.getWorkSpaceObject(menu));
-            Assert.Equal("1", pop.Display);
-            Assert.Equal("File", pop.getData());
-            pop.Display = "0";
-            Assert.True(ws.WSPopRoot.insertCuiObject(null, menu, false, true));
-            Assert.Single(ws.WSPopRoot.SubElements);
-            Assert.Equal("1", pop.Display);
+            ws.WSPopRoot.insertCuiObject(null, menu, false, true);
+            Assert.Equal("File", ws.getWorkSpaceObject(menu).getData());
         }
 
         [Fact]

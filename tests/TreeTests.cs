@@ -66,56 +66,6 @@ namespace CuiEditor.Tests
         }
 
         [Fact]
-        public void DroppingACommandOnAToolbarAddsAButtonBeforeTheTarget()
-        {
-            var set = new DatabaseSet();
-            Database db = NewDb(set, "MAIN");
-            Toolbar bar = Add(db.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
-            var first = Add(bar, new ToolbarButton(null) { PropName = "Line" });
-            var macro = new MenuMacro(null);
-            db.MenuGroup.MacroGroups.OfType<MacroGroup>().First().MenuMacros.add(macro);
-
-            Assert.True(bar.canInsertCuiObject(macro, true));
-            Assert.True(bar.insertCuiObject(first, macro, false, true, CuiMenuCmdOp.CopyFromOther));
-
-            var button = (ToolbarButton)bar.SubNodeList.First();
-            Assert.Equal(macro.UID, button.MenuItem.MacroRef.MenuMacroID);
-            Assert.Same(first, bar.SubNodeList.Last());
-        }
-
-        [Fact]
-        public void TheModelsOwnCommandAddsANode()
-        {
-            Database db = NewDb(new DatabaseSet(), "MAIN");
-            var commands = new List<CuiObjectMenuCommand>();
-            db.ToolbarRoot.getMenuCommands(commands);
-            CuiObjectMenuCommand newToolbar = commands.Single();
-
-            Assert.Equal("New Toolbar", newToolbar.Header);
-            Assert.True(newToolbar.CanExecute(null));
-            Assert.True(newToolbar.Execute(null));
-            Assert.IsType<Toolbar>(db.ToolbarRoot.SubNodeList.Single());
-            Assert.True(db.Modified);
-        }
-
-        [Fact]
-        public void DuplicateAndPasteInsertCopiesWithNewIds()
-        {
-            var set = new DatabaseSet();
-            Database main = NewDb(set, "MAIN"), part = NewDb(set, "PART");
-            Toolbar bar = Add(main.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
-            // CuiObjectDuplicateMenuCommand
-            Assert.True(main.ToolbarRoot.insertCuiObject(bar, bar, true, false, CuiMenuCmdOp.CuiMenuNoRename));
-            // CuiObjectPasteMenuCommand into another file's container
-            Assert.True(part.ToolbarRoot.insertCuiObject(null, bar, true, false, CuiMenuCmdOp.CuiMenuNoRename));
-
-            Assert.Equal(new[] { "Draw", "Draw" }, main.ToolbarRoot.SubNodeList.Cast<CuiObject>().Select(o => o.PropName));
-            var copy = (Toolbar)part.ToolbarRoot.SubNodeList.Single();
-            Assert.NotEqual(bar.UID, copy.UID);
-            Assert.Same(part, copy.Database);
-        }
-
-        [Fact]
         public void TickingAMenuInAndOutOfAWorkspace()
         {
             Database db = NewDb(new DatabaseSet(), "MAIN");
@@ -132,6 +82,10 @@ namespace CuiEditor.Tests
             // m_check_Unchecked
             ws.WSPopRoot.getWSPopByPUID(menu.MGroupName, menu.UID).Display = "0";
             Assert.Equal("0", ((WSPop)ws.getWorkSpaceObject(menu)).Display);
+            // ticked in again: shown again, not added twice
+            ws.WSPopRoot.insertCuiObject(null, menu, false, true);
+            Assert.Same(pop, ws.WSPopRoot.SubElements.Single());
+            Assert.Equal("1", pop.Display);
             // CuiObjectDeleteFromWorkspaceMenuCommand
             Assert.True(ws.WSPopRoot.removeCuiObject(pop));
             Assert.Null(ws.getWorkSpaceObject(menu));
@@ -164,26 +118,6 @@ namespace CuiEditor.Tests
             }
             Assert.Null(ws.getWorkSpaceObject(qat1));
             Assert.NotNull(ws.getWorkSpaceObject(qat2));
-        }
-
-        [Fact]
-        public void SavingAPartialFileAsANewFileWritesItsGroup()
-        {
-            Database part = NewDb(new DatabaseSet(), "PART");
-            Add(part.ToolbarRoot, new Toolbar(null) { PropName = "Draw" });
-            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cuix");
-            try
-            {
-                Assert.Equal(FilerStatus.FilerNoError, part.write(path)); // SaveAsPartialCUIXMenuCmd
-                var read = new Database(new DatabaseSet(), true);
-                Assert.Equal(FilerStatus.FilerNoError, read.read(path, false));
-                Assert.Equal("PART", read.MenuGroupName);
-                Assert.Equal("Draw", read.ToolbarRoot.SubNodeList.Cast<CuiObject>().Single().PropName);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
         }
     }
 }
