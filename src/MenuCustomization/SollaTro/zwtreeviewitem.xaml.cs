@@ -2081,7 +2081,10 @@ namespace SollaTro
             ZwTreeViewItem item = new ZwTreeViewItem();
             item.IsReadOnly = pParent.IsReadOnly;
             pParent.Items.Add(item);
-            item.Init(pNode);
+            if (pParent.m_bIsWSTreeViewItem)
+                item.Init_WS(pNode);
+            else
+                item.Init(pNode);
         }
 
         
