@@ -169,7 +169,7 @@ namespace ZcUd
     }
 
     /// <summary>A panel of a tab, by its id ("group.uid").</summary>
-    public class RibbonPanelSourceReference : CuiObject, ICuiTreeNode
+    public class RibbonPanelSourceReference : CuiObject, ICuiTreeNode, ICuiPanelPreview
     {
         public RibbonPanelSourceReference(Database db) : base(db) { }
 
@@ -218,7 +218,7 @@ namespace ZcUd
     }
 
     /// <summary>A row of a panel, sub-panel or fold panel, holding the panel's items.</summary>
-    public class RibbonRow : CuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren
+    public class RibbonRow : CuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren, ICuiPanelPreview
     {
         public RibbonRow(Database db) : base(db) { }
 
@@ -380,7 +380,7 @@ namespace ZcUd
     }
 
     /// <summary>What every item of a panel holds, as the live ribbon item shows it.</summary>
-    public class ItemCuiObject : CuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren
+    public class ItemCuiObject : CuiObject, ICuiTreeNode, ICuiRibbonPanelSourceChildren, ICuiPanelPreview
     {
         public ItemCuiObject(Database db) : base(db) { }
 
