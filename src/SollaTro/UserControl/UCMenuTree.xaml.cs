@@ -136,6 +136,19 @@ namespace SollaTro
             TrMenus.BorderBrush = border_b;
         }
 
+        /// <summary>Ctrl+F opens the find dialog on the tree (its source 1).</summary>
+        protected override void OnPreviewKeyDown(System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == Key.F && Keyboard.Modifiers == ModifierKeys.Control)
+            {
+                ZwFrmSearch fs = new ZwFrmSearch();
+                fs.SetSource(1);
+                fs.ShowDialog();
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
         private void btnSave_Trans_Click(object sender, RoutedEventArgs e)
         {
 
