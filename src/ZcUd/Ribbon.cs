@@ -223,16 +223,7 @@ namespace ZcUd
         public RibbonRow(Database db) : base(db) { }
 
         [XmlIgnore]
-        public CuiObjectContainer RibbonRowSubElements
-        {
-            get
-            {
-                CuiObjectContainer list = new CuiObjectContainer();
-                foreach (CuiObject obj in SubElements)
-                    list.add(obj);
-                return list;
-            }
-        }
+        public CuiObjectContainer RibbonRowSubElements => CuiObjectContainer.ViewOf(this);
 
         public RibbonPanelSource RibbonPanelSource => RibbonPanelOf(this);
 
@@ -322,16 +313,7 @@ namespace ZcUd
         public string MaxSize { get; set; }
 
         [XmlIgnore]
-        public CuiObjectContainer RibboFoldPanelSubElements
-        {
-            get
-            {
-                CuiObjectContainer list = new CuiObjectContainer();
-                foreach (CuiObject obj in SubElements)
-                    list.add(obj);
-                return list;
-            }
-        }
+        public CuiObjectContainer RibboFoldPanelSubElements => CuiObjectContainer.ViewOf(this);
 
         protected override CuiObject Accept(CuiObject obj)
         {
