@@ -125,15 +125,15 @@ namespace ZcUd
         /// <summary>Takes the entries of a partial file's workspace, for that file's menu group.</summary>
         internal void MergeFrom(Workspace source, string groupName)
         {
-            foreach (WSPop pop in source.WSPopRoot.SubElements.OfType<WSPop>())
+            WSEntryRoot[] sources = { source.WSPopRoot, source.WSToolBarRoot };
+            WSEntryRoot[] roots = { WSPopRoot, WSToolBarRoot };
+            for (int i = 0; i < roots.Length; i++)
             {
-                if (WSPopRoot.getWSPopByPUID(groupName, pop.pUID) == null)
-                    WSPopRoot.AddSubElement(new WSPop(null) { MenuGroup = groupName, pUID = pop.pUID, Display = pop.Display });
-            }
-            foreach (WSToolBar tb in source.WSToolBarRoot.SubElements.OfType<WSToolBar>())
-            {
-                if (WSToolBarRoot.getWSToolBarByPUID(groupName, tb.pUID) == null)
-                    WSToolBarRoot.AddSubElement(new WSToolBar(null) { MenuGroup = groupName, pUID = tb.pUID, Display = tb.Display });
+                foreach (WSEntry entry in sources[i].SubElements.OfType<WSEntry>())
+                {
+                    if (roots[i].FindEntry(groupName, entry.pUID) == null)
+                        roots[i].AddSubElement(roots[i].NewEntry(groupName, entry.pUID, entry.Display));
+                }
             }
             foreach (WSRibbonTabSourceReference tab in source.RibbonRoot.WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>())
             {
@@ -149,10 +149,11 @@ namespace ZcUd
         /// <summary>Drops the entries of a menu group (an unloaded partial file).</summary>
         internal void RemoveGroup(string groupName)
         {
-            foreach (WSPop pop in WSPopRoot.SubElements.OfType<WSPop>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
-                WSPopRoot.RemoveSubElement(pop);
-            foreach (WSToolBar tb in WSToolBarRoot.SubElements.OfType<WSToolBar>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
-                WSToolBarRoot.RemoveSubElement(tb);
+            foreach (WSEntryRoot root in new WSEntryRoot[] { WSPopRoot, WSToolBarRoot })
+            {
+                foreach (WSEntry entry in root.SubElements.OfType<WSEntry>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
+                    root.RemoveSubElement(entry);
+            }
             CuiObjectContainer tabs = RibbonRoot.WSRibbonTabSourceReferences;
             foreach (WSRibbonTabSourceReference tab in tabs.OfType<WSRibbonTabSourceReference>().Where(p => string.Equals(p.MenuGroup, groupName, StringComparison.OrdinalIgnoreCase)).ToList())
                 tabs.RemoveSubElement(tab);
@@ -162,45 +163,73 @@ namespace ZcUd
         }
     }
 
-    /// <summary>The menus of a workspace.</summary>
-    public class WSPopRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    /// <summary>The menus or toolbars of a workspace: one entry for each one it shows or hides, by group and UID.</summary>
+    public abstract class WSEntryRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
     {
-        public WSPopRoot(Database db) : base(db) { }
+        protected WSEntryRoot(Database db) : base(db) { }
 
-        public WSPop getWSPopByPUID(string menuGroup, string uid)
+        /// <summary>Whether obj is of the kind this root lists (a menu, a toolbar).</summary>
+        protected abstract bool Lists(CuiObject obj);
+
+        internal abstract WSEntry NewEntry(string menuGroup, string uid, string display);
+
+        internal WSEntry FindEntry(string menuGroup, string uid)
         {
-            return SubElements.OfType<WSPop>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
+            return SubElements.OfType<WSEntry>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
         }
 
         public override bool IsContainer => true;
 
-        /// <summary>A menu ticked into the workspace: shown again, or added.</summary>
+        /// <summary>A menu or toolbar ticked into the workspace: shown again, or added.</summary>
         protected override CuiObject Accept(CuiObject obj)
         {
-            return obj is PopMenu ? new WSPop(null) { MenuGroup = obj.Database != null ? obj.Database.MenuGroupName : null, pUID = obj.UID, Display = "1" } : null;
+            return Lists(obj) ? NewEntry(obj.Database != null ? obj.Database.MenuGroupName : null, obj.UID, "1") : null;
         }
 
         public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
         {
-            WSPop pop = obj is PopMenu && obj.Database != null ? getWSPopByPUID(obj.Database.MenuGroupName, obj.UID) : null;
-            if (pop == null)
+            WSEntry entry = Lists(obj) && obj.Database != null ? FindEntry(obj.Database.MenuGroupName, obj.UID) : null;
+            if (entry == null)
                 return base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
-            pop.Display = "1";
+            entry.Display = "1";
             ChangeModifiedRev(true);
             return true;
         }
     }
 
-    /// <summary>A menu of a workspace: its group and UID, and whether it shows ("1") or not ("0").</summary>
-    public class WSPop : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    /// <summary>A menu or toolbar of a workspace: its group and UID, and whether it shows ("1") or not ("0").</summary>
+    public abstract class WSEntry : CuiObject, ICuiTreeNode, ICuiWSTreeNode
     {
-        public WSPop(Database db) : base(db) { }
+        protected WSEntry(Database db) : base(db) { }
 
         public string MenuGroup { get; set; }
 
         public string pUID { get; set; }
 
         public string Display { get; set; }
+    }
+
+    /// <summary>The menus of a workspace.</summary>
+    public class WSPopRoot : WSEntryRoot
+    {
+        public WSPopRoot(Database db) : base(db) { }
+
+        public WSPop getWSPopByPUID(string menuGroup, string uid)
+        {
+            return (WSPop)FindEntry(menuGroup, uid);
+        }
+
+        protected override bool Lists(CuiObject obj) => obj is PopMenu;
+
+        internal override WSEntry NewEntry(string menuGroup, string uid, string display)
+        {
+            return new WSPop(null) { MenuGroup = menuGroup, pUID = uid, Display = display };
+        }
+    }
+
+    public class WSPop : WSEntry
+    {
+        public WSPop(Database db) : base(db) { }
 
         public override object getData()
         {
@@ -209,42 +238,26 @@ namespace ZcUd
     }
 
     /// <summary>The toolbars of a workspace.</summary>
-    public class WSToolBarRoot : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    public class WSToolBarRoot : WSEntryRoot
     {
         public WSToolBarRoot(Database db) : base(db) { }
 
         public WSToolBar getWSToolBarByPUID(string menuGroup, string uid)
         {
-            return SubElements.OfType<WSToolBar>().FirstOrDefault(p => p.pUID == uid && Workspace.SameGroup(p.MenuGroup, menuGroup));
+            return (WSToolBar)FindEntry(menuGroup, uid);
         }
 
-        public override bool IsContainer => true;
+        protected override bool Lists(CuiObject obj) => obj is Toolbar;
 
-        protected override CuiObject Accept(CuiObject obj)
+        internal override WSEntry NewEntry(string menuGroup, string uid, string display)
         {
-            return obj is Toolbar ? new WSToolBar(null) { MenuGroup = obj.Database != null ? obj.Database.MenuGroupName : null, pUID = obj.UID, Display = "1" } : null;
-        }
-
-        public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
-        {
-            WSToolBar tb = obj is Toolbar && obj.Database != null ? getWSToolBarByPUID(obj.Database.MenuGroupName, obj.UID) : null;
-            if (tb == null)
-                return base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
-            tb.Display = "1";
-            ChangeModifiedRev(true);
-            return true;
+            return new WSToolBar(null) { MenuGroup = menuGroup, pUID = uid, Display = display };
         }
     }
 
-    public class WSToolBar : CuiObject, ICuiTreeNode, ICuiWSTreeNode
+    public class WSToolBar : WSEntry
     {
         public WSToolBar(Database db) : base(db) { }
-
-        public string MenuGroup { get; set; }
-
-        public string pUID { get; set; }
-
-        public string Display { get; set; }
 
         public string ToolbarOrient { get; set; }
 
