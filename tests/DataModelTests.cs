@@ -9,11 +9,13 @@ namespace CuiEditor.Tests
 {
     public class DataModelTests
     {
-        private static Database NewDatabase(DatabaseSet set, string name)
+        /// <summary>A new file of the set, named name, not yet changed.</summary>
+        internal static Database NewDatabase(DatabaseSet set, string name)
         {
             bool exists;
             Database db = set.createDatabase(name, out exists);
             db.MenuGroup.MenuGroupName = name;
+            db.Modified = false;
             return db;
         }
 

@@ -10,15 +10,6 @@ namespace CuiEditor.Tests
     /// <summary>The data steps the CUI tree's jobs take in the model.</summary>
     public class TreeTests
     {
-        private static Database NewDb(DatabaseSet set, string name)
-        {
-            bool exists;
-            Database db = set.createDatabase(name, out exists);
-            db.MenuGroup.MenuGroupName = name;
-            db.Modified = false;
-            return db;
-        }
-
         private static T Add<T>(CuiObject owner, T obj) where T : CuiObject
         {
             Assert.True(owner.insertCuiObject(null, obj, false, false));
@@ -29,7 +20,7 @@ namespace CuiEditor.Tests
         public void TreeOfAllFilesListsTheRootsAndThePartialFiles()
         {
             var set = new DatabaseSet();
-            Database main = NewDb(set, "MAIN"), part = NewDb(set, "PART");
+            Database main = DataModelTests.NewDatabase(set, "MAIN"), part = DataModelTests.NewDatabase(set, "PART");
             // UCMenuTree.GetTreeNode for all files
             var root = new CUIRootNode(main, true);
             var partials = new CUIPartialNode(main);
@@ -51,8 +42,8 @@ namespace CuiEditor.Tests
         public void RenamingTheRootRenamesTheMenuGroupAndReKeysTheSet()
         {
             var set = new DatabaseSet();
-            Database main = NewDb(set, "MAIN");
-            NewDb(set, "PART");
+            Database main = DataModelTests.NewDatabase(set, "MAIN");
+            DataModelTests.NewDatabase(set, "PART");
             var root = new CUIRootNode(main, true);
 
             Assert.True(set.NamedDicts.ContainsKey("part")); // IsLegalName refuses a group name in use
@@ -68,7 +59,7 @@ namespace CuiEditor.Tests
         [Fact]
         public void TickingAMenuInAndOutOfAWorkspace()
         {
-            Database db = NewDb(new DatabaseSet(), "MAIN");
+            Database db = DataModelTests.NewDatabase(new DatabaseSet(), "MAIN");
             var config = Add(db.WorkspaceRoot, new WorkspaceConfig(null) { PropName = "Drafting" });
             PopMenu menu = Add(db.PopMenuRoot, new PopMenu(null) { PropName = "File" });
             Workspace ws = db.GetWorkspace("Drafting");
@@ -94,7 +85,7 @@ namespace CuiEditor.Tests
         [Fact]
         public void TickingATabAndAQuickAccessToolbar()
         {
-            Database db = NewDb(new DatabaseSet(), "MAIN");
+            Database db = DataModelTests.NewDatabase(new DatabaseSet(), "MAIN");
             Add(db.WorkspaceRoot, new WorkspaceConfig(null) { PropName = "Drafting" });
             Workspace ws = db.GetWorkspace("Drafting");
             RibbonTabSource tab = Add(db.RibbonRoot.RibbonTabSourceCollection, new RibbonTabSource(null) { Text = "Home" });
