@@ -15,12 +15,9 @@ namespace SollaTro
         /// <summary>The root element of the host's live ribbon, when there is one; the elements bound to it are made only then.</summary>
         public static IWPFElement sRibbonRootCtrl;
 
-        /// <summary>The files the panels come from.</summary>
-        private readonly object mDatabaseSetContext;
-
+        /// <summary>databaseSetContext: the files the panels come from; each panel reaches its own file through its data.</summary>
         public UiCreator(object databaseSetContext)
         {
-            mDatabaseSetContext = databaseSetContext;
         }
 
         public IRibbonElementFactory ControlFactory { get; set; }
