@@ -34,15 +34,14 @@ namespace SollaTro
             return (mCuiCommand != null) && mCuiCommand.CanExecute(parameter);
         }
 
-        /// <summary>Runs the command on the tree item it was opened on; a command of the data that changed it refreshes that item.</summary>
+        /// <summary>Runs the command on the tree item it was opened on; a command that changed the data enables Apply, and one of the data refreshes that item.</summary>
         public void Execute(object parameter)
         {
-            if (mCuiCommand == null || !mCuiCommand.Execute(parameter) || !mbCmdFromDB)
-                return;
             ZwTreeViewItem node = parameter as ZwTreeViewItem;
-            if (node == null)
+            if (mCuiCommand == null || !mCuiCommand.Execute(parameter) || node == null)
                 return;
-            node.UpdateNode();
+            if (mbCmdFromDB)
+                node.UpdateNode();
             ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.WM_MODIFYDATA, node.Tag, null);
         }
     }
