@@ -182,6 +182,7 @@ namespace SollaTro
 			m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_PROPERTY_NEW_DATARESET);
 			m_MsgCenter.SubscribeMsg(this, MsgType.WM_UPDATEPROPERTY);
 			m_MsgCenter.SubscribeMsg(this, MsgType.CUIMSG_NEWITEM_SELECTED);
+			m_MsgCenter.SubscribeMsg(this, MsgType.CUIMSG_UPDATE_CUSCOMMAND);
 
 		}
 
@@ -194,6 +195,7 @@ namespace SollaTro
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_PROPERTY_NEW_DATARESET);
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_UPDATEPROPERTY);
 			m_MsgCenter.UnSubscribeMsg(this, MsgType.CUIMSG_NEWITEM_SELECTED);
+			m_MsgCenter.UnSubscribeMsg(this, MsgType.CUIMSG_UPDATE_CUSCOMMAND);
 		}
 
 		private ZwRibbonBase.CWpfMessageCenter m_MsgCenter = ZwWpfHelp.m_MsgCenter;
@@ -258,6 +260,9 @@ namespace SollaTro
 					{
 						PropertyGrid.SelectedObject = wParam;
 					}
+					break;
+				case MsgType.CUIMSG_UPDATE_CUSCOMMAND:
+					PropertyGrid.Refresh();
 					break;
 				case MsgType.ID_MSG_NEW_MENU_SEP_CREATED:
 				case MsgType.ID_MSG_NEW_POPUP_CREATED:

@@ -312,6 +312,7 @@ namespace SollaTro
 
                         CmbCuiFile.SelectedIndex = CmbCuiFile.Items.Count - 2;
                         SendMessage(null, null, MsgType.MSG_CUR_CUIX_TYPE_CHANGED, EditDatabaseSet.FirstDatabase.MenuGroup, null);
+                        SendMessage(null, null, MsgType.WM_MODIFYDATA, EditDatabaseSet.FirstDatabase.MenuGroup, null);
 
                         return true;
                     }

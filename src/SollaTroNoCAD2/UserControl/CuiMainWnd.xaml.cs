@@ -60,6 +60,9 @@ namespace SollaTro
             BtnApply.IsEnabled = false;
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiPropertyValueChange);
             m_MsgCenter.SubscribeMsg(this, MsgType.WM_MODIFYDATA);
+            m_MsgCenter.SubscribeMsg(this, MsgType.ID_MSG_UPDATE_MENU_PREVIEW);
+            m_MsgCenter.SubscribeMsg(this, MsgType.CUIMSG_UPDATE_CUSCOMMAND);
+            m_MsgCenter.SubscribeMsg(this, MsgType.CommandSet_Update);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiChangePropertyGridObject);
             m_MsgCenter.SubscribeMsg(this, MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile);
             BtnOK.Content = CuiResourceUtil.GetString("ID_CUI3555");
@@ -175,6 +178,9 @@ namespace SollaTro
         {
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiPropertyValueChange);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.WM_MODIFYDATA);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.ID_MSG_UPDATE_MENU_PREVIEW);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.CUIMSG_UPDATE_CUSCOMMAND);
+            m_MsgCenter.UnSubscribeMsg(this, MsgType.CommandSet_Update);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiChangePropertyGridObject);
             m_MsgCenter.UnSubscribeMsg(this, MsgType.MSG_ID_CuiRetCuiObjectFromCUIFile);
             quickProperty.UnInit();
@@ -910,6 +916,9 @@ namespace SollaTro
             {
                 case MsgType.MSG_ID_CuiPropertyValueChange:
                 case MsgType.WM_MODIFYDATA:
+                case MsgType.ID_MSG_UPDATE_MENU_PREVIEW:
+                case MsgType.CUIMSG_UPDATE_CUSCOMMAND:
+                case MsgType.CommandSet_Update:
                     BtnApply.IsEnabled = true;
                     Saved = false;
                     if (wParam != null && wParam is CuiObject)

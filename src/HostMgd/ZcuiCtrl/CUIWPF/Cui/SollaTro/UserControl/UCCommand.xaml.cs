@@ -274,6 +274,7 @@ namespace SollaTro
             m_MsgCenter.SubscribeMsg ( this , MsgType.CUIMSG_CUIMAINWND_PREDELETE_TREENODE );
             m_MsgCenter.SubscribeMsg ( this , MsgType.WM_ECHO_CURRENT_ITEM );
             m_MsgCenter.SubscribeMsg ( this , MsgType.MSG_CUX_SORT_TYPE_TO_LIST );
+            m_MsgCenter.SubscribeMsg ( this , MsgType.MSG_CUR_CUIX_TYPE_CHANGED );
             m_MsgCenter.SubscribeMsg ( this , MsgType.MSG_UTILES_CUIX_PART_LOAD );
             m_MsgCenter.SubscribeMsg ( this , MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE );
 
@@ -345,6 +346,7 @@ namespace SollaTro
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.CUIMSG_CUIMAINWND_PREDELETE_TREENODE );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.WM_ECHO_CURRENT_ITEM );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.MSG_CUX_SORT_TYPE_TO_LIST );
+            m_MsgCenter.UnSubscribeMsg ( this , MsgType.MSG_CUR_CUIX_TYPE_CHANGED );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.MSG_UTILES_CUIX_PART_LOAD );
             m_MsgCenter.UnSubscribeMsg ( this , MsgType.ID_MSG_UPDATEMENU_COMMAND_POPUPRANDSMALLIMAGE );
 
@@ -1518,6 +1520,11 @@ namespace SollaTro
                         else
                             ResetCUIData ( sGroupName , false );
                     }
+                    break;
+
+                // 加载或卸载了局部CUIX：按原来的菜单组（一组或全部）重新加载
+                case MsgType.MSG_CUR_CUIX_TYPE_CHANGED:
+                    ResetCUIData ( msCurrentMenuGroup , mDicCmdGroup.Count > 1 );
                     break;
 
                 case MsgType.CUIMSG_TABSELCHANGED: // 进入指令自定义的选项卡
