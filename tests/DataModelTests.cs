@@ -173,6 +173,28 @@ namespace CuiEditor.Tests
         }
 
         [Fact]
+        public void UntickingTheMenusRootHidesEachMenuOfTheWorkspace()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            WorkspaceConfig config = new WorkspaceConfig(null) { PropName = "Drafting" };
+            db.WorkspaceRoot.AddSubElement(config);
+            WSPopRoot root = config.Workspace.WSPopRoot;
+            PopMenu[] menus = { new PopMenu(null), new PopMenu(null) };
+            foreach (PopMenu menu in menus)
+            {
+                db.PopMenuRoot.AddSubElement(menu);
+                root.insertCuiObject(null, menu, false, true);
+            }
+            db.Modified = false;
+
+            foreach (PopMenu menu in menus)
+                Assert.True(root.removeCuiObject(menu));
+            Assert.All(root.SubElements.OfType<WSPop>(), p => Assert.Equal("0", p.Display));
+            Assert.True(db.Modified);
+            Assert.False(config.Workspace.WSToolBarRoot.removeCuiObject(menus[0]));
+        }
+
+        [Fact]
         public void TheDataCommandsOfANodeAddWhatTheySay()
         {
             Database db = NewDatabase(new DatabaseSet(), "MAIN");

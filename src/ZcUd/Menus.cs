@@ -63,7 +63,7 @@ namespace ZcUd
         public PopMenuRoot_Documentless(Database db) : base(db) { }
     }
 
-    public class PopMenu : CuiObject, ICuiTreeNode, ICuiInformation
+    public class PopMenu : CuiObject, ICuiTreeNode
     {
         public PopMenu(Database db) : base(db) { }
 
@@ -643,6 +643,9 @@ namespace ZcUd
         public QuickPropertiesRoot(Database db) : base(db) { }
 
         public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>();
+
+        /// <summary>Shows its own pane, not the property grid.</summary>
+        public override bool PropertyGridVisible => false;
     }
 
     /// <summary>The object types and properties rollover tooltips show.</summary>
@@ -651,6 +654,9 @@ namespace ZcUd
         public RolloverTooltipRoot(Database db) : base(db) { }
 
         public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>();
+
+        /// <summary>Shows its own pane, not the property grid.</summary>
+        public override bool PropertyGridVisible => false;
     }
 
     /// <summary>One object type of the quick properties or rollover tooltips, with the properties shown for it.</summary>

@@ -100,6 +100,9 @@ namespace ZcUd
 
         public override List<ICuiTreeNode> SubNodeList => new List<ICuiTreeNode>(mNodes);
 
+        /// <summary>Shows the information pane, not the property grid.</summary>
+        public override bool PropertyGridVisible => false;
+
         /// <summary>The node shows the menu group name; renaming it renames the group.</summary>
         public override object getData()
         {

@@ -188,10 +188,22 @@ namespace ZcUd
 
         public override bool insertCuiObject(object target, CuiObject obj, bool bClone, bool bInsertBefore, CuiMenuCmdOp op)
         {
+            return Show(obj, "1") || base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
+        }
+
+        /// <summary>A menu or toolbar ticked out of the workspace: its entry is kept, not shown. An entry itself is removed.</summary>
+        public override bool removeCuiObject(CuiObject obj)
+        {
+            return Show(obj, "0") || base.removeCuiObject(obj);
+        }
+
+        /// <summary>Sets whether the entry of a menu or toolbar this root lists is shown ("1") or not ("0"); false when it has none.</summary>
+        private bool Show(CuiObject obj, string display)
+        {
             WSEntry entry = Lists(obj) && obj.Database != null ? FindEntry(obj.Database.MenuGroupName, obj.UID) : null;
             if (entry == null)
-                return base.insertCuiObject(target, obj, bClone, bInsertBefore, op);
-            entry.Display = "1";
+                return false;
+            entry.Display = display;
             ChangeModifiedRev(true);
             return true;
         }

@@ -1348,7 +1348,7 @@ namespace SollaTro
                 }
             }
 
-            if (pCuiObject is QuickPropertiesRoot)
+            if (pCuiObject is QuickPropertiesRoot || pCuiObject is RolloverTooltipRoot)
             {
                 RestoreDefaultSettingsContextMenu();
             }
@@ -1770,7 +1770,7 @@ namespace SollaTro
         private void ZwTreeViewItem_WS_Selected(object sender, RoutedEventArgs e)
         {
             #region
-            m_MsgCenter.SendMessage(this, null, MsgType.WM_RIBBONMGR_WS_SELECT, Tag, null);
+            m_MsgCenter.SendMessage(this, null, MsgType.MSGTYPE_WPF_TREENOTIFY, Tag, null);
             #endregion
             e.Handled = true;
         }

@@ -55,6 +55,7 @@ namespace SollaTro
             ID_MainTree.SelectedNodeChangeEvent += ID_MainTree_SelectedNodeChangeEvent;
             ID_Command.SelectedNodeChangeEvent += ID_Command_SelectedNodeChangeEvent;
             accelerator.SelectedNodeChangeEvent += ID_Accelerator_SelectedNodeChangeEvent;
+            WSTree.SelectedNodeChangeEvent += WSTree_SelectedNodeChangeEvent;
             ID_MainTree.Focus();
             this.Focus();
             BtnApply.IsEnabled = false;
@@ -333,6 +334,13 @@ namespace SollaTro
             Grid.SetRow(accelerator, 0);
             Grid.SetRowSpan(accelerator, 2);
             Grid.SetRow(property, 2);
+        }
+
+        /// <summary>An entry selected in the workspace contents shows in the property grid, below the workspace contents.</summary>
+        private void WSTree_SelectedNodeChangeEvent(object sender, ZwRibbonBase.ZwWpfEventArgs e)
+        {
+            if (e.Data != null)
+                property.PropertyGrid.SelectedObject = e.Data;
         }
 
         private void ID_Command_SelectedNodeChangeEvent(object sender, ZwRibbonBase.ZwWpfEventArgs e)
