@@ -301,6 +301,15 @@ namespace ZwSoft.ZwCAD.Internal.PropertyInspector
             get { return mClassProperties; }
         }
 
+        private static readonly Dictionary<string, List<KeyValuePair<string, string>>> mClassSubtypes =
+            new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The subtypes of each class (as the 3D solid's): (subtype id, subtype name).</summary>
+        public static IDictionary<string, List<KeyValuePair<string, string>>> ClassSubtypes
+        {
+            get { return mClassSubtypes; }
+        }
+
         public static bool GetProperties(ObjectId id, QuickPropertyObjectInfo info)
         {
             if (id.IsNull || info == null)
@@ -324,10 +333,18 @@ namespace ZwSoft.ZwCAD.Internal.PropertyInspector
             return objectClass == null || mVetoedClasses.Contains(objectClass.Name);
         }
 
-        /// <summary>No subtypes are registered in the stand-in: the collections stay as they are.</summary>
+        /// <summary>Adds the ids and names of the subtypes registered for the class; false when it has none.</summary>
         public static bool GetSubtypes(RXClass objectClass, StringCollection subtypeClasses, StringCollection subtypeNames)
         {
-            return false;
+            List<KeyValuePair<string, string>> subtypes;
+            if (objectClass == null || !mClassSubtypes.TryGetValue(objectClass.Name, out subtypes) || subtypes.Count == 0)
+                return false;
+            foreach (KeyValuePair<string, string> subtype in subtypes)
+            {
+                subtypeClasses.Add(subtype.Key);
+                subtypeNames.Add(subtype.Value);
+            }
+            return true;
         }
 
         public static string GetDisplayName(ObjectId id)

@@ -137,6 +137,26 @@ namespace CuiEditor.Tests
         }
 
         [Fact]
+        public void ImagesLoadedFromFilesAreWrittenIntoTheCuix()
+        {
+            DatabaseSet set = new DatabaseSet();
+            Database db = NewDatabase(set, "MAIN");
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string[] picked = { Path.Combine(dir, "a.bmp"), Path.Combine(dir, "b.ico") };
+            foreach (string file in picked)
+                File.WriteAllText(file, file);
+            db.addImageFiles(picked);
+            string path = Path.Combine(dir, "main.cuix");
+            Assert.Equal(FilerStatus.eOk, db.write(path));
+            Database read = new Database(set, true);
+            Assert.Equal(FilerStatus.eOk, read.read(path, false));
+            Assert.Equal(new[] { "a.bmp", "b.ico" }, read.DictImagePathMap.Keys.OrderBy(k => k));
+            Assert.Equal(picked[1], File.ReadAllText(read.DictImagePathMap["b.ico"]));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
         public void RemoveTakesAChildOutAndMarksTheFileChanged()
         {
             Database db = NewDatabase(new DatabaseSet(), "MAIN");

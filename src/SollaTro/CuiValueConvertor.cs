@@ -491,6 +491,7 @@ namespace SollaTro
                 { EnumContextMenu.CMD_LISTBAR_LIST_RENAME, "ID_CUI3423" },
                 { EnumContextMenu.CMD_LISTBAR_ITEM_COPY, "ID_CUI3111" },
                 { EnumContextMenu.CMD_LISTBAR_ITEM_DUPLICATE, "ID_CUI3420" },
+                { EnumContextMenu.CMD_LIST_LOADFROMFILE, "IDS_CUI_IMAGES_LOADFROMFILE" },
         };
 
     }

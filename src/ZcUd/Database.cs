@@ -99,6 +99,13 @@ namespace ZcUd
             get { return mDictImagePathMap; }
         }
 
+        /// <summary>Adds image files to the file's images under their file names; write packs them with it.</summary>
+        public void addImageFiles(IEnumerable<string> files)
+        {
+            foreach (string file in files)
+                mDictImagePathMap[Path.GetFileName(file)] = file;
+        }
+
         public bool Modified { get; set; }
 
         public Version MainVersion { get; set; }
@@ -362,8 +369,7 @@ namespace ZcUd
                 return FilerStatus.eXmlException;
             }
             mDictImagePathMap.Clear();
-            foreach (string file in Directory.GetFiles(dir).Where(f => !f.EndsWith(".cui", StringComparison.OrdinalIgnoreCase)))
-                mDictImagePathMap[Path.GetFileName(file)] = file;
+            addImageFiles(Directory.GetFiles(dir).Where(f => !f.EndsWith(".cui", StringComparison.OrdinalIgnoreCase)));
             CuixTempPath = dir;
             CuixFilePathName = path;
             Modified = false;

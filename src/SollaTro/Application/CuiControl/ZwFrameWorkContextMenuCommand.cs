@@ -50,7 +50,13 @@ namespace SollaTro
             dlg.AutoUpgradeEnabled = true;
             dlg.Multiselect = true;
             dlg.AddExtension = true;
-            dlg.ShowDialog();
+            UCImages images = m_obj as UCImages;
+            if (dlg.ShowDialog() != DialogResult.OK || images == null || images.EditDatabaseSet == null || images.EditDatabaseSet.FirstDatabase == null)
+                return;
+            ZcUd.Database db = images.EditDatabaseSet.FirstDatabase;
+            db.addImageFiles(dlg.FileNames);
+            images.LoadFileImage();
+            m_MsgCenter.SendMessage(null, null, MsgType.WM_MODIFYDATA, db.MenuGroup, null);
         }
     }
 }

@@ -135,7 +135,7 @@ namespace SollaTro
                 UCToolBarButton bsbtn = new UCToolBarButton();
                 bsbtn.objData = element;
                 ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.kMsgLoadSmallImage, null, element);
-                bsbtn.ImageSource = ZwWpfHelp.G_TempImage as ImageSource;
+                bsbtn.ImageSource = element is ToolbarFlyout ? element.Database.getImageSouce(strSmallImageFile, new System.Drawing.Size(16, 16)) : ZwWpfHelp.G_TempImage as ImageSource;
                 bsbtn.Click += toolBarButton_Click;
                 bsbtn.PreviewMouseLeftButtonDown += previewMouseLeftButtonDown;
                 bsbtn.PreviewMouseMove += toolBarButton_PreviewMouseMove;

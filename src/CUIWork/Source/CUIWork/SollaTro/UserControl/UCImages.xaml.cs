@@ -70,6 +70,11 @@ namespace SollaTro
             this.labName.Content = CuiResourceUtil.GetString("ID_CUI3462") + ":";
             BtnOut.Click += BtnOut_Click;
             this.MouseLeftButtonDown += UCImages_MouseLeftButtonDown;
+            System.Windows.Controls.MenuItem loadItem = new System.Windows.Controls.MenuItem();
+            loadItem.Header = CuiResourceUtil.GetString(CuiUCHelp.G_CmdString_Map[EnumContextMenu.CMD_LIST_LOADFROMFILE]);
+            loadItem.Command = new ZwFrameWorkContextMenuCommand(this, EnumContextMenu.CMD_LIST_LOADFROMFILE);
+            this.ContextMenu = new ContextMenu();
+            this.ContextMenu.Items.Add(loadItem);
 
             updateStyle();
         }
@@ -264,7 +269,7 @@ namespace SollaTro
             return true;
         }
 
-        private void LoadFileImage()
+        internal void LoadFileImage()
         {
             if (EditDatabaseSet == null || EditDatabaseSet.NamedDicts == null)
             {
@@ -281,7 +286,7 @@ namespace SollaTro
                         string tmpCuiPath = cuiData.CuixTempPath;
                         if (Directory.Exists(tmpCuiPath))
                         {
-                            string[] files = Directory.GetFiles(tmpCuiPath);
+                            var files = cuiData.DictImagePathMap.Values;
                             foreach (var f in files)
                             {
                                 if (f != null)
