@@ -49,6 +49,7 @@ namespace CuiEditor.Tests
             ICuiControl layer = CuiControlElement.GetToolbarCtrlElem().First(c => c.ControlName == "LayerControl");
 
             Assert.NotSame(layer, CuiControlElement.GetToolbarCtrlElem().First(c => c.ControlName == "LayerControl"));
+            Assert.Equal("LayerControl", ((ToolbarControl)layer).CommandLocalName);
             Assert.True(new Toolbar(null).canInsertCuiObject((CuiObject)layer, true));
         }
     }

@@ -150,6 +150,51 @@ namespace CuiEditor.Tests
         }
 
         [Fact]
+        public void DeleteTakesAnItemOutOfItsListAndRootsAndFixedListsOfferNone()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            RibbonTabSource tab = new RibbonTabSource(null);
+            db.RibbonRoot.RibbonTabSourceCollection.add(tab);
+            tab.insertCuiObject(null, new RibbonPanelSource(null), false, false);
+            List<CuiObjectMenuCommand> commands = new List<CuiObjectMenuCommand>();
+            db.ToolbarRoot.getMenuCommands(commands);
+            db.RibbonRoot.RibbonTabSourceCollection.getMenuCommands(commands);
+            Assert.DoesNotContain(commands, c => c.Header == "Delete");
+
+            commands.Clear();
+            tab.RibbonPanelSourceReferences.SubElements.Single().getMenuCommands(commands);
+            Assert.Equal("Delete", commands.Single().Header);
+            Assert.True(commands.Single().Execute(null));
+            Assert.Empty(tab.RibbonPanelSourceReferences.SubElements);
+        }
+
+        [Fact]
+        public void ACommandDroppedOnADialogBoxLauncherIsTheOneItCallsAndNamesIt()
+        {
+            DialogBoxLauncher launcher = new DialogBoxLauncher(null);
+            Assert.Equal("<Panel Dialog Box Launcher>", launcher.getData());
+            MenuMacro macro = NewCommand(NewDatabase(new DatabaseSet(), "MAIN"), "Options");
+
+            Assert.True(launcher.insertCuiObject(null, macro, false, false));
+            Assert.Equal(macro.UID, launcher.CommandID);
+            Assert.Equal("Options", launcher.getData());
+        }
+
+        [Fact]
+        public void ANewTopLevelMenuGetsTheNextFreePopAlias()
+        {
+            Database db = NewDatabase(new DatabaseSet(), "MAIN");
+            PopMenu file = new PopMenu(null);
+            file.Aliass.add(new Alias(null) { Value = "POP1" });
+            db.PopMenuRoot.AddSubElement(file);
+            List<CuiObjectMenuCommand> commands = new List<CuiObjectMenuCommand>();
+            db.PopMenuRoot.getMenuCommands(commands);
+
+            Assert.True(commands.Single().Execute(null));
+            Assert.Equal("POP2", db.PopMenuRoot.PopMenus.Last().Aliass.OfType<Alias>().Single().Value);
+        }
+
+        [Fact]
         public void WorkspaceLookups()
         {
             Database db = NewDatabase(new DatabaseSet(), "MAIN");
@@ -187,7 +232,7 @@ namespace CuiEditor.Tests
 
             commands.Clear();
             panel.getMenuCommands(commands);
-            Assert.Equal(new[] { "New Row", "New Sub-Panel", "New Fold Panel" }, commands.Select(c => c.Header));
+            Assert.Equal(new[] { "New Row", "New Sub-Panel", "New Fold Panel", "Delete" }, commands.Select(c => c.Header));
             Assert.True(commands[2].Execute(null));
             RibbonFoldPanel fold = Assert.IsType<RibbonFoldPanel>(panel.SubElements.Last().SubElements.Single());
             Assert.IsType<RibbonRow>(fold.SubElements.Single());

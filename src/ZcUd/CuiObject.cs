@@ -286,8 +286,12 @@ namespace ZcUd
                 obj.RenewUIDs();
         }
 
+        /// <summary>The commands the data offers on the node's context menu: here a Delete, for an object in a list a user edits
+        /// (not a root, nor a fixed part of the file).</summary>
         public virtual void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
+            if (Parent != null && Parent.IsContainer)
+                commands.Add(new DeleteCuiObjectMenuCmd(this));
         }
 
         /// <summary>Marks the data of this object changed, so that the file is written at the next save.</summary>

@@ -50,7 +50,18 @@ namespace ZcUd
 
         public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
-            commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewMenu", () => new PopMenu(null) { PropName = "Menu" }));
+            commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewMenu", () => NewMenu()));
+        }
+
+        /// <summary>A new top-level menu, with the next free alias POPn.</summary>
+        private PopMenu NewMenu()
+        {
+            PopMenu menu = new PopMenu(null) { PropName = "Menu" };
+            int n = 1;
+            while (PopMenus.Any(m => m.Aliass.OfType<Alias>().Any(a => a.Value == "POP" + n)))
+                n++;
+            menu.Aliass.add(new Alias(null) { Value = "POP" + n });
+            return menu;
         }
 
         /// <summary>Stays shown when a workspace is customized: its items can be ticked in or out.</summary>
@@ -110,6 +121,7 @@ namespace ZcUd
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewSubMenu", () => new PopMenuRef(null) { pUID = NewSubMenu().UID }));
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewSeparator", () => new PopMenuItem(null) { IsSeparator = true }));
+            base.getMenuCommands(commands);
         }
 
         private PopMenu NewSubMenu()
@@ -297,6 +309,7 @@ namespace ZcUd
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewFlyout", () => new ToolbarFlyout(null) { PropName = "Flyout" }));
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewSeparator", () => new ToolbarButton(null) { IsSeparator = "true" }));
+            base.getMenuCommands(commands);
         }
     }
 
@@ -351,6 +364,9 @@ namespace ZcUd
         }
 
         public string ControlName => Control;
+
+        /// <summary>The name the command list shows.</summary>
+        public string CommandLocalName => Control;
 
         public string ControlType => "ToolbarControl";
     }
@@ -581,26 +597,17 @@ namespace ZcUd
         }
     }
 
-    /// <summary>What double-clicking an object of one DXF kind runs.</summary>
-    public class DoubleClickAction : CuiObject, ICuiTreeNode
+    /// <summary>An item that runs one command (a double click action, a panel's dialog box launcher).</summary>
+    public abstract class CommandCallerCuiObject : CuiObject, ICuiTreeNode
     {
-        public DoubleClickAction(Database db) : base(db) { }
+        protected CommandCallerCuiObject(Database db) : base(db) { }
 
-        [CuiDisplayName("ZcUd_PropObjectName_DisplayName")]
-        public string DxfName { get; set; }
-
-        public MenuItem MenuItem => Child<MenuItem>();
+        /// <summary>Makes macro the command the item runs.</summary>
+        protected abstract void SetCommand(CuiObject macro);
 
         public override bool IsContainer => true;
 
-        public override bool IsSupportRenameCmd => true;
-
-        protected override CuiObject InsertTarget
-        {
-            get { return MenuItem; }
-        }
-
-        /// <summary>A command dropped on the action becomes the command it runs.</summary>
+        /// <summary>A command dropped on the item becomes the command it runs.</summary>
         protected override CuiObject Accept(CuiObject obj)
         {
             return obj is MenuMacro ? obj : null;
@@ -610,9 +617,32 @@ namespace ZcUd
         {
             if (!canInsertCuiObject(obj, false))
                 return false;
-            MenuItem.MacroRef.MenuMacroID = obj.UID;
+            SetCommand(obj);
             ChangeModifiedRev(true);
             return true;
+        }
+    }
+
+    /// <summary>What double-clicking an object of one DXF kind runs.</summary>
+    public class DoubleClickAction : CommandCallerCuiObject
+    {
+        public DoubleClickAction(Database db) : base(db) { }
+
+        [CuiDisplayName("ZcUd_PropObjectName_DisplayName")]
+        public string DxfName { get; set; }
+
+        public MenuItem MenuItem => Child<MenuItem>();
+
+        public override bool IsSupportRenameCmd => true;
+
+        protected override CuiObject InsertTarget
+        {
+            get { return MenuItem; }
+        }
+
+        protected override void SetCommand(CuiObject macro)
+        {
+            MenuItem.MacroRef.MenuMacroID = macro.UID;
         }
     }
 

@@ -214,6 +214,7 @@ namespace ZcUd
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewRow", () => new RibbonRow(null)));
             commands.Add(new NewSubPanelMenuCmd(this));
             commands.Add(new NewFoldPanelMenuCmd(this));
+            base.getMenuCommands(commands);
         }
     }
 
@@ -255,6 +256,7 @@ namespace ZcUd
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewSeparator", () => new RibbonSeparator(null) { SeparatorStyle = "Line" }));
             commands.Add(new NewSubPanelMenuCmd(this));
             commands.Add(new NewFoldPanelMenuCmd(this));
+            base.getMenuCommands(commands);
         }
     }
 
@@ -298,6 +300,7 @@ namespace ZcUd
         public override void getMenuCommands(List<CuiObjectMenuCommand> commands)
         {
             commands.Add(new NewCuiObjectMenuCmd(this, "ZcUd_Cmd_NewRow", () => new RibbonRow(null)));
+            base.getMenuCommands(commands);
         }
     }
 
@@ -347,9 +350,16 @@ namespace ZcUd
     }
 
     /// <summary>The command the small arrow at the bottom of a panel runs.</summary>
-    public class DialogBoxLauncher : CuiObject, ICuiTreeNode, ICuiMacroUser
+    public class DialogBoxLauncher : CommandCallerCuiObject, ICuiMacroUser
     {
         public DialogBoxLauncher(Database db) : base(db) { }
+
+        /// <summary>Runs macro, and is named after it as the items that call a command are.</summary>
+        protected override void SetCommand(CuiObject macro)
+        {
+            CommandID = macro.UID;
+            PropName = macro.PropName;
+        }
 
         public string CommandID { get; set; }
 
@@ -613,6 +623,9 @@ namespace ZcUd
         public string LargeImage { get; set; }
 
         public string ControlName => Id;
+
+        /// <summary>The name the command list shows.</summary>
+        public string CommandLocalName => Id;
 
         public string ControlType => "RibbonControl";
 

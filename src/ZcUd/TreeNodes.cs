@@ -190,6 +190,23 @@ namespace ZcUd
         }
     }
 
+    /// <summary>Takes an object out of its parent.</summary>
+    public class DeleteCuiObjectMenuCmd : CuiObjectMenuCommand
+    {
+        private readonly CuiObject mObj;
+
+        public DeleteCuiObjectMenuCmd(CuiObject obj)
+        {
+            mObj = obj;
+            Header = DbResourceUtil.GetString("ID_CUI3424");
+        }
+
+        public override bool Execute(object parameter)
+        {
+            return mObj.Parent.removeCuiObject(mObj);
+        }
+    }
+
     /// <summary>Adds a sub-panel (a row panel with one row) to a row, or in a new row to a panel.</summary>
     public class NewSubPanelMenuCmd : NewCuiObjectMenuCmd
     {

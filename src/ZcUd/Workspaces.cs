@@ -455,7 +455,7 @@ namespace ZcUd
     }
 
     /// <summary>A quick access toolbar: its items, and the items the host shows now (ForDisplay).</summary>
-    public class QuickAccessToolbar : CuiObject, ICuiTreeNode, ICuiToolBarPreview
+    public class QuickAccessToolbar : CuiObject, ICuiTreeNode
     {
         public QuickAccessToolbar(Database db) : base(db) { }
 

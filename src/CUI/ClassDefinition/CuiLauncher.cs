@@ -47,7 +47,7 @@ namespace SollaTro
         {
             mhWndParent = hWndParent;
             init();
-            m_MsgCenter.PostMessage(null, null, MsgType.TestMsg, "CUI", commandtype);
+            m_MsgCenter.PostMessage(null, this, MsgType.TestMsg, "CUI", commandtype);
 
         }
 

@@ -1359,7 +1359,10 @@ namespace SollaTro
 
             foreach (var item in features)
             {
-                ZwTreeViewItemContextMenuCommand pCommand = new ZwTreeViewItemContextMenuCommand(item, true);
+                //the data's Delete takes the node away: the item of its parent is refreshed, not its own
+                ZwTreeViewItemContextMenuCommand pCommand = item is DeleteCuiObjectMenuCmd
+                    ? new ZwTreeViewItemContextMenuCommand(new CuiObjectDeleteFromWorkspaceMenuCommand(item), false)
+                    : new ZwTreeViewItemContextMenuCommand(item, true);
                 MenuItem menuItem = new MenuItem();
                 menuItem.CommandParameter = this;
                 menuItem.Command = pCommand;

@@ -650,10 +650,19 @@ namespace SollaTro
     /// </summary>
     public class CuiObjectDeleteFromWorkspaceMenuCommand : CuiDlgMenuCmdBase
     {
+        private readonly CuiObjectMenuCommand mDelete;
+
         public CuiObjectDeleteFromWorkspaceMenuCommand()
             : base(EnumContextMenu.Cmd_Delete_FromWorkspace)
         {
 
+        }
+
+        /// <summary>Deletes by the data's own Delete command instead of taking the node out of the workspace.</summary>
+        public CuiObjectDeleteFromWorkspaceMenuCommand(CuiObjectMenuCommand delete)
+            : this()
+        {
+            mDelete = delete;
         }
         public override bool CanExecute(object parameter)
         {
@@ -690,7 +699,7 @@ namespace SollaTro
                 needselectedCuiEntity = needselectednode.Tag as CuiObject;
             }
 
-            if (parentCuiEntity.removeCuiObject(currentCuiEntity))
+            if (mDelete != null ? mDelete.Execute(parameter) : parentCuiEntity.removeCuiObject(currentCuiEntity))
             {
                 //需要 强制刷新对话框
                 parentNode.UpdateNode();
