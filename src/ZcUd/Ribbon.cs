@@ -342,11 +342,6 @@ namespace ZcUd
     public class RibbonPanelBreak : CuiObject, ICuiTreeNode
     {
         public RibbonPanelBreak(Database db) : base(db) { }
-
-        public override object getData()
-        {
-            return "<Panel Dialog Box Launcher>";
-        }
     }
 
     /// <summary>The command the small arrow at the bottom of a panel runs.</summary>
