@@ -186,6 +186,26 @@ namespace CuiEditor.Tests
             Assert.Equal("Delete", commands.Single().Header);
             Assert.True(commands.Single().Execute(null));
             Assert.Empty(tab.RibbonPanelSourceReferences.SubElements);
+
+            // a menu of a partial file, shown as a sub-menu there and in a workspace of the main file
+            Database part = NewDatabase(db.DatabaseSetContext as DatabaseSet, "PART");
+            PopMenu file = new PopMenu(null) { PropName = "File" };
+            part.PopMenuRoot.AddSubElement(file);
+            commands.Clear();
+            file.getMenuCommands(commands);
+            Assert.True(commands.First().Execute(null)); // New Sub-menu
+            PopMenu sub = part.PopMenuRoot.PopMenus.Last();
+            WorkspaceConfig config = new WorkspaceConfig(null) { PropName = "Drafting" };
+            db.WorkspaceRoot.AddSubElement(config);
+            config.Workspace.WSPopRoot.insertCuiObject(null, sub, false, true);
+            db.Modified = false;
+
+            commands.Clear();
+            sub.getMenuCommands(commands);
+            Assert.True(commands.Last().Execute(null));
+            Assert.Empty(file.SubElements.OfType<PopMenuRef>());
+            Assert.Empty(config.Workspace.WSPopRoot.SubElements);
+            Assert.True(db.Modified);
         }
 
         [Fact]

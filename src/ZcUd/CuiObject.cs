@@ -86,6 +86,12 @@ namespace ZcUd
             return PropName ?? DbResourceUtil.GetString(string.Format("ZcUd_{0}", Name));
         }
 
+        /// <summary>The object this entry (a sub-menu, a workspace entry, a panel reference) points at and takes its name from; null for any other object.</summary>
+        internal virtual CuiObject getRefObject()
+        {
+            return null;
+        }
+
         public virtual void setData(object data)
         {
             PropName = data as string;
@@ -277,6 +283,15 @@ namespace ZcUd
         public bool isBrother(CuiObject obj)
         {
             return obj != null && obj != this && obj.Parent != null && obj.Parent == Parent;
+        }
+
+        /// <summary>This object and every object below it.</summary>
+        internal List<CuiObject> SelfAndBelow()
+        {
+            List<CuiObject> list = new List<CuiObject> { this };
+            foreach (CuiObject obj in mSubElements)
+                list.AddRange(obj.SelfAndBelow());
+            return list;
         }
 
         internal void RenewUIDs()

@@ -42,6 +42,8 @@ namespace ZcUd
         Database getDatabaseByName(string name);
 
         Database FirstDatabase { get; }
+
+        IEnumerable<Database> Databases { get; }
     }
 
     /// <summary>The plug-in's side that the host calls (SollaTro.Manager).</summary>
@@ -186,6 +188,12 @@ namespace ZcUd
         #endregion
 
         #region Look-ups
+        /// <summary>The entries of this file (sub-menus, workspace entries, panel references) that point at obj.</summary>
+        internal IEnumerable<CuiObject> EntriesOf(CuiObject obj)
+        {
+            return mRoots.ToList().SelectMany(r => r.SelfAndBelow()).Where(o => o.getRefObject() == obj);
+        }
+
         public MacroGroup GetMacroGroup(string name)
         {
             return MenuGroup.MacroGroups.OfType<MacroGroup>().FirstOrDefault(g => string.Equals(g.MacroGroupName, name, StringComparison.OrdinalIgnoreCase));

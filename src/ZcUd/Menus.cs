@@ -201,6 +201,11 @@ namespace ZcUd
             return Database != null ? Database.PopMenuRoot.GetPopMenuByUID(pUID) : null;
         }
 
+        internal override CuiObject getRefObject()
+        {
+            return getRefPopMenu();
+        }
+
         [XmlIgnore]
         public override string PropName
         {

@@ -180,6 +180,11 @@ namespace ZcUd
             return Database != null ? Database.GetRibbonPanelSource(PanelId, null) : null;
         }
 
+        internal override CuiObject getRefObject()
+        {
+            return getRefPanel();
+        }
+
         public override object getData()
         {
             RibbonPanelSource panel = getRefPanel();

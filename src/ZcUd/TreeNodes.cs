@@ -193,7 +193,7 @@ namespace ZcUd
         }
     }
 
-    /// <summary>Takes an object out of its parent.</summary>
+    /// <summary>Takes an object out of its parent, and out of every file of the set the entries that point at it.</summary>
     public class DeleteCuiObjectMenuCmd : CuiObjectMenuCommand
     {
         private readonly CuiObject mObj;
@@ -206,7 +206,16 @@ namespace ZcUd
 
         public override bool Execute(object parameter)
         {
-            return mObj.Parent.removeCuiObject(mObj);
+            Database db = mObj.Database;
+            List<CuiObject> entries = (db.DatabaseSetContext != null ? db.DatabaseSetContext.Databases : new[] { db }).SelectMany(d => d.EntriesOf(mObj)).ToList();
+            if (!mObj.Parent.removeCuiObject(mObj))
+                return false;
+            foreach (CuiObject entry in entries)
+            {
+                entry.ChangeModifiedRev(true);
+                entry.Parent.RemoveSubElement(entry);
+            }
+            return true;
         }
     }
 

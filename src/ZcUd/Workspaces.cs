@@ -112,13 +112,18 @@ namespace ZcUd
             return string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b) || string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>The name of what a workspace entry shows, found in the loaded file of its menu group.</summary>
-        internal static object RefName(CuiObject entry, string group, Func<Database, CuiObject> find)
+        /// <summary>What a workspace entry shows, found in the loaded file of its menu group.</summary>
+        internal static CuiObject Ref(CuiObject entry, string group, Func<Database, CuiObject> find)
         {
             Database db = entry.Database;
             if (db != null && db.DatabaseSetContext != null && !string.IsNullOrEmpty(group))
                 db = db.DatabaseSetContext.getDatabaseByName(group) ?? db;
-            CuiObject obj = db != null ? find(db) : null;
+            return db != null ? find(db) : null;
+        }
+
+        /// <summary>The name of what a workspace entry shows.</summary>
+        internal static object RefName(CuiObject obj)
+        {
             return obj != null ? obj.getData() : null;
         }
 
@@ -219,6 +224,11 @@ namespace ZcUd
         public string pUID { get; set; }
 
         public string Display { get; set; }
+
+        public override object getData()
+        {
+            return Workspace.RefName(getRefObject());
+        }
     }
 
     /// <summary>The menus of a workspace.</summary>
@@ -243,9 +253,9 @@ namespace ZcUd
     {
         public WSPop(Database db) : base(db) { }
 
-        public override object getData()
+        internal override CuiObject getRefObject()
         {
-            return Workspace.RefName(this, MenuGroup, db => db.PopMenuRoot.GetPopMenuByUID(pUID));
+            return Workspace.Ref(this, MenuGroup, db => db.PopMenuRoot.GetPopMenuByUID(pUID));
         }
     }
 
@@ -279,9 +289,9 @@ namespace ZcUd
 
         public int rows { get; set; }
 
-        public override object getData()
+        internal override CuiObject getRefObject()
         {
-            return Workspace.RefName(this, MenuGroup, db => db.ToolbarRoot.Toolbars.FirstOrDefault(t => t.UID == pUID));
+            return Workspace.Ref(this, MenuGroup, db => db.ToolbarRoot.Toolbars.FirstOrDefault(t => t.UID == pUID));
         }
     }
 
@@ -372,7 +382,12 @@ namespace ZcUd
 
         public override object getData()
         {
-            return Workspace.RefName(this, MenuGroup, db => db.RibbonRoot.GetTabSourceById(TabId, null));
+            return Workspace.RefName(getRefObject());
+        }
+
+        internal override CuiObject getRefObject()
+        {
+            return Workspace.Ref(this, MenuGroup, db => db.RibbonRoot.GetTabSourceById(TabId, null));
         }
 
         /// <summary>A new reference (as the live ribbon's tabs come back) is to a tab of its own database.</summary>
@@ -395,8 +410,13 @@ namespace ZcUd
 
         public override object getData()
         {
+            return Workspace.RefName(getRefObject());
+        }
+
+        internal override CuiObject getRefObject()
+        {
             int dot = PanelId != null ? PanelId.LastIndexOf('.') : -1;
-            return Workspace.RefName(this, dot > 0 ? PanelId.Substring(0, dot) : null, db => db.GetRibbonPanelSource(PanelId, null));
+            return Workspace.Ref(this, dot > 0 ? PanelId.Substring(0, dot) : null, db => db.GetRibbonPanelSource(PanelId, null));
         }
     }
 
@@ -435,7 +455,7 @@ namespace ZcUd
 
         public override object getData()
         {
-            return Workspace.RefName(this, MenuGroup, db => db.QuickAccessToolbarRoot.GetQuickAccessToolbarById(ToolbarId));
+            return Workspace.RefName(Workspace.Ref(this, MenuGroup, db => db.QuickAccessToolbarRoot.GetQuickAccessToolbarById(ToolbarId)));
         }
     }
 

@@ -236,6 +236,11 @@ namespace SollaTro
             }
         }
 
+		public IEnumerable<Database> Databases
+		{
+		    get { return NamedDicts.Values; }
+		}
+
 		public string FirstDatabaseName
 		{
 		    get
