@@ -52,6 +52,8 @@ namespace SollaTro
 
             var ms_Bitmap = new MemoryStream();
             bitmap.Save(ms_Bitmap, Drawing.Imaging.ImageFormat.Bmp);
+            bitmap.Dispose();
+            ms_Bitmap.Position = 0;
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.StreamSource = ms_Bitmap;
@@ -105,6 +107,8 @@ namespace SollaTro
 
             var ms = new MemoryStream();
             bitmap.Save(ms, Drawing.Imaging.ImageFormat.Bmp);
+            bitmap.Dispose();
+            ms.Position = 0;
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.StreamSource = ms;
@@ -136,6 +140,8 @@ namespace SollaTro
 
             var ms = new MemoryStream();
             bitmap.Save(ms, Drawing.Imaging.ImageFormat.Bmp);
+            bitmap.Dispose();
+            ms.Position = 0;
             BitmapImage image = new BitmapImage();
             image.BeginInit();
             image.StreamSource = ms;

@@ -1648,12 +1648,12 @@ namespace SollaTro
             ZwRibbonControls.ZwComboBox4Color m_comboBox = new ZwRibbonControls.ZwComboBox4Color();
             ZcRi.ZwRibbonGalleryControl ctrlGallery = new ZcRi.ZwRibbonGalleryControl(strUID, parentElm, m_comboBox);
     
-            m_comboBox.SelectedIndex = 0;
             ZwRibbonSupport.ZwColorNet colorNet = new ZwRibbonSupport.ZwColorNet();
             foreach (LayerMetaInfo tColorInfo in colorNet.GetInitColorInfoList())
             {
                 m_comboBox.Items.Add(tColorInfo);
             }
+            m_comboBox.SelectedIndex = 0;
             ctrlGallery.Data = data;
             ctrlGallery.Width = string.IsNullOrEmpty(strMinWidth) ? 120 : Convert.ToInt32(strMinWidth);
             ctrlGallery.Height = 24;

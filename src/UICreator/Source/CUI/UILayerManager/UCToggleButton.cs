@@ -133,19 +133,15 @@ namespace SollaTro
         /// <param name="panel"></param>
         private void InitPanelLines(Color cl, Panel panel)
         {
-            Graphics g = panel.CreateGraphics();
-            Brush B = new SolidBrush(cl);
             if (m_image == null)
             {
                 
-                g.FillRectangle(B, 0, 0, (int)panel.Width, (int)panel.Height);
+                panel.BackColor = cl;
             }
             else
             {
                 panel.BackgroundImage = image;
             }
-            B.Dispose();
-            g.Dispose();
 
         }
 
