@@ -52,6 +52,7 @@ namespace CuiEditor.Tests
             Assert.Equal(eCuixSave.kInvalidPath, set.saveToCuix("", "MAIN", true));
             Assert.Equal(eCuixSave.kComplete, set.saveToCuix(path, "MAIN", false));
             Assert.Equal(eCuixSave.kFileAlreadyExist, set.saveToCuix(path, "MAIN", false));
+            File.WriteAllText(path + ".tmp", ""); // left by a save that failed midway
             Assert.Equal(eCuixSave.kComplete, set.saveToCuix(path, "MAIN", true));
             File.Delete(path);
         }
@@ -93,6 +94,14 @@ namespace CuiEditor.Tests
             Assert.False(new ToolbarButton(null).canInsertCuiObject(NewCommand(db, "Line"), false));
             Assert.False(toolbar.insertCuiObject(null, menu, true, false));
             Assert.Empty(toolbar.SubElements);
+
+            // a menu of the no-drawing menus dropped on another one of them is its sub-menu
+            PopMenuRoot_Documentless docless = new PopMenuRoot_Documentless(db);
+            PopMenu start = new PopMenu(null), recent = new PopMenu(null) { PropName = "Recent" };
+            docless.AddSubElement(start);
+            docless.AddSubElement(recent);
+            Assert.True(start.insertCuiObject(null, recent, false, false));
+            Assert.Equal("Recent", start.SubElements.OfType<PopMenuRef>().Single().getData());
         }
 
         [Fact]
@@ -255,6 +264,12 @@ namespace CuiEditor.Tests
             Assert.Null(ws.getWorkSpaceObject(menu));
             ws.WSPopRoot.insertCuiObject(null, menu, false, true);
             Assert.Equal("File", ws.getWorkSpaceObject(menu).getData());
+
+            RibbonTabSource tab = new RibbonTabSource(null);
+            db.RibbonRoot.RibbonTabSourceCollection.add(tab);
+            ws.RibbonRoot.WSRibbonTabSourceReferences.add(new WSRibbonTabSourceReference(null) { MenuGroup = "MAIN", TabId = tab.UID, Show = "false" });
+            Assert.True(ws.RibbonRoot.insertCuiObject(null, tab, false, true));
+            Assert.Equal("true", ((WSRibbonTabSourceReference)ws.getWorkSpaceObject(tab)).Show);
         }
 
         [Fact]

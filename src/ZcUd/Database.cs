@@ -242,7 +242,7 @@ namespace ZcUd
             }
         }
 
-        /// <summary>Adds to each workspace of the given list the reference to tab, with its panels, unless it has one.</summary>
+        /// <summary>Adds to each workspace of the given list the reference to tab, with its panels, unless it has one (which bShow shows again).</summary>
         public void doMergeRibbonTabSource(CuiObjectContainer workspaces, RibbonTabSource tab, bool bShow)
         {
             if (workspaces == null || tab == null)
@@ -367,13 +367,17 @@ namespace ZcUd
                     roots.Add(root);
                 }
                 if (!roots.OfType<MenuGroup>().Any())
+                {
+                    Directory.Delete(dir, true);
                     return FilerStatus.eXmlException;
+                }
                 mRoots.Clear();
                 foreach (CuiObject root in roots)
                     SetRoot(root);
             }
             catch (Exception e) when (e is XmlException || e is FormatException || e is ArgumentException || e is InvalidCastException)
             {
+                Directory.Delete(dir, true);
                 return FilerStatus.eXmlException;
             }
             mDictImagePathMap.Clear();
@@ -390,6 +394,7 @@ namespace ZcUd
             if (string.IsNullOrEmpty(path))
                 return FilerStatus.invalidPathname;
             string tmp = path + ".tmp";
+            File.Delete(tmp); // left by a write that failed midway
             using (ZipArchive zip = ZipFile.Open(tmp, ZipArchiveMode.Create))
             {
                 foreach (CuiObject root in mRoots)

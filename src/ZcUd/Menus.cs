@@ -127,7 +127,7 @@ namespace ZcUd
         private PopMenu NewSubMenu()
         {
             PopMenu sub = new PopMenu(null) { PropName = "Menu" };
-            Database.PopMenuRoot.AddSubElement(sub);
+            (Parent as PopMenuRoot ?? Database.PopMenuRoot).AddSubElement(sub);
             return sub;
         }
     }
@@ -198,7 +198,8 @@ namespace ZcUd
 
         public PopMenu getRefPopMenu()
         {
-            return Database != null ? Database.PopMenuRoot.GetPopMenuByUID(pUID) : null;
+            PopMenuRoot root = Parent != null ? Parent.Parent as PopMenuRoot : null;
+            return Database != null ? (root ?? Database.PopMenuRoot).GetPopMenuByUID(pUID) : null;
         }
 
         internal override CuiObject getRefObject()

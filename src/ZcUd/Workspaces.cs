@@ -137,7 +137,11 @@ namespace ZcUd
                 foreach (WSEntry entry in sources[i].SubElements.OfType<WSEntry>())
                 {
                     if (roots[i].FindEntry(groupName, entry.pUID) == null)
-                        roots[i].AddSubElement(roots[i].NewEntry(groupName, entry.pUID, entry.Display));
+                    {
+                        WSEntry copy = (WSEntry)entry.clone(null);
+                        copy.MenuGroup = groupName;
+                        roots[i].AddSubElement(copy);
+                    }
                 }
             }
             foreach (WSRibbonTabSourceReference tab in source.RibbonRoot.WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>())
@@ -351,8 +355,13 @@ namespace ZcUd
         internal void AddTabReference(RibbonTabSource tab, bool bShow)
         {
             string group = tab.Database != null ? tab.Database.MenuGroupName : null;
-            if (WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().Any(r => r.TabId == tab.UID && Workspace.SameGroup(r.MenuGroup, group)))
+            WSRibbonTabSourceReference old = WSRibbonTabSourceReferences.OfType<WSRibbonTabSourceReference>().FirstOrDefault(r => r.TabId == tab.UID && Workspace.SameGroup(r.MenuGroup, group));
+            if (old != null)
+            {
+                if (bShow)
+                    old.Show = "true";
                 return;
+            }
             WSRibbonTabSourceReference reference = new WSRibbonTabSourceReference(null) { MenuGroup = group, TabId = tab.UID, Show = bShow ? "true" : "false" };
             foreach (RibbonPanelSourceReference panel in tab.RibbonPanelSourceReferences.OfType<RibbonPanelSourceReference>())
                 reference.WSRibbonPanelSourceReferences.add(new WSRibbonPanelSourceReference(null) { PanelId = panel.PanelId, Show = bShow ? "true" : "false" });

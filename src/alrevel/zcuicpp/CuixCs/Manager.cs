@@ -311,7 +311,7 @@ namespace SollaTro
         }
         public FilerStatus loadCuixFile(string cuixFile, bool bConvertFromAcad)
         {
-            return loadCuixFile(cuixFile, true, InternalNamedDatabaseSet, ProductVersion);
+            return loadCuixFile(cuixFile, bConvertFromAcad, InternalNamedDatabaseSet, ProductVersion);
         }
         public ZcUd.Database createDatabase(string dbName, out bool bDbExist)
         {
@@ -1828,6 +1828,7 @@ namespace SollaTro
             catch
             {
                 RibbonControlManager.FromInternal = false;
+                return false;
             }
             mbNeedUpdateRibbonControl = false;
             return true;
