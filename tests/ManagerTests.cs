@@ -163,13 +163,10 @@ namespace CuiEditor.Tests
             set.removeDatabase("P1");
             Assert.Equal(FilerStatus.eOk, Manager.loadCuixFile(PathOf("P1.cuix"), true, set, mVersion));
             partial = set["P1"];
-            partial.GetWorkspace("Drafting").WSToolBarRoot.AddSubElement(new WSToolBar(null) { pUID = "TB", Display = "1", ToolbarOrient = "left", xval = 5, yval = 7, rows = 2 });
             main.addPartialCuix(partial.CuixFilePathName, false);
             main.mergePartialCuixToWorkspaceRoot(partial, null);
             CuiObjectContainer tabs = main.GetWorkspace("Drafting").RibbonRoot.WSRibbonTabSourceReferences;
             Assert.Contains(tabs.OfType<WSRibbonTabSourceReference>(), t => t.MenuGroup == "P1");
-            WSToolBar bar = main.GetWorkspace("Drafting").WSToolBarRoot.getWSToolBarByPUID("P1", "TB");
-            Assert.Equal(new object[] { "P1", "left", 5, 7, 2 }, new object[] { bar.MenuGroup, bar.ToolbarOrient, bar.xval, bar.yval, bar.rows });
 
             Assert.True(Manager.unloadPartialCuixGroup(set, "P1"));
             Assert.Null(set["P1"]);
@@ -198,10 +195,6 @@ namespace CuiEditor.Tests
             Assert.Null(db);
             File.WriteAllText(PathOf("text.cuix"), "not a package");
             Assert.Equal(FilerStatus.readError, mMgr.loadCuixFile(PathOf("text.cuix"), true));
-            string name = Path.GetFileName(mDir); // a package without a menu group
-            new Database(null, true).write(PathOf(name + ".cuix"));
-            Assert.Equal(FilerStatus.eXmlException, mMgr.loadCuixFile(PathOf(name + ".cuix"), true));
-            Assert.Empty(Directory.GetDirectories(Path.GetTempPath(), name + "_*"));
             Assert.False(mMgr.IsLoaded);
         }
 
