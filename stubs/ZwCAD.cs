@@ -166,7 +166,7 @@ namespace ZwSoft.ZwCAD.DatabaseServices
     using ZwSoft.ZwCAD.Runtime;
 
     /// <summary>A drawing database holding the entities added to it.</summary>
-    public class Database
+    public class Database : IDisposable
     {
         private readonly List<Entity> mEntities = new List<Entity>();
         private readonly TransactionManager mTransactionManager = new TransactionManager();
@@ -184,6 +184,12 @@ namespace ZwSoft.ZwCAD.DatabaseServices
                 mEntities.Add(entity);
             entity.Database = this;
             return new ObjectId(entity);
+        }
+
+        /// <summary>Releases the drawing: its entities are dropped.</summary>
+        public void Dispose()
+        {
+            mEntities.Clear();
         }
     }
 

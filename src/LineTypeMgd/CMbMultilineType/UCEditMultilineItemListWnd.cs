@@ -100,7 +100,7 @@ namespace SollaTro
                 bool b = false;
                 CUIObjectType lastAddedObjType = null;
 
-                Database localDb = new Database();
+                using Database localDb = new Database();
 
                 foreach (CUIObjectType objType in m_AllObjectTypeList)
                 {
@@ -303,7 +303,7 @@ namespace SollaTro
             m_AllObjectTypeList.Clear();
             try
             {
-                Database localDb = new Database();
+                using Database localDb = new Database();
                 using (Transaction trans = localDb.TransactionManager.StartTransaction())
                 {
                     ZwSoft.ZwCAD.Runtime.Dictionary objDict = ZwSoft.ZwCAD.Runtime.SystemObjects.ClassDictionary;

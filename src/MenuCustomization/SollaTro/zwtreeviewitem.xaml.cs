@@ -470,6 +470,7 @@ namespace SollaTro
                     var f = new CUIMainForm.ZwFrmQPDefault(false);
 
                     var echo = f.ShowDialog();
+                    f.Dispose();
                     if (System.Windows.Forms.DialogResult.Yes == echo)
                     {
                         CUIQPHelp.SetQPSysVar("_ZW_SHOWQPDELETEDLG", false);
@@ -578,6 +579,7 @@ namespace SollaTro
             while (nameList.Find(s => { return string.Compare(s, string.Format(strFormat, nIndex), true) == 0; }) != null)
                 nIndex++;
 
+            index = nIndex;
             return string.Format(strFormat, nIndex);
         }
 #endregion

@@ -290,6 +290,8 @@ namespace SollaTro
                     {
                         string groupName = pNewMenuGroupName;
                         Database mDatabase = EditDatabaseSet.getDatabaseByName(groupName);
+                        foreach (ZwTreeViewItem item in TrMenus.Items)
+                            item.UnInit();
                         TrMenus.Items.Clear();
                         ICuiTreeNode rootNode = GetTreeNode(groupName, eCuixType.kPartialCui);
                         if (rootNode == null) return false;
@@ -719,6 +721,10 @@ namespace SollaTro
 
                 // 处理文件名
                 database = set.getDatabaseByName(groupname);
+                if (database == null)
+                {
+                    return false;
+                }
                 database.CuixFilePathName = sourceDb.CuixFilePathName;
 
                 // 更新主菜单组的局部cuix列表
@@ -797,6 +803,8 @@ namespace SollaTro
                 cuiType = eCuixType.kPartialCui;
             }
 
+            foreach (ZwTreeViewItem item in TrMenus.Items)
+                item.UnInit();
             TrMenus.Items.Clear();
             ICuiTreeNode rootNode = GetTreeNode(groupName, cuiType);
             if (rootNode == null)

@@ -215,6 +215,7 @@ namespace SollaTro
                 myKey = myKey.OpenSubKey(strRegRoot, true);
                 string strProfilesRoot = string.Empty;
                 string strRegValue = myKey.GetValue("") as string;
+                myKey.Close();
                 if (!string.IsNullOrEmpty(strRegValue))
                     strProfilesRoot = strRegRoot + @"\" + strRegValue + @"\Config";
                 if (string.IsNullOrEmpty(strProfilesRoot))
@@ -222,6 +223,7 @@ namespace SollaTro
                 Microsoft.Win32.RegistryKey myKey2 = Microsoft.Win32.Registry.CurrentUser;
                 myKey2 = myKey2.OpenSubKey(strProfilesRoot, true);
                 myKey2.SetValue("WSCURRENT", strWSCurrent, Microsoft.Win32.RegistryValueKind.String);
+                myKey2.Close();
             }
             catch
             {
@@ -246,6 +248,7 @@ namespace SollaTro
                 {
                     ZwFrmQPDefault FrmQPDefault = new ZwFrmQPDefault(false);
                     Forms.DialogResult theForm = FrmQPDefault.ShowDialog();
+                    FrmQPDefault.Dispose();
                     if (Forms.DialogResult.Yes == theForm)
                     {
                         CUIQPHelp.SetQPSysVar("_ZW_SHOWQPDELETEDLG", false);
@@ -287,6 +290,7 @@ namespace SollaTro
                 {
                     ZwFrmQPDefault FrmQPDefault = new ZwFrmQPDefault(false);
                     Forms.DialogResult theForm = FrmQPDefault.ShowDialog();
+                    FrmQPDefault.Dispose();
                     if (Forms.DialogResult.Yes == theForm)
                     {
                         CUIQPHelp.SetQPSysVar("_ZW_SHOWQPDELETEDLG", false);
@@ -1012,6 +1016,7 @@ namespace SollaTro
                                         System.IO.File.Delete(findfile);
                                     }
                                 }
+                                System.IO.Directory.Delete(cuixFilepath, true);
                             }
                             catch
                             {

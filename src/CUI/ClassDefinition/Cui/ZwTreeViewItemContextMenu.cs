@@ -754,6 +754,7 @@ namespace SollaTro
                     = new CUIMainForm.ZwFrmQPDefault(true);
                 System.Windows.Forms.DialogResult dr
                     = dlg.ShowDialog();
+                dlg.Dispose();
 
                 if (System.Windows.Forms.DialogResult.Yes == dr)
                 {

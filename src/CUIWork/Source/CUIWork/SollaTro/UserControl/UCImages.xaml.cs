@@ -302,7 +302,8 @@ namespace SollaTro
                                             if (!File.Exists(tmpImage))
                                             {
                                                 Uri uri = new Uri(tmpImage, UriKind.RelativeOrAbsolute);
-                                                tmpImage = uri.AbsolutePath;
+                                                if (uri.IsAbsoluteUri)
+                                                    tmpImage = uri.AbsolutePath;
                                             }
                                             string tmpName = System.IO.Path.GetFileName(tmpImage);
                                             if (!m_FileImages.Contains(tmpName))

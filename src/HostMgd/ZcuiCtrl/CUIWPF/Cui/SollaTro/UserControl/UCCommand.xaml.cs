@@ -1014,7 +1014,7 @@ namespace SollaTro
         /// <param name="e"></param>
         private void newItem_ContextMenuClosing ( object sender , ContextMenuEventArgs e )
         {
-            this.ContextMenu = null;
+            ( sender as ListBoxItem ).ContextMenu = null;
         }
 
         /// <summary>
