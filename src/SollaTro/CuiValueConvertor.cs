@@ -169,22 +169,22 @@ namespace SollaTro
 
         public static System.Windows.Media.ImageSource? getDuplicateImage()
         {
-            if (mNormalImage == null)
+            if (mDuplicateImage == null)
             {
-                mNormalImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
+                mDuplicateImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                         ("ZWRC_CUIDBCLICK3", EnumResourceType.Imagefilename, 16);
             }
-            return (System.Windows.Media.ImageSource?)mNormalImage;
+            return (System.Windows.Media.ImageSource?)mDuplicateImage;
         }
 
         public static System.Windows.Media.ImageSource? getNormalImage()
         {
-            if (mDuplicateImage == null)
+            if (mNormalImage == null)
             {
-                mDuplicateImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
+                mNormalImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                             ("ZWRC_CUIDBCLICK2", EnumResourceType.Imagefilename, 16);
             }
-            return (System.Windows.Media.ImageSource?)mDuplicateImage;
+            return (System.Windows.Media.ImageSource?)mNormalImage;
         }
 
         public class ZwMenuItem : System.Windows.Controls.MenuItem, IZwWpfMsg
