@@ -36,10 +36,10 @@ namespace SollaTro
                                                         itemColor.B);
                 System.Drawing.Color color_255 = System.Drawing.Color.FromArgb(255, 255, 255, 255);
                 int width = bitmap.Size.Width;
-                int weight = bitmap.Size.Height;
+                int height = bitmap.Size.Height;
                 for (int i = 0; i < width; ++i)
                 {
-                    for (int j = 0; j < weight; ++j)
+                    for (int j = 0; j < height; ++j)
                     {
                         //设置掩码部分的颜色
                         if (bitmap.GetPixel(i, j).Equals(color_255))
@@ -91,10 +91,10 @@ namespace SollaTro
                                                            itemColor.B);
                 System.Drawing.Color color_255 = System.Drawing.Color.FromArgb(255, 255, 255, 255);
                 int width = bitmap.Size.Width;
-                int weight = bitmap.Size.Height;
+                int height = bitmap.Size.Height;
                 for (int i = 0; i < width; ++i)
                 {
-                    for (int j = 0; j < weight; ++j)
+                    for (int j = 0; j < height; ++j)
                     {
                         //设置掩码部分的颜色
                         if (bitmap.GetPixel(i, j).Equals(color_255))
