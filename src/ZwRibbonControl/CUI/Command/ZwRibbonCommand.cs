@@ -13,7 +13,7 @@ namespace SollaTro
     public class MenuCommand : ICommand
     {
         private String m_strCommand;
-        private String m_srrName;
+        private String m_strName;
         private int m_ID;
 
         /// <summary>
@@ -39,8 +39,8 @@ namespace SollaTro
         /// </summary>
         public String CommandName
         {
-            get { return m_srrName; }
-            set { m_srrName = value; }
+            get { return m_strName; }
+            set { m_strName = value; }
         }
         #region ICommand 成员
 
