@@ -1553,7 +1553,7 @@ namespace SollaTro
             ZwRibbonSupport.ZwTextStyleNet.textSizeManger.updateFromCurrentDb();
             if (listTextStyle != null && listTextStyle.Count > 0)
             {
-                int rcUnSameIndex = -1;
+                int curStyleIndex = -1;
                 string strCurName = ZwRibbonControls.CuiRibbon.MtextNet.getStyleName();
                 bool bFind = false;
                 foreach (ZwRibbonBase.FontMetaInfo tStyle in listTextStyle)
@@ -1563,13 +1563,13 @@ namespace SollaTro
                         int idx = m_listBox.Items.Add(tStyle);
                         if (!bFind && !string.IsNullOrEmpty(strCurName) && string.Compare(strCurName, tStyle.sName, true) == 0)
                         {
-                            rcUnSameIndex = idx;
+                            curStyleIndex = idx;
                             bFind = true;
                         }
                     }
                 }
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = false;
-                m_listBox.SelectedIndex = rcUnSameIndex;
+                m_listBox.SelectedIndex = curStyleIndex;
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = true;
             }
         }
