@@ -480,17 +480,17 @@ namespace SollaTro
         /// <returns></returns>
         private CuiObject getSourceObject(DragEventArgs e)
         {
-            String[] xx = e.Data.GetFormats();
+            String[] formats = e.Data.GetFormats();
             String strFormat = null;
-            if (null == xx)
+            if (null == formats)
             {
                 return null;
             }
-            if (xx.Length == 0)
+            if (formats.Length == 0)
             {
                 return null;
             }
-            foreach (String t in xx)
+            foreach (String t in formats)
             {
                 if (null != t && t.Equals("ZcUd.CuiObject_DRAG"))
                 {
