@@ -344,7 +344,7 @@ namespace SollaTro
 
             System.Windows.Shapes.Rectangle rec = new System.Windows.Shapes.Rectangle();
 
-            rec.Fill = new SolidColorBrush(System.Windows.Media.Color.FromArgb(byte.Parse("255"), byte.Parse("185"), byte.Parse("201"), byte.Parse("218")));
+            rec.Fill = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 185, 201, 218));
             rec.Width = 1;
             rec.Height = 20;
 
@@ -548,7 +548,7 @@ namespace SollaTro
         protected IWPFElement createRibbonSplitButton(CuiObject data, IWPFElement parentElm)
         {
             RibbonSplitButtonWpfElement ctrl = null;
-            RibbonSplitButton data_rbSplitBtn = (object)data as RibbonSplitButton;
+            RibbonSplitButton data_rbSplitBtn = data as RibbonSplitButton;
             if (data_rbSplitBtn == null)
             {
                 return ctrl;
@@ -1958,7 +1958,7 @@ namespace SollaTro
             numUpDown.Margin = new System.Windows.Thickness(0);
             numUpDown.Maximum = 100;
             numUpDown.Minimum = 2;
-            numUpDown.Value = Convert.ToInt32(2);
+            numUpDown.Value = 2;
             numUpDown.Precision = 0;          
             numUpDown.SetValue(Grid.ColumnProperty, 1);
             grid.Children.Add(numUpDown);
