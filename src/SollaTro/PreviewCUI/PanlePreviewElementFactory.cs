@@ -1544,10 +1544,9 @@ namespace SollaTro
             return ctrl4ListBox;
         }
 
-        private void updateMtextStyleGallery(ZwRibbonControls.ZwListBox4MtextStyleGallery sender)
+        private void updateMtextStyleGallery(ZwRibbonControls.ZwListBox4MtextStyleGallery listBox)
         {
-            ZwRibbonControls.ZwListBox4MtextStyleGallery m_listBox = sender;
-            m_listBox.Items.Clear();
+            listBox.Items.Clear();
             ZwRibbonSupport.ZwTextStyleNet textStyleNet = new ZwRibbonSupport.ZwTextStyleNet();
             System.Collections.Generic.List<ZwRibbonBase.FontMetaInfo> listTextStyle = textStyleNet.GetAllTextStylesFromDb();
             ZwRibbonSupport.ZwTextStyleNet.textSizeManger.updateFromCurrentDb();
@@ -1560,7 +1559,7 @@ namespace SollaTro
                 {
                     if (tStyle != null)
                     {
-                        int idx = m_listBox.Items.Add(tStyle);
+                        int idx = listBox.Items.Add(tStyle);
                         if (!bFind && !string.IsNullOrEmpty(strCurName) && string.Compare(strCurName, tStyle.sName, true) == 0)
                         {
                             curStyleIndex = idx;
@@ -1569,7 +1568,7 @@ namespace SollaTro
                     }
                 }
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = false;
-                m_listBox.SelectedIndex = curStyleIndex;
+                listBox.SelectedIndex = curStyleIndex;
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = true;
             }
         }

@@ -62,10 +62,9 @@ namespace SollaTro
         /// </summary>
         public void updateStyle()
         {
-            Control control = this;
-            control.Background = Brushes.Transparent;
-            control.BorderBrush = Brushes.Transparent;
-            control.Style = CuiStyle.getButtonStyle();
+            this.Background = Brushes.Transparent;
+            this.BorderBrush = Brushes.Transparent;
+            this.Style = CuiStyle.getButtonStyle();
         }
         protected override void OnRender(DrawingContext drawingContext)
         {
