@@ -567,7 +567,7 @@ namespace SollaTro
             string strText = data_rbSplitBtn.Text;
             string strButtonStyle = data_rbSplitBtn.ButtonStyle;
             EnumCmdButtonStyle cbs = ZwWpfHelp.String2ButtonStyle(strButtonStyle);
-            string strCuiFilePath = GetCuiFileNameByObj(data_rbSplitBtn);
+            string strCuiFileName = GetCuiFileNameByObj(data_rbSplitBtn);
             if (firstLevelSubBtnContainer != null && firstLevelSubBtnContainer.ChildCount > 0)
             {
                 RibbonCommandButton ribbonCmdBtn = firstLevelSubBtnContainer[0] as RibbonCommandButton;
@@ -662,7 +662,7 @@ namespace SollaTro
             if (strSmallImageName == "" && strLargeImageName == "")//create the new command button
             {
                 string strID = rbToggleBtn.UID;
-                string strCuiFilePath = GetCuiFileNameByObj(rbToggleBtn);
+                string strCuiFileName = GetCuiFileNameByObj(rbToggleBtn);
                 ZcRi.ZwRibbonToggleButton ribbonCommandToggleButton = new ZcRi.ZwRibbonToggleButton(strID, EnumControlType.CT_TOGGLEBUTTON, parentElm, new ZWSoft.Controls.ZwRibbon.RibbonToggleButton());
                 ribbonCommandToggleButton.Data = data;
                 ribbonCommandToggleButton.Tag = ribbonCommandToggleButton;
@@ -694,7 +694,7 @@ namespace SollaTro
                             {
                                 if (bIsDrawOderButton == false && rbToggleBtn.LargeImageEx == null)
                                 {
-                                    rBtn.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, 
+                                    rBtn.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, 
                                         ribbonCommandToggleButton.Command.LargeCommandImage, true);
                                 }
                                 else if (bIsDrawOderButton == false)
@@ -708,7 +708,7 @@ namespace SollaTro
                             {
                                 if (bIsDrawOderButton == false && rbToggleBtn.ImageEx == null)
                                 {
-                                    rBtn.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(rbToggleBtn.Database, strCuiFilePath, 
+                                    rBtn.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(rbToggleBtn.Database, strCuiFileName, 
                                         ribbonCommandToggleButton.Command.SmallCommandImage, false);
                                 }
                                 else if (bIsDrawOderButton == false)
@@ -1719,7 +1719,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1730,7 +1730,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
             numUpDown.Height = 22;
             numUpDown.Margin = new System.Windows.Thickness(0);
@@ -1764,7 +1764,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1775,7 +1775,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
            
             numUpDown.Height = 22;
@@ -1809,7 +1809,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1820,7 +1820,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
            
             numUpDown.Height = 22;
@@ -1939,7 +1939,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1950,7 +1950,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
         
             numUpDown.Height = 24;
@@ -2145,7 +2145,7 @@ namespace SollaTro
                 strID = btn.Id;
             }
 
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
 
             if (parentElm is ZcRi.ZwStackPanel)
             {
@@ -2164,7 +2164,7 @@ namespace SollaTro
                             {
                                 if (btn.LargeImageEx == null)
                                 {
-                                    ctrl.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, ctrl.Command.LargeCommandImage, true);
+                                    ctrl.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, ctrl.Command.LargeCommandImage, true);
                                 }
                                 else
                                 {
@@ -2177,7 +2177,7 @@ namespace SollaTro
                             {
                                 if (btn.ImageEx == null)
                                 {
-                                    ctrl.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(btn.Database, strCuiFilePath
+                                    ctrl.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(btn.Database, strCuiFileName
                                         , ctrl.Command.SmallCommandImage, false);
                                 }
                                 else
