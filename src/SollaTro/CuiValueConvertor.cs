@@ -36,10 +36,10 @@ namespace SollaTro
                                                         itemColor.B);
                 System.Drawing.Color color_255 = System.Drawing.Color.FromArgb(255, 255, 255, 255);
                 int width = bitmap.Size.Width;
-                int weight = bitmap.Size.Height;
+                int height = bitmap.Size.Height;
                 for (int i = 0; i < width; ++i)
                 {
-                    for (int j = 0; j < weight; ++j)
+                    for (int j = 0; j < height; ++j)
                     {
                         //设置掩码部分的颜色
                         if (bitmap.GetPixel(i, j).Equals(color_255))
@@ -91,10 +91,10 @@ namespace SollaTro
                                                            itemColor.B);
                 System.Drawing.Color color_255 = System.Drawing.Color.FromArgb(255, 255, 255, 255);
                 int width = bitmap.Size.Width;
-                int weight = bitmap.Size.Height;
+                int height = bitmap.Size.Height;
                 for (int i = 0; i < width; ++i)
                 {
-                    for (int j = 0; j < weight; ++j)
+                    for (int j = 0; j < height; ++j)
                     {
                         //设置掩码部分的颜色
                         if (bitmap.GetPixel(i, j).Equals(color_255))
@@ -169,22 +169,22 @@ namespace SollaTro
 
         public static System.Windows.Media.ImageSource? getDuplicateImage()
         {
-            if (mNormalImage == null)
+            if (mDuplicateImage == null)
             {
-                mNormalImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
+                mDuplicateImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                         ("ZWRC_CUIDBCLICK3", EnumResourceType.Imagefilename, 16);
             }
-            return (System.Windows.Media.ImageSource?)mNormalImage;
+            return (System.Windows.Media.ImageSource?)mDuplicateImage;
         }
 
         public static System.Windows.Media.ImageSource? getNormalImage()
         {
-            if (mDuplicateImage == null)
+            if (mNormalImage == null)
             {
-                mDuplicateImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
+                mNormalImage = ZwRibbonControls.RibbonControlResUtil.GetImageSource
                             ("ZWRC_CUIDBCLICK2", EnumResourceType.Imagefilename, 16);
             }
-            return (System.Windows.Media.ImageSource?)mDuplicateImage;
+            return (System.Windows.Media.ImageSource?)mNormalImage;
         }
 
         public class ZwMenuItem : System.Windows.Controls.MenuItem, IZwWpfMsg

@@ -344,7 +344,7 @@ namespace SollaTro
 
             System.Windows.Shapes.Rectangle rec = new System.Windows.Shapes.Rectangle();
 
-            rec.Fill = new SolidColorBrush(System.Windows.Media.Color.FromArgb(byte.Parse("255"), byte.Parse("185"), byte.Parse("201"), byte.Parse("218")));
+            rec.Fill = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 185, 201, 218));
             rec.Width = 1;
             rec.Height = 20;
 
@@ -548,7 +548,7 @@ namespace SollaTro
         protected IWPFElement createRibbonSplitButton(CuiObject data, IWPFElement parentElm)
         {
             RibbonSplitButtonWpfElement ctrl = null;
-            RibbonSplitButton data_rbSplitBtn = (object)data as RibbonSplitButton;
+            RibbonSplitButton data_rbSplitBtn = data as RibbonSplitButton;
             if (data_rbSplitBtn == null)
             {
                 return ctrl;
@@ -567,7 +567,7 @@ namespace SollaTro
             string strText = data_rbSplitBtn.Text;
             string strButtonStyle = data_rbSplitBtn.ButtonStyle;
             EnumCmdButtonStyle cbs = ZwWpfHelp.String2ButtonStyle(strButtonStyle);
-            string strCuiFilePath = GetCuiFileNameByObj(data_rbSplitBtn);
+            string strCuiFileName = GetCuiFileNameByObj(data_rbSplitBtn);
             if (firstLevelSubBtnContainer != null && firstLevelSubBtnContainer.ChildCount > 0)
             {
                 RibbonCommandButton ribbonCmdBtn = firstLevelSubBtnContainer[0] as RibbonCommandButton;
@@ -662,7 +662,7 @@ namespace SollaTro
             if (strSmallImageName == "" && strLargeImageName == "")//create the new command button
             {
                 string strID = rbToggleBtn.UID;
-                string strCuiFilePath = GetCuiFileNameByObj(rbToggleBtn);
+                string strCuiFileName = GetCuiFileNameByObj(rbToggleBtn);
                 ZcRi.ZwRibbonToggleButton ribbonCommandToggleButton = new ZcRi.ZwRibbonToggleButton(strID, EnumControlType.CT_TOGGLEBUTTON, parentElm, new ZWSoft.Controls.ZwRibbon.RibbonToggleButton());
                 ribbonCommandToggleButton.Data = data;
                 ribbonCommandToggleButton.Tag = ribbonCommandToggleButton;
@@ -694,7 +694,7 @@ namespace SollaTro
                             {
                                 if (bIsDrawOderButton == false && rbToggleBtn.LargeImageEx == null)
                                 {
-                                    rBtn.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, 
+                                    rBtn.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, 
                                         ribbonCommandToggleButton.Command.LargeCommandImage, true);
                                 }
                                 else if (bIsDrawOderButton == false)
@@ -708,7 +708,7 @@ namespace SollaTro
                             {
                                 if (bIsDrawOderButton == false && rbToggleBtn.ImageEx == null)
                                 {
-                                    rBtn.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(rbToggleBtn.Database, strCuiFilePath, 
+                                    rBtn.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(rbToggleBtn.Database, strCuiFileName, 
                                         ribbonCommandToggleButton.Command.SmallCommandImage, false);
                                 }
                                 else if (bIsDrawOderButton == false)
@@ -1544,32 +1544,31 @@ namespace SollaTro
             return ctrl4ListBox;
         }
 
-        private void updateMtextStyleGallery(ZwRibbonControls.ZwListBox4MtextStyleGallery sender)
+        private void updateMtextStyleGallery(ZwRibbonControls.ZwListBox4MtextStyleGallery listBox)
         {
-            ZwRibbonControls.ZwListBox4MtextStyleGallery m_listBox = sender;
-            m_listBox.Items.Clear();
+            listBox.Items.Clear();
             ZwRibbonSupport.ZwTextStyleNet textStyleNet = new ZwRibbonSupport.ZwTextStyleNet();
             System.Collections.Generic.List<ZwRibbonBase.FontMetaInfo> listTextStyle = textStyleNet.GetAllTextStylesFromDb();
             ZwRibbonSupport.ZwTextStyleNet.textSizeManger.updateFromCurrentDb();
             if (listTextStyle != null && listTextStyle.Count > 0)
             {
-                int rcUnSameIndex = -1;
+                int curStyleIndex = -1;
                 string strCurName = ZwRibbonControls.CuiRibbon.MtextNet.getStyleName();
                 bool bFind = false;
                 foreach (ZwRibbonBase.FontMetaInfo tStyle in listTextStyle)
                 {
                     if (tStyle != null)
                     {
-                        int idx = m_listBox.Items.Add(tStyle);
+                        int idx = listBox.Items.Add(tStyle);
                         if (!bFind && !string.IsNullOrEmpty(strCurName) && string.Compare(strCurName, tStyle.sName, true) == 0)
                         {
-                            rcUnSameIndex = idx;
+                            curStyleIndex = idx;
                             bFind = true;
                         }
                     }
                 }
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = false;
-                m_listBox.SelectedIndex = rcUnSameIndex;
+                listBox.SelectedIndex = curStyleIndex;
                 ZwRibbonControls.CuiRibbon.MtextNet.NeedSetValue = true;
             }
         }
@@ -1720,7 +1719,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1731,7 +1730,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
             numUpDown.Height = 22;
             numUpDown.Margin = new System.Windows.Thickness(0);
@@ -1765,7 +1764,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1776,7 +1775,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
            
             numUpDown.Height = 22;
@@ -1810,7 +1809,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1821,7 +1820,7 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
            
             numUpDown.Height = 22;
@@ -1940,7 +1939,7 @@ namespace SollaTro
             string strMinWidth;
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
             ZwRibbonBase.ICommand cmd = m_ribbonMenuControlFactory.GetElementCommand(strId, data.Database);
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
             NumericSpinnerControl numUpDown = new NumericSpinnerControl();
             Grid grid = new Grid();
             grid.Margin = new Thickness(0);
@@ -1951,14 +1950,14 @@ namespace SollaTro
             Image image = new Image();
             image.Margin = new Thickness(2.0, 0, 2.0, 0);
             image.SetValue(Grid.ColumnProperty, 0);
-            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, cmd.SmallCommandImage, false);
+            image.Source = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, cmd.SmallCommandImage, false);
             grid.Children.Add(image);
         
             numUpDown.Height = 24;
             numUpDown.Margin = new System.Windows.Thickness(0);
             numUpDown.Maximum = 100;
             numUpDown.Minimum = 2;
-            numUpDown.Value = Convert.ToInt32(2);
+            numUpDown.Value = 2;
             numUpDown.Precision = 0;          
             numUpDown.SetValue(Grid.ColumnProperty, 1);
             grid.Children.Add(numUpDown);
@@ -2146,7 +2145,7 @@ namespace SollaTro
                 strID = btn.Id;
             }
 
-            string strCuiFilePath = GetCuiFileNameByObj(data);
+            string strCuiFileName = GetCuiFileNameByObj(data);
 
             if (parentElm is ZcRi.ZwStackPanel)
             {
@@ -2165,7 +2164,7 @@ namespace SollaTro
                             {
                                 if (btn.LargeImageEx == null)
                                 {
-                                    ctrl.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFilePath, ctrl.Command.LargeCommandImage, true);
+                                    ctrl.LargeImageSource = m_ribbonMenuControlFactory.GetImageSource(data.Database, strCuiFileName, ctrl.Command.LargeCommandImage, true);
                                 }
                                 else
                                 {
@@ -2178,7 +2177,7 @@ namespace SollaTro
                             {
                                 if (btn.ImageEx == null)
                                 {
-                                    ctrl.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(btn.Database, strCuiFilePath
+                                    ctrl.SmallImageSource = m_ribbonMenuControlFactory.GetImageSource(btn.Database, strCuiFileName
                                         , ctrl.Command.SmallCommandImage, false);
                                 }
                                 else
