@@ -443,8 +443,3 @@ namespace ZcUd
         #endregion
     }
 }
-
-// UCImages and UCGroup import this namespace; nothing in it is used.
-namespace ZcUd.ZwSoft.ZwCAD.ApplicationServices
-{
-}

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ZcUd;
-using ZcUd.ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.ApplicationServices;
 using ZwRibbonBase;
 using ZwRibbonControls.CUIControls;
 using ZwRibbonControlsLibrary;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using ZcUd;
-using ZcUd.ZwSoft.ZwCAD.ApplicationServices;
+using ZwSoft.ZwCAD.ApplicationServices;
 using ZwRibbonBase;
 using ZwRibbonControlsLibrary;
 
