@@ -26,7 +26,7 @@ namespace SollaTro
             bDbExist = false;
             if (string.IsNullOrEmpty(dbName))
             {
-                return (Database)null;
+                return null;
             }
 
             Database tmpdb = getDatabaseByName(dbName);
@@ -45,7 +45,7 @@ namespace SollaTro
 
 		public bool addDatabase(string dbName, Database db)
 		{
-		    if (string.IsNullOrEmpty(dbName) || (object)db == null)
+		    if (string.IsNullOrEmpty(dbName) || db == null)
 		    {
 		        return false;
 		    }
@@ -63,7 +63,7 @@ namespace SollaTro
 		{
             if (string.IsNullOrEmpty(dbName))
             {
-                return (Database)null;
+                return null;
             }
 
             Database db = null;
@@ -73,14 +73,14 @@ namespace SollaTro
                 return db;
             }
 
-            return (Database)null;
+            return null;
 		}
 
 		public Database removeDatabase(Database db)
 		{
             if (db == null)
             {
-                return (Database)null;
+                return null;
             }
 
             if (NamedDicts.ContainsValue(db))
@@ -92,12 +92,12 @@ namespace SollaTro
                         if (NamedDicts.Remove(dbPair.Key))
                             return db;
                         else
-                            return (Database)null;
+                            return null;
                     }
                 }
 
             }
-            return (Database)null;
+            return null;
         }
 
 		public Database this[string dbName]
@@ -108,7 +108,7 @@ namespace SollaTro
             }
             internal set
             {
-                if (!string.IsNullOrEmpty(dbName) && (object)value != null)
+                if (!string.IsNullOrEmpty(dbName) && value != null)
                     NamedDicts.Add(dbName, value);
             }
         }
@@ -186,7 +186,7 @@ namespace SollaTro
                     return db;
                 }
 			}
-		    return (Database)null;
+		    return null;
         }
 
 	    public Dictionary<string, Database> NamedDicts
@@ -208,7 +208,7 @@ namespace SollaTro
 	        {
 	            if (dbIter.Key != null && dbIter.Value != null)
 	            {
-	                Database db = dbIter.Value as Database;
+	                Database db = dbIter.Value;
 	                if (db != null && db.MenuGroup != null && db.MenuGroup.MenuGroupName != null)
 	                {
 	                    names.Add(db.MenuGroup.MenuGroupName);
@@ -232,7 +232,7 @@ namespace SollaTro
                     return NamedDicts.First().Value;
                 }
 
-		        return (Database) null;
+		        return null;
             }
         }
 
@@ -263,7 +263,7 @@ namespace SollaTro
                     return NamedDicts.Last().Value;
                 }
 
-		        return (Database) null;
+		        return null;
             }
         }
 
