@@ -166,8 +166,8 @@ namespace SollaTro
             ZcUd.QuickAccessToolbar qa_toolbar_ptr2 = qat_root2.GetQuickAccessToolbarById(ws_qa_tbref.ToolbarId);
             if (qa_toolbar_ptr == null || qa_toolbar_ptr2 == null)
                 return;
-            ZcUd.CuiObjectContainer cuiContainerDisplyItems = qa_toolbar_ptr.QuickAccessToolbarStandardItemsForDisplay as ZcUd.CuiObjectContainer;
-            ZcUd.CuiObjectContainer cuiContainerDisplyItems2 = qa_toolbar_ptr2.QuickAccessToolbarStandardItemsForDisplay as ZcUd.CuiObjectContainer;
+            ZcUd.CuiObjectContainer cuiContainerDisplyItems = qa_toolbar_ptr.QuickAccessToolbarStandardItemsForDisplay;
+            ZcUd.CuiObjectContainer cuiContainerDisplyItems2 = qa_toolbar_ptr2.QuickAccessToolbarStandardItemsForDisplay;
             if (cuiContainerDisplyItems == null || cuiContainerDisplyItems2 == null)
                 return;
 
@@ -192,8 +192,8 @@ namespace SollaTro
                     continue;
                 foreach (ZcUd.QuickAccessToolbar qatTB in qatRoot.QuickAccessToolbars)
                 {
-                    ZcUd.CuiObjectContainer cuiObjsContainer = qatTB.QuickAccessToolbarStandardItems as ZcUd.CuiObjectContainer;
-                    ZcUd.CuiObjectContainer cuiObjsContainerDisplay = qatTB.QuickAccessToolbarStandardItemsForDisplay as ZcUd.CuiObjectContainer;
+                    ZcUd.CuiObjectContainer cuiObjsContainer = qatTB.QuickAccessToolbarStandardItems;
+                    ZcUd.CuiObjectContainer cuiObjsContainerDisplay = qatTB.QuickAccessToolbarStandardItemsForDisplay;
                     if (cuiObjsContainer == null)
                         continue;
                     if (cuiObjsContainerDisplay != null)
@@ -699,7 +699,7 @@ namespace SollaTro
                             {
                                 ZcUd.AcceleratorRoot root = dbFix.AcceleratorRoot;
                                 if (root != null && completeDb != null)
-                                    ((ZcUd.CuiObject)completeDb.AcceleratorRoot).merge(root, null);
+                                    completeDb.AcceleratorRoot.merge(root, null);
                             }
                         }
                     }
@@ -743,9 +743,8 @@ namespace SollaTro
         {
             if (buttongroup.ButtonItems == null)
                 return true;
-            foreach (var obj in buttongroup.ButtonItems)
+            foreach (ZcUd.ButtonItem btn in buttongroup.ButtonItems)
             {
-                var btn = (ZcUd.ButtonItem)obj;
                 if (btn.MenuItem != null)
                     return false;
             }
@@ -1867,7 +1866,7 @@ namespace SollaTro
                     {
                         if (qa_toolbar != null)
                         {
-                            if ((qa_toolbar).UID == ws_qa_tbref.ToolbarId)
+                            if (qa_toolbar.UID == ws_qa_tbref.ToolbarId)
                             {
                                 qa_toolbar_ptr = qa_toolbar;
                                 break;
@@ -1876,7 +1875,7 @@ namespace SollaTro
                     }
                     if (qa_toolbar_ptr != null && qa_toolbar_ptr.QuickAccessToolbarStandardItems != null)
                     {
-                        (qa_toolbar_ptr).setTag(QAToolBarSource);
+                        qa_toolbar_ptr.setTag(QAToolBarSource);
                         //start converting items
                         foreach (CuiObject qat_item in qa_toolbar_ptr.QuickAccessToolbarStandardItems)
                         {
@@ -2008,7 +2007,7 @@ namespace SollaTro
                                                             RibbonPanelSource ribbonPanel = pCuiDb.GetRibbonPanelSource(strPanelSourceId, wsPanelRef.getTag());
                                                             if (ribbonPanel != null)
                                                             {
-                                                                ZwSoft.Windows.RibbonPanelSource panelSrc = (ribbonPanel).getTag() as ZwSoft.Windows.RibbonPanelSource;
+                                                                ZwSoft.Windows.RibbonPanelSource panelSrc = ribbonPanel.getTag() as ZwSoft.Windows.RibbonPanelSource;
                                                                 if (panelSrc == null)
                                                                     panelSrc = InternalDataConvertor.createRibbonPanelSource(ribbonPanel);
                                                                 if (panelSrc != null)
@@ -2018,8 +2017,8 @@ namespace SollaTro
                                                                     {
                                                                         rPanlel.Source = panelSrc;
                                                                         rTab.Panels.Add(rPanlel);
-                                                                        (ribbonPanel).setTag(panelSrc);
-                                                                        (wsPanelRef).setTag(panelSrc);
+                                                                        ribbonPanel.setTag(panelSrc);
+                                                                        wsPanelRef.setTag(panelSrc);
 
                                                                         if (panelArray != null && wsPanelRef.AttShow == eRibbonTabDisplay.wsOnlyShown)
                                                                             panelArray.Add(new PanelPairs(ribbonPanel, panelSrc));
@@ -2035,14 +2034,14 @@ namespace SollaTro
 
                                         if (ribbonTab.RibbonPanelSourceReferences != null)
                                         {
-                                            CuiObjectContainer cuiObjsRibbonPanelSrcRef = ribbonTab.RibbonPanelSourceReferences as CuiObjectContainer;
+                                            CuiObjectContainer cuiObjsRibbonPanelSrcRef = ribbonTab.RibbonPanelSourceReferences;
                                             if (cuiObjsRibbonPanelSrcRef != null)
                                             {
                                                 foreach (RibbonPanelSourceReference ribbonPanelRef in cuiObjsRibbonPanelSrcRef)
                                                 {
                                                     if (ribbonPanelRef != null)
                                                     {
-                                                        RibbonPanelSource ribbonPanel = db.GetRibbonPanelSource(ribbonPanelRef.PanelId,(ribbonPanelRef).getTag());
+                                                        RibbonPanelSource ribbonPanel = db.GetRibbonPanelSource(ribbonPanelRef.PanelId,ribbonPanelRef.getTag());
                                                         if (ribbonPanel != null)
                                                         {
                                                             int index = ribbonTab.FindPanelIdIndexFromZero(ribbonPanelRef.UID, ribbonPanelRef.PanelId);
@@ -2056,7 +2055,7 @@ namespace SollaTro
                                                                 if (m_strWSRPanelSourRef != null)
                                                                     continue;
                                                             }
-                                                            ZwSoft.Windows.RibbonPanelSource panelSource = (ribbonPanel).getTag() as ZwSoft.Windows.RibbonPanelSource;
+                                                            ZwSoft.Windows.RibbonPanelSource panelSource = ribbonPanel.getTag() as ZwSoft.Windows.RibbonPanelSource;
                                                             if (panelSource == null)
                                                                 panelSource = InternalDataConvertor.createRibbonPanelSource(ribbonPanel);
                                                             if (panelSource != null)
@@ -2066,8 +2065,8 @@ namespace SollaTro
                                                                 {
                                                                     newlyPanel.Source = panelSource;
                                                                     rTab.Panels.Add(newlyPanel);
-                                                                    (ribbonPanel).setTag(panelSource);
-                                                                    (ribbonPanelRef).setTag(panelSource);
+                                                                    ribbonPanel.setTag(panelSource);
+                                                                    ribbonPanelRef.setTag(panelSource);
 
                                                                     if (panelArray != null)
                                                                         panelArray.Add( new PanelPairs(ribbonPanel, panelSource));
@@ -2185,7 +2184,7 @@ namespace SollaTro
                 {
                     if (qa_toolbar != null)
                     {
-                        if ((qa_toolbar).UID == ws_qa_tbref.ToolbarId)
+                        if (qa_toolbar.UID == ws_qa_tbref.ToolbarId)
                         {
                             qa_toolbar_ptr = qa_toolbar;
                             break;
@@ -2194,7 +2193,7 @@ namespace SollaTro
                 }
                 if (qa_toolbar_ptr != null && qa_toolbar_ptr.QuickAccessToolbarStandardItemsForDisplay != null)
                 {
-                    CuiObjectContainer cuiObjsContainerDisplay = qa_toolbar_ptr.QuickAccessToolbarStandardItemsForDisplay as CuiObjectContainer;
+                    CuiObjectContainer cuiObjsContainerDisplay = qa_toolbar_ptr.QuickAccessToolbarStandardItemsForDisplay;
                     if (cuiObjsContainerDisplay != null)
                     {
                         cuiObjsContainerDisplay.clear();
@@ -2228,7 +2227,7 @@ namespace SollaTro
             WSRibbonRoot ws_ribb_root = wsDb.RibbonRoot;
             if (ws_ribb_root == null)
                 return false;
-            CuiObjectContainer cuiWsTabs = ws_ribb_root.WSRibbonTabSourceReferences as CuiObjectContainer;
+            CuiObjectContainer cuiWsTabs = ws_ribb_root.WSRibbonTabSourceReferences;
             if (cuiWsTabs == null)
                 return false;
             cuiWsTabs.clear();
@@ -2272,14 +2271,14 @@ namespace SollaTro
                         {
                             RibbonTabSource rts = ribbonRoot.GetTabSourceById(strTabId, ribbonTab);
                             if(rts != null)
-                                ((CuiObject)ribbonRoot.RibbonTabSourceCollection).RemoveSubElement(rts);
+                                ribbonRoot.RibbonTabSourceCollection.RemoveSubElement(rts);
                             //here if it has the same tab, delete it
-                            ((CuiObject)ribbonRoot.RibbonTabSourceCollection).AddSubElement(ribbonTabSource, -1);
+                            ribbonRoot.RibbonTabSourceCollection.AddSubElement(ribbonTabSource, -1);
 
                             WSRibbonTabSourceReference ws_tab_ref = ExternalDataConvertor.copyFrom(strTabId, db, ribbonTab);
                             if (ws_tab_ref != null && ws_tab_ref.WSRibbonPanelSourceReferences != null)
                             {
-                                CuiObjectContainer cuiWsPanels = ws_tab_ref.WSRibbonPanelSourceReferences as CuiObjectContainer;
+                                CuiObjectContainer cuiWsPanels = ws_tab_ref.WSRibbonPanelSourceReferences;
                                 if (cuiWsPanels != null)
                                 {
                                     cuiWsPanels.clear();
@@ -2299,12 +2298,12 @@ namespace SollaTro
                                                     {       //avoid duplicating with the same id/panelId
                                                         RibbonPanelSource rsSrc = db.GetRibbonPanelSource(panelId,ribbonPanelSrc);
                                                         if(rsSrc != null)
-                                                            ((CuiObject)ribbonRoot.RibbonPanelSourceCollection).RemoveSubElement(rsSrc);
+                                                            ribbonRoot.RibbonPanelSourceCollection.RemoveSubElement(rsSrc);
 
-                                                        ((CuiObject)ribbonRoot.RibbonPanelSourceCollection).AddSubElement(ribbonPanelsSrc, -1);
+                                                        ribbonRoot.RibbonPanelSourceCollection.AddSubElement(ribbonPanelsSrc, -1);
                                                         if (ribbonPanelsSrc.RibbonPanelSourceSubElements != null)
                                                         {
-                                                            CuiObjectContainer cuiContainer = ribbonPanelsSrc.RibbonPanelSourceSubElements as CuiObjectContainer;
+                                                            CuiObjectContainer cuiContainer = ribbonPanelsSrc.RibbonPanelSourceSubElements;
                                                             if (cuiContainer != null)
                                                             {
                                                                 cuiContainer.clear();
@@ -2346,7 +2345,7 @@ namespace SollaTro
                                                                                 {
                                                                                     CuiObject cuiRibbonCtrl = ExternalDataConvertor.convertRibbonSubElement(db, item);
                                                                                     if (cuiRibbonCtrl != null)
-                                                                                        ((CuiObject)ribbonRow).AddSubElement(cuiRibbonCtrl, -1);
+                                                                                        ribbonRow.AddSubElement(cuiRibbonCtrl, -1);
                                                                                 }
                                                                             }
                                                                         }
