@@ -29,8 +29,7 @@ namespace SollaTro
             else
                 cuiElm.TopJustify = "false";
 
-            RibbonFoldPanelResizeStyle tmp = srcFoldPanel.SubPanelResizeStyle;
-            switch (tmp)
+            switch (srcFoldPanel.SubPanelResizeStyle)
             {
                 case RibbonFoldPanelResizeStyle.None:
                     cuiElm.ResizeStyle = "None";
@@ -775,7 +774,7 @@ namespace SollaTro
 
             if (subPanelSource.Items != null && subPanelSource.Items.Count > 0)
             {
-                ZcUd.CuiObjectContainer cuiElms = cuiElm.RibbonSubPanelSourceSubElements as ZcUd.CuiObjectContainer;
+                ZcUd.CuiObjectContainer cuiElms = cuiElm.RibbonSubPanelSourceSubElements;
                 foreach (RibbonItem subItem in subPanelSource.Items)
                 {
                     ZcUd.CuiObject subElm = convertRibbonSubElement(targetDb, subItem);

@@ -26,12 +26,7 @@ namespace  SollaTro
             {
                 return null;
             }
-            RibbonItem _item = cuiTag as RibbonItem;
-            if (_item == null)
-            {
-                return null;
-            }
-            return _item;
+            return cuiTag as RibbonItem;
         }
 
         /// <summary>
@@ -399,7 +394,7 @@ namespace  SollaTro
                 _btnElm.SynchronizeOption = ZwSoft.Windows.RibbonListButton.RibbonListButtonSynchronizeOption.ImageText;
             }
             //RibbonSplitButtonSubElements
-            CuiObjectContainer _subElements = _cuiObj.RibboSplitButtonSubElements as CuiObjectContainer;
+            CuiObjectContainer _subElements = _cuiObj.RibboSplitButtonSubElements;
             if (_subElements != null && _subElements.ChildCount > 0)
             {
                 foreach (CuiObject item in _subElements)
@@ -536,8 +531,8 @@ namespace  SollaTro
                 if (_galCtrl != null)
                 {
                     custItm.Type = 1;
-                    custItm.PerMinWidth = (int)_galCtrl.MinWidth;
-                    custItm.PerMaxWidth = (int)_galCtrl.MaxWidth;
+                    custItm.PerMinWidth = _galCtrl.MinWidth;
+                    custItm.PerMaxWidth = _galCtrl.MaxWidth;
                     custItm.SmallImageId = _galCtrl.SmallImage;
                     custItm.LargeImageId = _galCtrl.LargeImage;
                     custItm.Id = _galCtrl.Id;
