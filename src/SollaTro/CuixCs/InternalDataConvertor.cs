@@ -516,7 +516,7 @@ namespace  SollaTro
                 ZcUd.RibbonControl _itmCtrl = cuiObj as ZcUd.RibbonControl;
                 if (_itmCtrl != null)
                 {
-                    custItm.Type = 0;
+                    custItm.Type = RibbonCustomItemType.Control;
                     custItm.PerMinWidth = _itmCtrl.MinWidth;
                     custItm.PerMaxWidth = _itmCtrl.MaxWidth;
                     custItm.SmallImageId = _itmCtrl.SmallImage;
@@ -530,7 +530,7 @@ namespace  SollaTro
                 ZcUd.RibbonGalleryControl _galCtrl = cuiObj as ZcUd.RibbonGalleryControl;
                 if (_galCtrl != null)
                 {
-                    custItm.Type = 1;
+                    custItm.Type = RibbonCustomItemType.GalleryControl;
                     custItm.PerMinWidth = _galCtrl.MinWidth;
                     custItm.PerMaxWidth = _galCtrl.MaxWidth;
                     custItm.SmallImageId = _galCtrl.SmallImage;

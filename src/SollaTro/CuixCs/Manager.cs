@@ -1795,18 +1795,18 @@ namespace SollaTro
             Workspace wsDb = InternalNamedDatabaseSetBack.FirstDatabase.GetWorkspace(CurrentWorkSpace);
             if (wsDb == null)
                 return false;
-            CreateResult ret = 0;
+            CreateResult ret = CreateResult.eSuccess;
             try
             {
                 RibbonControlManager.FromInternal = true;
                 // Convert the QuickAccessToolbar
                 List<PanelPairs> panelArray = new List<PanelPairs>();
-                if ((ret = convertQuickAccessToolBarSource(wsDb)) != 0)
+                if ((ret = convertQuickAccessToolBarSource(wsDb)) != CreateResult.eSuccess)
                 {
                     RibbonControlManager.FromInternal = false;
                     return false;
                 }
-                if ((ret = ConvertTabs(wsDb, panelArray)) != 0)
+                if ((ret = ConvertTabs(wsDb, panelArray)) != CreateResult.eSuccess)
                 {
                     RibbonControlManager.FromInternal = false;
                     return false;
@@ -1815,7 +1815,7 @@ namespace SollaTro
                 {
                     foreach (PanelPairs panelPairs in panelArray)
                     {
-                        if ((ret = ConvertPanels(panelPairs.mPanelSrc, panelPairs.mPanelSrcExternal)) != 0)
+                        if ((ret = ConvertPanels(panelPairs.mPanelSrc, panelPairs.mPanelSrcExternal)) != CreateResult.eSuccess)
                         {
                             RibbonControlManager.FromInternal = false;
                             return false;
@@ -1835,7 +1835,7 @@ namespace SollaTro
 
         internal CreateResult convertQuickAccessToolBarSource(Workspace wsDb)
         {
-            CreateResult ret = 0;
+            CreateResult ret = CreateResult.eSuccess;
             if (wsDb == null)
                 return CreateResult.eUnknownError;
             if (InternalNamedDatabaseSetBack == null)
@@ -1947,7 +1947,7 @@ namespace SollaTro
                 return CreateResult.eUnknownError;
             if (InternalNamedDatabaseSetBack == null)
                 return CreateResult.eOutOfMemory;
-            CreateResult ret = 0;
+            CreateResult ret = CreateResult.eSuccess;
             RibbonControl ribbonCtrl = ComponentManager.Ribbon;
             if (ribbonCtrl == null)
                 return ret;
