@@ -97,11 +97,11 @@ namespace  SollaTro
             {
                 return null;
             }
-            ZwSoft.Windows.RibbonPanel _panelSouce = new ZwSoft.Windows.RibbonPanel();
-            _panelSouce.IsVisible = realData.IsVisible;
-            _panelSouce.IsEnabled = realData.IsEnabled;
-            _panelSouce.UID = realData.UID;
-            return _panelSouce;
+            ZwSoft.Windows.RibbonPanel _panel = new ZwSoft.Windows.RibbonPanel();
+            _panel.IsVisible = realData.IsVisible;
+            _panel.IsEnabled = realData.IsEnabled;
+            _panel.UID = realData.UID;
+            return _panel;
         }
 
         /// <summary>

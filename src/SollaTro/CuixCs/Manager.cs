@@ -2050,9 +2050,9 @@ namespace SollaTro
                                                                 string panelId = ribbonPanelRef.PanelId;
                                                                 if (dbSet.FirstDatabase != db)
                                                                     panelId = mGroup + "." + panelId;
-                                                                WSRibbonPanelSourceReference m_strWSRPanelSourRef = wsTabRef.getWSRPanelSourRefByPanelIdAndIndex(panelId, index);
+                                                                WSRibbonPanelSourceReference wsPanelSourceRef = wsTabRef.getWSRPanelSourRefByPanelIdAndIndex(panelId, index);
 
-                                                                if (m_strWSRPanelSourRef != null)
+                                                                if (wsPanelSourceRef != null)
                                                                     continue;
                                                             }
                                                             ZwSoft.Windows.RibbonPanelSource panelSource = ribbonPanel.getTag() as ZwSoft.Windows.RibbonPanelSource;
