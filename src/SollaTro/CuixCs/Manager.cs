@@ -1698,11 +1698,11 @@ namespace SollaTro
 
         public void refreshRibbonUI(bool bNotifyRibbonUIRecreated)
         {
-            string stemp = null;
+            string sRibbonTitle = null;
 
             Manager wrapperMgr = GetManager();
             if (wrapperMgr != null)
-                stemp = wrapperMgr.getRibbonTitle();
+                sRibbonTitle = wrapperMgr.getRibbonTitle();
 
             int nIncreasedHeight = getIncreasedHeight();
 
@@ -1717,8 +1717,8 @@ namespace SollaTro
                     notifyRibbonUIRecreated();
             }
 
-            if (stemp != null)
-                wrapperMgr.setRibbonTitle(stemp);
+            if (sRibbonTitle != null)
+                wrapperMgr.setRibbonTitle(sRibbonTitle);
 
             if (gManager.mbNeedUpdateRibbonControl)
             {
@@ -2111,24 +2111,24 @@ namespace SollaTro
 
         public bool convertExternalData()
         {
-            bool b1 = false;
-            bool b2 = false;
+            bool bRibbonConverted = false;
+            bool bQatConverted = false;
             DatabaseSet dbSetModified = cloneUnmergedDatabase(InternalNamedDatabaseSetBack);
             RibbonControlManager.Options opts = RibbonControlManager.ModifiedOptions;
             if (((int)opts & 1) == 1)
             {
                 RibbonControl ribbon = ComponentManager.Ribbon;
-                b1 = convertRibbonControl(ribbon, dbSetModified);
+                bRibbonConverted = convertRibbonControl(ribbon, dbSetModified);
             }
             bool bQatModified = ((int)opts & 2) == 2;
             //reset options, for more further judge
             RibbonControlManager.ModifiedOptions = 0;
 
-            if (b1 == false && bQatModified == false)
+            if (bRibbonConverted == false && bQatModified == false)
             {
                 return false;
             }
-            else if (b1 == true && bQatModified == false)
+            else if (bRibbonConverted == true && bQatModified == false)
             {
                 InternalNamedDatabaseSetBack = cloneUnmergedDatabase(dbSetModified);
                 return true;
@@ -2136,19 +2136,19 @@ namespace SollaTro
             else
             {
                 DatabaseSet dbSetModified2 = null;
-                if ((b1 == false) && bQatModified)
+                if ((bRibbonConverted == false) && bQatModified)
                 {
                     dbSetModified2 = cloneUnmergedDatabase(InternalNamedDatabaseSetBack);
                     QuickAccessToolBarSource quickToolBar = ComponentManager.QuickAccessToolBar;
-                    b2 = convertQuickAccessToolBarSource(quickToolBar, dbSetModified2);
+                    bQatConverted = convertQuickAccessToolBarSource(quickToolBar, dbSetModified2);
                 }
-                else if (b1 && bQatModified)
+                else if (bRibbonConverted && bQatModified)
                 {
                     dbSetModified2 = cloneUnmergedDatabase(dbSetModified);
                     QuickAccessToolBarSource quickToolBar = ComponentManager.QuickAccessToolBar;
-                    b2 = convertQuickAccessToolBarSource(quickToolBar, dbSetModified2);
+                    bQatConverted = convertQuickAccessToolBarSource(quickToolBar, dbSetModified2);
                 }
-                if (b2)
+                if (bQatConverted)
                 {
                     InternalNamedDatabaseSetBack = cloneUnmergedDatabase(dbSetModified2);
                     return true;
