@@ -26,12 +26,7 @@ namespace  SollaTro
             {
                 return null;
             }
-            RibbonItem _item = cuiTag as RibbonItem;
-            if (_item == null)
-            {
-                return null;
-            }
-            return _item;
+            return cuiTag as RibbonItem;
         }
 
         /// <summary>
@@ -102,11 +97,11 @@ namespace  SollaTro
             {
                 return null;
             }
-            ZwSoft.Windows.RibbonPanel _panelSouce = new ZwSoft.Windows.RibbonPanel();
-            _panelSouce.IsVisible = realData.IsVisible;
-            _panelSouce.IsEnabled = realData.IsEnabled;
-            _panelSouce.UID = realData.UID;
-            return _panelSouce;
+            ZwSoft.Windows.RibbonPanel _panel = new ZwSoft.Windows.RibbonPanel();
+            _panel.IsVisible = realData.IsVisible;
+            _panel.IsEnabled = realData.IsEnabled;
+            _panel.UID = realData.UID;
+            return _panel;
         }
 
         /// <summary>
@@ -399,7 +394,7 @@ namespace  SollaTro
                 _btnElm.SynchronizeOption = ZwSoft.Windows.RibbonListButton.RibbonListButtonSynchronizeOption.ImageText;
             }
             //RibbonSplitButtonSubElements
-            CuiObjectContainer _subElements = _cuiObj.RibboSplitButtonSubElements as CuiObjectContainer;
+            CuiObjectContainer _subElements = _cuiObj.RibboSplitButtonSubElements;
             if (_subElements != null && _subElements.ChildCount > 0)
             {
                 foreach (CuiObject item in _subElements)
@@ -521,7 +516,7 @@ namespace  SollaTro
                 ZcUd.RibbonControl _itmCtrl = cuiObj as ZcUd.RibbonControl;
                 if (_itmCtrl != null)
                 {
-                    custItm.Type = 0;
+                    custItm.Type = RibbonCustomItemType.Control;
                     custItm.PerMinWidth = _itmCtrl.MinWidth;
                     custItm.PerMaxWidth = _itmCtrl.MaxWidth;
                     custItm.SmallImageId = _itmCtrl.SmallImage;
@@ -535,9 +530,9 @@ namespace  SollaTro
                 ZcUd.RibbonGalleryControl _galCtrl = cuiObj as ZcUd.RibbonGalleryControl;
                 if (_galCtrl != null)
                 {
-                    custItm.Type = 1;
-                    custItm.PerMinWidth = (int)_galCtrl.MinWidth;
-                    custItm.PerMaxWidth = (int)_galCtrl.MaxWidth;
+                    custItm.Type = RibbonCustomItemType.GalleryControl;
+                    custItm.PerMinWidth = _galCtrl.MinWidth;
+                    custItm.PerMaxWidth = _galCtrl.MaxWidth;
                     custItm.SmallImageId = _galCtrl.SmallImage;
                     custItm.LargeImageId = _galCtrl.LargeImage;
                     custItm.Id = _galCtrl.Id;
