@@ -734,7 +734,7 @@ namespace SollaTro
                     continue;
                 if (pair.Value == null)
                     continue;
-                Database db = pair.Value as Database;
+                Database db = pair.Value;
                 if (db == null)
                     continue;
                 if (db.Modified == false)
@@ -803,7 +803,7 @@ namespace SollaTro
                     continue;
                 if (pair.Value == null)
                     continue;
-                Database db = pair.Value as Database;
+                Database db = pair.Value;
                 if (db == null)
                     continue;
                 if (db.DictImagePathMap != null)
@@ -824,7 +824,7 @@ namespace SollaTro
                     continue;
                 if (pair.Value == null)
                     continue;
-                Database db = pair.Value as Database;
+                Database db = pair.Value;
                 if (db != null)
                 {
                     PopMenuRoot thenode = db.PopMenuRoot;
@@ -834,7 +834,7 @@ namespace SollaTro
                         {
                             if (item != null && item.PopMenuName != null && item.PopMenuName.AbcText != null)
                             {
-                                CuiObjectContainer theAliases = ((CuiObject)item).Aliass as CuiObjectContainer;
+                                CuiObjectContainer theAliases = item.Aliass;
                                 if (theAliases != null && theAliases.ChildCount != 0)
                                 {
                                     CheckTheEmptyPopMenu(thenode, item);
@@ -890,7 +890,7 @@ namespace SollaTro
             }
             if (isChildEmpty)
             {
-                CuiObjectContainer theAliases = ((CuiObject)popMenu).Aliass as CuiObjectContainer;
+                CuiObjectContainer theAliases = popMenu.Aliass;
                 if (theAliases == null || theAliases.ChildCount == 0)//针对只有一级菜单的弹出菜单提醒，有二级菜单的则默认一个制订句柄菜单指定多个相同句柄菜单是正常的
                 {
                     String warnMsg = String.Format(CuiResourceUtil.GetString("IDS_CUI_EMPTY_SUB_MENU_MSG"), popMenu.PopMenuName.AbcText);

@@ -184,11 +184,11 @@ namespace SollaTro
             if ( db == null )
                 return null;
 
-            MenuGroup menugroup = db.MenuGroup as MenuGroup;
+            MenuGroup menugroup = db.MenuGroup;
             if ( menugroup == null )
                 return null;
 
-            CuiObjectContainer container = menugroup.MacroGroups as CuiObjectContainer;
+            CuiObjectContainer container = menugroup.MacroGroups;
             if ( container == null )
                 return null;
 
@@ -202,7 +202,7 @@ namespace SollaTro
 
                 if ( sMacroGroupName == null || ( sMacroGroupName != null && item.MacroGroupName == sMacroGroupName) )
                 {
-                    CuiObjectContainer macros = item.MenuMacros as CuiObjectContainer;
+                    CuiObjectContainer macros = item.MenuMacros;
                     if ( macros == null )
                         continue;
 

@@ -232,14 +232,14 @@ namespace SollaTro
                         var menuGrp = cuiData.MenuGroup;
                         if (menuGrp != null)
                         {
-                            var container = menuGrp.MacroGroups as CuiObjectContainer;
+                            var container = menuGrp.MacroGroups;
                             if (container != null)
                             {
                                 foreach (MacroGroup macroGrp in container)
                                 {
                                     if (macroGrp != null)
                                     {
-                                        var cont = macroGrp.MenuMacros as CuiObjectContainer;
+                                        var cont = macroGrp.MenuMacros;
                                         if (cont != null)
                                         {
                                             foreach (MenuMacro macro in cont)
@@ -393,14 +393,14 @@ namespace SollaTro
                                     var menuGrp = cuiData.MenuGroup;
                                     if (menuGrp != null)
                                     {
-                                        var container = menuGrp.MacroGroups as CuiObjectContainer;
+                                        var container = menuGrp.MacroGroups;
                                         if (container != null)
                                         {
                                             foreach (MacroGroup macroGrp in container)
                                             {
                                                 if (macroGrp != null)
                                                 {
-                                                    var cont = macroGrp.MenuMacros as CuiObjectContainer;
+                                                    var cont = macroGrp.MenuMacros;
                                                     if (cont != null)
                                                     {
                                                         foreach (MenuMacro macro in cont)

@@ -26,8 +26,8 @@ namespace SollaTro
     /// </summary>
     public partial class ZwTreeViewItem : TreeViewItemBase, IZwWpfMsg
     {
-        static DependencyProperty IsRenameProperty = DependencyProperty.Register("IsRename", typeof(bool), typeof(ZwTreeViewItem), new FrameworkPropertyMetadata((bool)false));
-        static DependencyProperty IsDragInProperty = DependencyProperty.Register("IsDragIn", typeof(bool), typeof(ZwTreeViewItem), new FrameworkPropertyMetadata((bool)false));
+        static DependencyProperty IsRenameProperty = DependencyProperty.Register("IsRename", typeof(bool), typeof(ZwTreeViewItem), new FrameworkPropertyMetadata(false));
+        static DependencyProperty IsDragInProperty = DependencyProperty.Register("IsDragIn", typeof(bool), typeof(ZwTreeViewItem), new FrameworkPropertyMetadata(false));
         static DependencyProperty NewNameProperty = DependencyProperty.Register("NewName", typeof(string), typeof(ZwTreeViewItem), new FrameworkPropertyMetadata((object)null));
 
         private TextBox m_txtBox = null;
@@ -2763,7 +2763,7 @@ namespace SollaTro
                                         {
                                             if (item.Key != null && item.Value != null)
                                             {
-                                                var tdb = item.Value as Database;
+                                                var tdb = item.Value;
                                                 if (tdb != null)
                                                     tdb.Modified = true;
                                             }
