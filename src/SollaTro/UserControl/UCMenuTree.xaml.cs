@@ -683,7 +683,7 @@ namespace SollaTro
                 Manager.deleteCuixUnCompressDirectory(set);
                 set.clear();
                 FilerStatus errCode = Manager.loadCuix(targetPath, set, firstVer);
-                if (errCode != 0)
+                if (errCode != FilerStatus.eOk)
                 {
                     return false;
                 }
