@@ -565,14 +565,14 @@ namespace SollaTro
                     continue;
 
                 // 根据输入的内容，筛选cuiCommand信息如果输入内容包涵在PropCommandName中
-                string sCmdType = item.PropCommandName;
-                if ( string.IsNullOrEmpty ( sCmdType ) )
+                string sName = item.PropCommandName;
+                if ( string.IsNullOrEmpty ( sName ) )
                     continue;
 
-                sCmdType = sCmdType.ToUpper ();
+                sName = sName.ToUpper ();
                 string sText = TxtSearch.Text.ToUpper ();
 
-                if ( sCmdType.Contains ( sText ) )
+                if ( sName.Contains ( sText ) )
                     LstCommand.Items.Add ( item );
             }
 
@@ -622,14 +622,14 @@ namespace SollaTro
                     continue;
 
                 // 控件的名字
-                string sCmdType = item.ControlName;
-                if ( string.IsNullOrEmpty ( sCmdType ) )
+                string sName = item.ControlName;
+                if ( string.IsNullOrEmpty ( sName ) )
                     continue;
 
-                sCmdType = sCmdType.ToUpper ();
+                sName = sName.ToUpper ();
                 string sText = TxtSearch.Text.ToUpper ();
 
-                if ( sCmdType.Contains ( sText ) )
+                if ( sName.Contains ( sText ) )
                     LstCommand.Items.Add ( item );
             }
         }
@@ -927,10 +927,10 @@ namespace SollaTro
             ContextMenu cm = new ContextMenu ();
             // 1.新建命令
             CmdNewMenuMacroMenuCmd newMenuMacroCmd = new CmdNewMenuMacroMenuCmd ( this );
-            ZwListCommandContextMenuCommand newmceCommand = new ZwListCommandContextMenuCommand ( newMenuMacroCmd );
+            ZwListCommandContextMenuCommand newMenuCommand = new ZwListCommandContextMenuCommand ( newMenuMacroCmd );
             MenuItem menuItem_new = new MenuItem ();
             menuItem_new.CommandParameter = lbi;
-            menuItem_new.Command = newmceCommand;
+            menuItem_new.Command = newMenuCommand;
             menuItem_new.IsEnabled = !newMenuMacroCmd.IsDisable;
             menuItem_new.Header = newMenuMacroCmd.Header;
             cm.Items.Add ( menuItem_new );
@@ -941,13 +941,13 @@ namespace SollaTro
             // 重命名
             if ( !bIsControl )
             {
-                CmdRenameMenuCommand rence = new CmdRenameMenuCommand ( this );
-                ZwListCommandContextMenuCommand mce = new ZwListCommandContextMenuCommand ( rence );
+                CmdRenameMenuCommand renameCmd = new CmdRenameMenuCommand ( this );
+                ZwListCommandContextMenuCommand renameMenuCommand = new ZwListCommandContextMenuCommand ( renameCmd );
                 MenuItem menuitem = new MenuItem ();
                 menuitem.CommandParameter = lbi;
-                menuitem.Command = mce;
-                menuitem.IsEnabled = !rence.IsDisable;
-                menuitem.Header = rence.Header;
+                menuitem.Command = renameMenuCommand;
+                menuitem.IsEnabled = !renameCmd.IsDisable;
+                menuitem.Header = renameCmd.Header;
 
                 cm.Items.Add ( menuitem );
             }
@@ -1066,18 +1066,18 @@ namespace SollaTro
                 return;
 
             TextBox tb = sender as TextBox;
-            ListViewItem comboBoxItem = mParent as ListViewItem;
+            ListViewItem listViewItem = mParent as ListViewItem;
             if ( tb == null )
                 return;
 
-            if ( comboBoxItem == null )
+            if ( listViewItem == null )
                 return;
 
-            if ( comboBoxItem.Content == null )
+            if ( listViewItem.Content == null )
                 return;
 
             // 设置小部件的数据
-            ICuiCommand cmd = comboBoxItem.Content as ICuiCommand;
+            ICuiCommand cmd = listViewItem.Content as ICuiCommand;
             if ( cmd != null )
             {
                 cmd.CommandLocalName = tb.Text;
@@ -1329,34 +1329,34 @@ namespace SollaTro
             if ( group.canInsertCuiObject ( copyMacro , true ) )
             {
                 
-                CuiObject cloneCus = copyMacro.clone ( copyMacro.Database );
-                if ( cloneCus == null && !(cloneCus is MenuMacro))
+                CuiObject cloneObj = copyMacro.clone ( copyMacro.Database );
+                if ( cloneObj == null && !(cloneObj is MenuMacro))
                     return false;
 
 
-                MenuMacro clonedCar = cloneCus as MenuMacro;
-                if ( clonedCar == null )
+                MenuMacro clonedMacro = cloneObj as MenuMacro;
+                if ( clonedMacro == null )
                     return false;
 
-                clonedCar.UID = 
+                clonedMacro.UID = 
                     "ID_MM_181_" + 
                     CuiRandom.GetRandom ( 5 , true );
 
                 // UID随机数重复
-                if ( mDicMenuItem.ContainsKey ( clonedCar.UID ) )
+                if ( mDicMenuItem.ContainsKey ( clonedMacro.UID ) )
                     return false;
 
-                group.MenuMacros.add ( clonedCar );
+                group.MenuMacros.add ( clonedMacro );
                 foreach ( List<ICuiCommand> commandList in mDicCmdGroup.Values.Concat ( mDicCustomCmd.Values ) )
                     if ( commandList != null && commandList.Contains ( copyMacro ) )
-                        commandList.Add ( clonedCar );
+                        commandList.Add ( clonedMacro );
 
                 // 将新增数据push
-                LstCommand.Items.Add ( clonedCar );
-                mDicMenuItem.Add ( clonedCar.UID , clonedCar );
+                LstCommand.Items.Add ( clonedMacro );
+                mDicMenuItem.Add ( clonedMacro.UID , clonedMacro );
 
                 // 设置选中的命令显示当前的selecteditem
-                LstCommand.SelectedItem = clonedCar;
+                LstCommand.SelectedItem = clonedMacro;
                 SelectedNode = LstCommand.SelectedItem;
 
 
@@ -1365,7 +1365,7 @@ namespace SollaTro
 
                 db.Modified = true;
 
-                SendMessage ( null , null , MsgType.CUIMSG_UPDATE_CUSCOMMAND , clonedCar , null );
+                SendMessage ( null , null , MsgType.CUIMSG_UPDATE_CUSCOMMAND , clonedMacro , null );
                 return true;
             }
             return false;
@@ -1476,11 +1476,11 @@ namespace SollaTro
                         if ( commandItem == null )
                             break;
 
-                        ListBoxItem item2 = LstCommand.ItemContainerGenerator.ContainerFromItem ( commandItem ) as ListBoxItem;
-                        if ( item2 == null )
+                        ListBoxItem listItem = LstCommand.ItemContainerGenerator.ContainerFromItem ( commandItem ) as ListBoxItem;
+                        if ( listItem == null )
                             break;
 
-                        EditBox eb = ZwWpfHelp.FindVisualChild<EditBox> ( item2 );
+                        EditBox eb = ZwWpfHelp.FindVisualChild<EditBox> ( listItem );
                         if ( eb == null ||eb.TextBlockEdit == null)
                             break;
 
@@ -1549,17 +1549,17 @@ namespace SollaTro
                         if ( commandItem == null )
                             break;
 
-                        ListBoxItem item2 = LstCommand.ItemContainerGenerator.ContainerFromItem ( commandItem ) as ListBoxItem;
-                        if ( item2 == null )
+                        ListBoxItem listItem = LstCommand.ItemContainerGenerator.ContainerFromItem ( commandItem ) as ListBoxItem;
+                        if ( listItem == null )
                             break;
 
-                        Image image1 = ZwWpfHelp.FindVisualChild<Image> ( item2 );
+                        Image image = ZwWpfHelp.FindVisualChild<Image> ( listItem );
 
-                        if ( image1 == null )
+                        if ( image == null )
                             break;
 
                         ZwWpfHelp.m_MsgCenter.SendMessage ( null , null , MsgType.MsgType_CuiUpdateAllImageData , null , commandItem );
-                        image1.Source = ZwWpfHelp.G_TempImage as ImageSource;
+                        image.Source = ZwWpfHelp.G_TempImage as ImageSource;
                     }
                     break;
 
@@ -1682,8 +1682,8 @@ namespace SollaTro
 
 
             int nIndex = CmbCmd.Items.Count + 1;
-            string xText = sGroupName + " " + CuiResourceUtil.GetString ( "ID_CUI3461" );
-            CmbInfo newCmbInfo = new CmbInfo ( nIndex , xText , EnumCmdType.MenuGroupCmd , sGroupName );
+            string sText = sGroupName + " " + CuiResourceUtil.GetString ( "ID_CUI3461" );
+            CmbInfo newCmbInfo = new CmbInfo ( nIndex , sText , EnumCmdType.MenuGroupCmd , sGroupName );
             CmbCmd.Items.Insert ( i , newCmbInfo );
         }
 
