@@ -465,8 +465,8 @@ namespace SollaTro
                         if (i == 1)
                         {
                             CmbCuiFileAddItem(mCmbIndex++, strAllCui, item.Key);
-                            string tttt = String.Format(strMainCui + "({0})" /*NOXLATE*/, cuiName);
-                            CmbCuiFileAddItem(mCmbIndex++, tttt, item.Key);
+                            string sMainCuiName = String.Format(strMainCui + "({0})" /*NOXLATE*/, cuiName);
+                            CmbCuiFileAddItem(mCmbIndex++, sMainCuiName, item.Key);
                         }
                         else
                         {
@@ -577,21 +577,21 @@ namespace SollaTro
                 {
                     return;
                 }
-                ZwTreeViewItem defaultBW = accessKeyInfo.CuiObjectEntityNode as ZwTreeViewItem;
-                if (defaultBW != null)
+                ZwTreeViewItem accessKeyItem = accessKeyInfo.CuiObjectEntityNode as ZwTreeViewItem;
+                if (accessKeyItem != null)
                 {
-                    defaultBW.IsExpanded = true;
+                    accessKeyItem.IsExpanded = true;
                 }
-                CuiObject tmpObj1 = database.AcceleratorRoot;
-                if (tmpObj1 == null)
+                CuiObject acceleratorRoot = database.AcceleratorRoot;
+                if (acceleratorRoot == null)
                 {
                     return;
                 }
-                ZwTreeViewItem tmpcmdItem = tmpObj1.CuiObjectEntityNode as ZwTreeViewItem;
-                if (tmpcmdItem != null)
+                ZwTreeViewItem acceleratorItem = acceleratorRoot.CuiObjectEntityNode as ZwTreeViewItem;
+                if (acceleratorItem != null)
                 {
-                    tmpcmdItem.IsExpanded = true;
-                    tmpcmdItem.IsSelected = true;
+                    acceleratorItem.IsExpanded = true;
+                    acceleratorItem.IsSelected = true;
                 }
             }
             else if (mnExcuteCommandType == 2)
@@ -766,17 +766,17 @@ namespace SollaTro
                     mParent.EditCurrentWorkSpace = sCurEditWorkSpace;
                     if (database.WorkspaceConfigs != null) // 更新WorkspaceConfig的myWorkspace的值
                     {
-                        foreach (WorkspaceConfig item1 in database.WorkspaceConfigs)
+                        foreach (WorkspaceConfig wsConfig in database.WorkspaceConfigs)
                         {
-                            if (item1 != null)
+                            if (wsConfig != null)
                             {
-                                if (string.Compare(mParent.EditCurrentWorkSpace, item1.WorkspaceName.AbcText, true) == 0)
+                                if (string.Compare(mParent.EditCurrentWorkSpace, wsConfig.WorkspaceName.AbcText, true) == 0)
                                 {
-                                    item1.myWorkspace = true;
+                                    wsConfig.myWorkspace = true;
                                 }
                                 else
                                 {
-                                    item1.myWorkspace = false;
+                                    wsConfig.myWorkspace = false;
                                 }
                             }
                         }
@@ -976,16 +976,16 @@ namespace SollaTro
                 case MsgType.MSG_ID_HaveCuiNodeUpdate:
                     if (m_ObjNode != null && m_ObjNode is ZwTreeViewItem)
                     {
-                        ZwTreeViewItem tmptmpitem = m_ObjNode as ZwTreeViewItem;
+                        ZwTreeViewItem selectedItem = m_ObjNode as ZwTreeViewItem;
 
-                        if (tmptmpitem != null)
+                        if (selectedItem != null)
                         {
-                            if (tmptmpitem.Tag != null && tmptmpitem.Tag is CuiObject)
+                            if (selectedItem.Tag != null && selectedItem.Tag is CuiObject)
                             {
-                                CuiObject tmpObj = tmptmpitem.Tag as CuiObject;
+                                CuiObject tmpObj = selectedItem.Tag as CuiObject;
                                 if (tmpObj != null)
                                 {
-                                    tmptmpitem.Header = CuixNameRefParse.ParseNameRef(tmpObj.PropName);
+                                    selectedItem.Header = CuixNameRefParse.ParseNameRef(tmpObj.PropName);
                                     string tmp = tmpObj.PropName;
                                     if (tmpObj is RibbonCommandButton)
                                     {
@@ -994,12 +994,12 @@ namespace SollaTro
                                     tmpObj.setData(tmp);
                                     // 刷新
                                     TextBlock tb = ZwWpfHelp.FindVisualChild<TextBlock>(m_ObjNode as ZwTreeViewItem);
-                                    if (tb != null && !string.IsNullOrEmpty(tb.Text) && tmptmpitem.Header != null)
+                                    if (tb != null && !string.IsNullOrEmpty(tb.Text) && selectedItem.Header != null)
                                     {
-                                        tb.Text = tmptmpitem.Header.ToString();
+                                        tb.Text = selectedItem.Header.ToString();
                                     }
                                     UpdateMenuGroupName(tmpObj);
-                                    tmptmpitem.UpdateLabel();
+                                    selectedItem.UpdateLabel();
                                 }
                             }
                         }
