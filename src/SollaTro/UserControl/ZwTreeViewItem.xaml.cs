@@ -406,18 +406,18 @@ namespace SollaTro
             if (e.Source.Equals(this) == false)
                 return;
 
-            var pQPRoot = ZwWpfHelp.FindVisualParent<CuiMainWnd>(this);
-            if (pQPRoot == null)
+            var pCuiMainWnd = ZwWpfHelp.FindVisualParent<CuiMainWnd>(this);
+            if (pCuiMainWnd == null)
                 return;
 
-            var pCUIRoot = (pQPRoot.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
+            var pCUIRoot = (pCuiMainWnd.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
             var pZwTreeViewItem = FindQPItem(pCUIRoot);
             if (e.Source.Equals(pZwTreeViewItem) == true)
             { //have focus is QP
-                pQPRoot.IsQuickPropertyLostFocus = true;
+                pCuiMainWnd.IsQuickPropertyLostFocus = true;
                 return;
             }
-            pQPRoot.IsQuickPropertyLostFocus = false;
+            pCuiMainWnd.IsQuickPropertyLostFocus = false;
             return;
         }
 
@@ -426,31 +426,31 @@ namespace SollaTro
             if (e.Source.Equals(this) == false)
                 return;
 
-            var pQPRoot = ZwWpfHelp.FindVisualParent<CuiMainWnd>(this);
-            if (pQPRoot == null)
+            var pCuiMainWnd = ZwWpfHelp.FindVisualParent<CuiMainWnd>(this);
+            if (pCuiMainWnd == null)
             {
                 return;
             }
 
-            var pCUIRoot = (pQPRoot.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
+            var pCUIRoot = (pCuiMainWnd.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
             var pZwTreeViewItem = FindQPItem(pCUIRoot);
 
             //needToSave judge.
-            if (pQPRoot.IsQuickPropertyLostFocus == true && e.Source.Equals(pZwTreeViewItem) == false)
+            if (pCuiMainWnd.IsQuickPropertyLostFocus == true && e.Source.Equals(pZwTreeViewItem) == false)
             {
                 if (IsNeedChangeSelectNode() == true)
                 {
-                    pQPRoot.IsQuickPropertyLostFocus = true;
+                    pCuiMainWnd.IsQuickPropertyLostFocus = true;
                     return;
                 }
                 else
                 {
-                    pQPRoot.IsQuickPropertyLostFocus = false;
+                    pCuiMainWnd.IsQuickPropertyLostFocus = false;
                     return;
                 }
             }
 
-            pQPRoot.IsQuickPropertyLostFocus = false;
+            pCuiMainWnd.IsQuickPropertyLostFocus = false;
             return;
         }
 
@@ -482,9 +482,9 @@ namespace SollaTro
                     }
                     else
                     {
-                        var pCUIRoot1 = (pCuiMainWnd.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
-                        var pZwTreeViewItem1 = FindQPItem(pCUIRoot1);
-                        pZwTreeViewItem1.Focus();
+                        var pCUIRoot = (pCuiMainWnd.ID_MainTree.TrMenus.Items[0] as ZwTreeViewItem);
+                        var pZwTreeViewItem = FindQPItem(pCUIRoot);
+                        pZwTreeViewItem.Focus();
 
                         if (this.Parent is UCTreeView && IsExpanded == false)
                             IsExpanded = true;
@@ -653,9 +653,9 @@ namespace SollaTro
         {
             if (string.IsNullOrEmpty(name))
             {
-                var wram = CuiResourceUtil.GetString("ID_CUI3773");
-                var wram1 = CuiResourceUtil.GetString("ID_CUI3772")/*warning*/; 
-                System.Windows.MessageBox.Show(wram, wram1);
+                var strMsg = CuiResourceUtil.GetString("ID_CUI3773");
+                var strTitle = CuiResourceUtil.GetString("ID_CUI3772")/*warning*/; 
+                System.Windows.MessageBox.Show(strMsg, strTitle);
                 return false;
             }
 
@@ -703,8 +703,8 @@ namespace SollaTro
             {
                 foreach (var item in pSubNodeList)
                 {
-                    var name1 = (item as CuiObject).getData();
-                    if (name1 is string && string.Equals(name, name1 as string))
+                    var itemName = (item as CuiObject).getData();
+                    if (itemName is string && string.Equals(name, itemName as string))
                     {
                         var strMsg = string.Format(CuiResourceUtil.GetString("IDS_CUI_NAME_IS_IN_USE"), name);
                         var strTitle = CuiResourceUtil.GetString("IDS_CUI_NAME_ALREADY_EXISTS");
@@ -855,7 +855,7 @@ namespace SollaTro
         //Self or 
         private bool IsSubNode(ZwTreeViewItem pTreeViewNode)
         {
-            var pRetCUIRibbonBase = false;
+            var bRet = false;
             if (pTreeViewNode == null)
                 return false;
 
@@ -871,14 +871,14 @@ namespace SollaTro
             {
                 if (pTemp == pTreeViewNode)
                 {
-                    pRetCUIRibbonBase = true;
+                    bRet = true;
                     break;
 
                 }
                 pTemp = pTemp.Parent as ZwTreeViewItem;
             }
            
-            return pRetCUIRibbonBase;
+            return bRet;
         }
 
 
@@ -1722,9 +1722,9 @@ namespace SollaTro
             {
                 foreach (var item in Items)
                 {
-                    var item1 = item as ZwTreeViewItem;
-                    if (item1 != null)
-                        item1.UnInit();
+                    var subItem = item as ZwTreeViewItem;
+                    if (subItem != null)
+                        subItem.UnInit();
                 }
             }
         }
