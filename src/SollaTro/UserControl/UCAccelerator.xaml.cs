@@ -302,10 +302,10 @@ namespace SollaTro
 
             ContextMenu pContextMenu = new ContextMenu();
             AcceleratorDeleteMenuCommand AcceleratorDel = new AcceleratorDeleteMenuCommand(LstAccelerator);
-            ZwAcceleratorContextMenuCommand ContextMenu = new ZwAcceleratorContextMenuCommand(AcceleratorDel);
+            ZwAcceleratorContextMenuCommand pMenuCommand = new ZwAcceleratorContextMenuCommand(AcceleratorDel);
             System.Windows.Controls.MenuItem pMenuItem = new System.Windows.Controls.MenuItem();
             pMenuItem.CommandParameter = pItem;
-            pMenuItem.Command = ContextMenu;
+            pMenuItem.Command = pMenuCommand;
             pMenuItem.IsEnabled = !AcceleratorDel.IsDisable;
             pMenuItem.Header = AcceleratorDel.Header;
             pContextMenu.Items.Add(pMenuItem);

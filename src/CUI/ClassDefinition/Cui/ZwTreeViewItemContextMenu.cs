@@ -374,7 +374,7 @@ namespace SollaTro
         }
         public override bool Execute(object parameter)
         {
-            string str = CuiResourceUtil.GetString("ID_CUI4008");
+            string strMsg = CuiResourceUtil.GetString("ID_CUI4008");
             string strCaption = string.Empty;
             if (CuiRibbon.wrapperObj != null)
             {
@@ -388,7 +388,7 @@ namespace SollaTro
 
             //父节点是quickProperities对话框控件 弹出对话框
             if (System.Windows.Forms.DialogResult.Yes
-                != System.Windows.Forms.MessageBox.Show(str, strCaption,
+                != System.Windows.Forms.MessageBox.Show(strMsg, strCaption,
                         System.Windows.Forms.MessageBoxButtons.YesNo,
                         System.Windows.Forms.MessageBoxIcon.Question))
             {
@@ -416,25 +416,25 @@ namespace SollaTro
                 return false;
             }
 
-            CuiObject pObj = bag as CuiObject;
-            CuiObject pObj2 = currentObj as CuiObject;
-            if (pObj == null || pObj2 == null)
+            CuiObject bagObj = bag as CuiObject;
+            CuiObject currentCuiObj = currentObj as CuiObject;
+            if (bagObj == null || currentCuiObj == null)
                 return false;
 
-            if (pObj.removeCuiObject(pObj2))
+            if (bagObj.removeCuiObject(currentCuiObj))
             {
                 if (mListBox != null)
                     mListBox.Items.Remove(currentObj);
 
-                ZwTreeViewItem parentNode = pObj.CuiObjectEntityNode as ZwTreeViewItem;
+                ZwTreeViewItem parentNode = bagObj.CuiObjectEntityNode as ZwTreeViewItem;
                 if (parentNode != null)
                 {
                     parentNode.UpdateNode();
                 }
 
-                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.UpdateAcceleratorData, pObj, null);
+                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.UpdateAcceleratorData, bagObj, null);
 
-                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CommandSet_Update, pObj, null);
+                ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CommandSet_Update, bagObj, null);
 
                 return true;
             }
