@@ -568,11 +568,11 @@ namespace SollaTro
                             ICuiCommand cmd = wParam as ICuiCommand;
                             if (cmd != null)
                             {
-                                CuiObject ar1 = cmd as CuiObject;
-                                if (ar1 != null)
+                                CuiObject cmdObj = cmd as CuiObject;
+                                if (cmdObj != null)
                                 {
                                     string cuiFile = CuiUCHelp.GetCuiFileFullPathNameByObj(cmd as ZcUd.CuiObject);
-                                    ImgCurrent.Source = ZcUd.UiCreatorResUtil.GetImageFromFile(ar1.Database, cuiFile, cmd.CmdSmallImage, new System.Drawing.Size(16, 16));
+                                    ImgCurrent.Source = ZcUd.UiCreatorResUtil.GetImageFromFile(cmdObj.Database, cuiFile, cmd.CmdSmallImage, new System.Drawing.Size(16, 16));
                                     if (ImgCurrent.Source != null)
                                     {
                                         if (!string.IsNullOrEmpty(cmd.CommandMenuMacroID))
@@ -584,7 +584,7 @@ namespace SollaTro
                                             }
                                             else
                                             {
-                                                mc = ar1.Database.GetMenuMarco(cmd.CommandMenuMacroID);
+                                                mc = cmdObj.Database.GetMenuMarco(cmd.CommandMenuMacroID);
                                             }
                                             if (mc != null && mc.IsCustomImage)
                                             {
@@ -598,7 +598,7 @@ namespace SollaTro
                                                     {
                                                         btn.objData = cmd.CmdBigImage;
                                                         btn.ToolTip = cmd.CmdBigImage;
-                                                        btn.SmallImageSource = ZcUd.UiCreatorResUtil.GetImageFromFile(ar1.Database, cuiFile, cmd.CmdBigImage, new System.Drawing.Size(16, 16));
+                                                        btn.SmallImageSource = ZcUd.UiCreatorResUtil.GetImageFromFile(cmdObj.Database, cuiFile, cmd.CmdBigImage, new System.Drawing.Size(16, 16));
                                                         m_FileImages.Add(cmd.CmdBigImage);
                                                     }
                                                     else
@@ -615,7 +615,7 @@ namespace SollaTro
                                     }
                                     if (ImgCurrent.Source == null)
                                     {
-                                        ImgCurrent.Source = ZcUd.UiCreatorResUtil.GetImageFromFile(ar1.Database, cuiFile, "ZWRC_TB_SMILEY", new System.Drawing.Size(16, 16));
+                                        ImgCurrent.Source = ZcUd.UiCreatorResUtil.GetImageFromFile(cmdObj.Database, cuiFile, "ZWRC_TB_SMILEY", new System.Drawing.Size(16, 16));
                                     }
                                     if (ImgCurrent.Source == null)
                                     {
@@ -644,16 +644,16 @@ namespace SollaTro
                                 if (cmd != null)
                                 {
                                     ZwWpfHelp.G_TempImage = null;
-                                    CuiObject ar1 = cmd as CuiObject;
-                                    if (ar1 != null)
+                                    CuiObject cmdObj = cmd as CuiObject;
+                                    if (cmdObj != null)
                                     {
-                                        string cuiFile = CuiUCHelp.GetCuiFileFullPathNameByObj(ar1);
-                                        ZwWpfHelp.G_TempImage = ZcUd.UiCreatorResUtil.GetImageFromFile(ar1.Database, cuiFile, cmd.CmdSmallImage, new System.Drawing.Size(16, 16));
+                                        string cuiFile = CuiUCHelp.GetCuiFileFullPathNameByObj(cmdObj);
+                                        ZwWpfHelp.G_TempImage = ZcUd.UiCreatorResUtil.GetImageFromFile(cmdObj.Database, cuiFile, cmd.CmdSmallImage, new System.Drawing.Size(16, 16));
                                         if (ZwWpfHelp.G_TempImage == null)
                                         {
                                             if (ZwWpfHelp.G_TempImage == null)
                                             {
-                                                ZwWpfHelp.G_TempImage = ZcUd.UiCreatorResUtil.GetImageFromFile(ar1.Database, cuiFile, "ZWRC_TB_SMILEY", new System.Drawing.Size(16, 16));
+                                                ZwWpfHelp.G_TempImage = ZcUd.UiCreatorResUtil.GetImageFromFile(cmdObj.Database, cuiFile, "ZWRC_TB_SMILEY", new System.Drawing.Size(16, 16));
                                             }
                                         }
                                     }
