@@ -375,16 +375,16 @@ namespace SollaTro
                         {
                             return;
                         }
-                        ZwTreeViewItem item1 = dbObj.CuiObjectEntityNode as ZwTreeViewItem;
-                        if (item1 != null && item1.Parent != null)
+                        ZwTreeViewItem targetItem = dbObj.CuiObjectEntityNode as ZwTreeViewItem;
+                        if (targetItem != null && targetItem.Parent != null)
                         {
-                            ZwTreeViewItem pParent = item1.Parent as ZwTreeViewItem;
+                            ZwTreeViewItem pParent = targetItem.Parent as ZwTreeViewItem;
                             if (pParent != null && !pParent.IsExpanded)
                             {
                                 pParent.IsExpanded = true;
                             }
-                            item1.IsSelected = true;
-                            item1.BringIntoView();
+                            targetItem.IsSelected = true;
+                            targetItem.BringIntoView();
                         }
                         #endregion
 
