@@ -44,8 +44,8 @@ namespace SollaTro
             }
 
             this.Title = CuiResourceUtil.GetString("ID_CUI4020");
-            MenuItem_1.Header = CuiResourceUtil.GetString("ID_CUI4018");
-            MenuItem_2.Header = CuiResourceUtil.GetString("ID_CUI4019");
+            MenuItemCheckAll.Header = CuiResourceUtil.GetString("ID_CUI4018");
+            MenuItemUncheckAll.Header = CuiResourceUtil.GetString("ID_CUI4019");
             OkBtn.Content = CuiResourceUtil.GetString("ID_CUI4021");
             CancelBtn.Content = CuiResourceUtil.GetString("ID_CUI4022");
         }
@@ -377,10 +377,10 @@ namespace SollaTro
 
                                 while (SubclassesEnumerator.MoveNext() && TypeNameEnumerator.MoveNext())
                                 {
-                                    string _Cid = SubclassesEnumerator.Current;
-                                    string _CName = TypeNameEnumerator.Current;
+                                    string sSubtypeId = SubclassesEnumerator.Current;
+                                    string sSubtypeName = TypeNameEnumerator.Current;
 
-                                    if ((false == String.IsNullOrEmpty(_Cid)) && (false == String.IsNullOrEmpty(_CName)))
+                                    if ((false == String.IsNullOrEmpty(sSubtypeId)) && (false == String.IsNullOrEmpty(sSubtypeName)))
                                     {
                                         //if this SubtypeGUID/subtype has been added to objType.SubtypeList before, just skip the creating
                                         //for 3dsolid, it also contains AcDbBrEntity and AcDbBO(AcDbBrBody), we have to skip here
@@ -389,7 +389,7 @@ namespace SollaTro
                                         {
                                             if (subtype != null && subtype.QuickObjectType != null && subtype.QuickObjectType.SubtypeGUID != null)
                                             {
-                                                if (String.Compare(subtype.QuickObjectType.SubtypeGUID, _Cid) == 0)
+                                                if (String.Compare(subtype.QuickObjectType.SubtypeGUID, sSubtypeId) == 0)
                                                 {
                                                     bHasSubtype = true;
                                                     break;
@@ -400,7 +400,7 @@ namespace SollaTro
 
                                         if (!bHasSubtype)
                                         {
-                                            CUISubtype subtype = new CUISubtype(m_Database, sClassName, _CName, _Cid, objType);
+                                            CUISubtype subtype = new CUISubtype(m_Database, sClassName, sSubtypeName, sSubtypeId, objType);
                                             objType.SubtypeList.Add(subtype);
                                         }
                                     }
