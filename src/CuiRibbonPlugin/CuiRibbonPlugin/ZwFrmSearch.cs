@@ -14,7 +14,7 @@ namespace SollaTro
         ElementHost m_host = new ElementHost();
 
         CuiSearch m_wnd = new CuiSearch();
-        int m_obj = -1;
+        int m_nSource = -1;
 
         public ZwFrmSearch()
         {
@@ -43,8 +43,8 @@ namespace SollaTro
 
         public void SetSource(int nIndex)
         {
-            m_obj = nIndex;
-            m_wnd.Init(m_obj);
+            m_nSource = nIndex;
+            m_wnd.Init(m_nSource);
         }
 
         void m_wnd_CuiSearchCancelEvent(object sender, ZwRibbonBase.ZwWpfEventArgs e)

@@ -24,14 +24,14 @@ namespace SollaTro
         /// <param name="e"></param>
         public delegate void CuiSearchCancelHandle(object sender, ZwWpfEventArgs e); // 按钮点击事件回调
         public event CuiSearchCancelHandle CuiSearchCancelEvent;
-        private int m_obj = -1;
+        private int m_nSource = -1;
         private bool bFirstSearch = true;
         private string m_txt = string.Empty;
         public CuiSearch()
         {
             InitializeComponent();
         }
-        public void Init(int obj)
+        public void Init(int nSource)
         {
             TabFind.Header = CuiResourceUtil.GetString("ID_RB3457");
             tbSearch.Text = CuiResourceUtil.GetString("ID_RB3454");
@@ -40,7 +40,7 @@ namespace SollaTro
             BtnNext.Content = CuiResourceUtil.GetString("ID_RB3456");
             BtnClose.Content = CuiResourceUtil.GetString("ID_RB3151");
             cmbFindText.IsEditable = true;
-            m_obj = obj;
+            m_nSource = nSource;
             BtnNext.Click += BtnNext_Click;
             BtnClose.Click += BtnClose_Click;
 
@@ -71,7 +71,7 @@ namespace SollaTro
         /// <param name="e"></param>
         private void BtnNext_Click(object sender, RoutedEventArgs e)
         {
-            if (m_obj == -1 || string.IsNullOrEmpty(cmbFindText.Text.Trim()))
+            if (m_nSource == -1 || string.IsNullOrEmpty(cmbFindText.Text.Trim()))
             {
                 return;
             }
@@ -84,11 +84,11 @@ namespace SollaTro
                 cmbFindText.Items.RemoveAt(cmbFindText.Items.IndexOf(m_txt));
             cmbFindText.Items.Insert(0, m_txt);
             cmbFindText.Text = m_txt;
-            if (m_obj == 0)
+            if (m_nSource == 0)
             {
                 ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.CUIMSG_LOAD_AND_SELECTED, cmbFindText.Text.Trim(), bFirstSearch);
             }
-            else if (m_obj == 1)
+            else if (m_nSource == 1)
             {
                 ZwWpfHelp.m_MsgCenter.SendMessage(null, null, MsgType.MSGTYPE_WPF_COMMONCMD_MASK, cmbFindText.Text.Trim(), bFirstSearch);
             }
