@@ -38,12 +38,12 @@ namespace SollaTro
             switch (m_MenuCommand)
             {
                 case EnumContextMenu.CMD_LIST_LOADFROMFILE:
-                    LoadFormFile();
+                    LoadFromFile();
                     break;
             }
         }
 
-        private void LoadFormFile()
+        private void LoadFromFile()
         {
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.Filter = "BMP|*.bmp|ICON|*.ico";
