@@ -247,14 +247,14 @@ namespace SollaTro
                 if (CUIQPHelp.GetQPSysVar("_ZW_SHOWQPDELETEDLG") == true)
                 {
                     ZwFrmQPDefault FrmQPDefault = new ZwFrmQPDefault(false);
-                    Forms.DialogResult theForm = FrmQPDefault.ShowDialog();
+                    Forms.DialogResult dlgResult = FrmQPDefault.ShowDialog();
                     FrmQPDefault.Dispose();
-                    if (Forms.DialogResult.Yes == theForm)
+                    if (Forms.DialogResult.Yes == dlgResult)
                     {
                         CUIQPHelp.SetQPSysVar("_ZW_SHOWQPDELETEDLG", false);
                         quickProperty.RemoveAllNoSelectionObjects();
                     }
-                    else if (Forms.DialogResult.OK == theForm)
+                    else if (Forms.DialogResult.OK == dlgResult)
                     {
                         quickProperty.RemoveAllNoSelectionObjects();
                     }
@@ -289,14 +289,14 @@ namespace SollaTro
                 if (CUIQPHelp.GetQPSysVar("_ZW_SHOWQPDELETEDLG") == true)
                 {
                     ZwFrmQPDefault FrmQPDefault = new ZwFrmQPDefault(false);
-                    Forms.DialogResult theForm = FrmQPDefault.ShowDialog();
+                    Forms.DialogResult dlgResult = FrmQPDefault.ShowDialog();
                     FrmQPDefault.Dispose();
-                    if (Forms.DialogResult.Yes == theForm)
+                    if (Forms.DialogResult.Yes == dlgResult)
                     {
                         CUIQPHelp.SetQPSysVar("_ZW_SHOWQPDELETEDLG", false);
                         quickProperty.RemoveAllNoSelectionObjects();
                     }
-                    else if (Forms.DialogResult.OK == theForm)
+                    else if (Forms.DialogResult.OK == dlgResult)
                     {
                         quickProperty.RemoveAllNoSelectionObjects();
                     }
