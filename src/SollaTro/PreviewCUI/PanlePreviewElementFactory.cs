@@ -819,20 +819,20 @@ namespace SollaTro
 
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
 
-            CUIPreviewComboBox ly = new CUIPreviewComboBox();
+            CUIPreviewComboBox comboBox = new CUIPreviewComboBox();
 
-            if (ly != null)
+            if (comboBox != null)
             {
-                ly.Width = string.IsNullOrEmpty(strMinWidth) ? 150 : Convert.ToInt32(strMinWidth);
+                comboBox.Width = string.IsNullOrEmpty(strMinWidth) ? 150 : Convert.ToInt32(strMinWidth);
                 if (strDisplayText != null)
                 {
-                    ly.Items.Add(strDisplayText);
-                    ly.SelectedIndex = 0;
+                    comboBox.Items.Add(strDisplayText);
+                    comboBox.SelectedIndex = 0;
                 }
             }
           
             ZwRibbonControls.CUIControls.CUICustomToggleButton cBtn = new ZwRibbonControls.CUIControls.CUICustomToggleButton();
-            cBtn.objControl = ly;
+            cBtn.objControl = comboBox;
             cBtn.objData = data;
             cBtn.IsCheckedChangeEvent += new ZwRibbonControls.CUIControls.CUICustomToggleButton.IsCheckedChangeHandle(cBtn_IsCheckedChangeEvent);
 
@@ -1367,22 +1367,22 @@ namespace SollaTro
             getControlInfo(data, out strName, out strId, out strUID, out strMinWidth);
 
             string strDisplayText = CuiResourceUtil.GetString("IDS_CUI_PREVIEW_VISIBILITYSTATE");
-            CUIPreviewComboBox ly = new CUIPreviewComboBox();
+            CUIPreviewComboBox comboBox = new CUIPreviewComboBox();
 
-            if (ly != null)
+            if (comboBox != null)
             {
-                ly.Width = string.IsNullOrEmpty(strMinWidth) ? 150 : Convert.ToInt32(strMinWidth);
+                comboBox.Width = string.IsNullOrEmpty(strMinWidth) ? 150 : Convert.ToInt32(strMinWidth);
                 if (strDisplayText != null)
                 {
-                    ly.Items.Add(strDisplayText);
-                    ly.SelectedIndex = 0;
+                    comboBox.Items.Add(strDisplayText);
+                    comboBox.SelectedIndex = 0;
                 }
 
-                ly.IsEnabled = false;
+                comboBox.IsEnabled = false;
             }
 
             ZwRibbonControls.CUIControls.CUICustomToggleButton cBtn = new ZwRibbonControls.CUIControls.CUICustomToggleButton();
-            cBtn.objControl = ly;
+            cBtn.objControl = comboBox;
             cBtn.objData = data;
             cBtn.IsCheckedChangeEvent += new ZwRibbonControls.CUIControls.CUICustomToggleButton.IsCheckedChangeHandle(cBtn_IsCheckedChangeEvent);
 
@@ -1870,13 +1870,13 @@ namespace SollaTro
                 strId = ctrl.Id;               
             }
 
-            ZwRibbonControls.ZwComboBox4MtextAutoHeight ly = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
-            ly.Items.Clear();
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4422"));
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4423"));
-            ly.SelectedIndex = 0;
+            ZwRibbonControls.ZwComboBox4MtextAutoHeight comboBox = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
+            comboBox.Items.Clear();
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4422"));
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4423"));
+            comboBox.SelectedIndex = 0;
 
-            ZcRi.ZwRibbonComboBoxBase ctrl4cbBox = new ZcRi.ZwRibbonComboBoxBase(strUID, parentElm, ly);
+            ZcRi.ZwRibbonComboBoxBase ctrl4cbBox = new ZcRi.ZwRibbonComboBoxBase(strUID, parentElm, comboBox);
             ctrl4cbBox.Data = data;
             ctrl4cbBox.Width = 100;
             ctrl4cbBox.Height = 22;
@@ -1913,12 +1913,12 @@ namespace SollaTro
                 strId = ctrl.Id;
             }
 
-            ZwRibbonControls.ZwComboBox4MtextAutoHeight ly = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4424"));
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4425"));
-            ly.SelectedIndex = 0;
+            ZwRibbonControls.ZwComboBox4MtextAutoHeight comboBox = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4424"));
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4425"));
+            comboBox.SelectedIndex = 0;
              
-            ZcRi.ZwRibbonGalleryCtrlBase ctrl4Gallery = new ZcRi.ZwRibbonGalleryCtrlBase(strUID, parentElm, ly);
+            ZcRi.ZwRibbonGalleryCtrlBase ctrl4Gallery = new ZcRi.ZwRibbonGalleryCtrlBase(strUID, parentElm, comboBox);
             ctrl4Gallery.Data = data;
             ctrl4Gallery.Width = 80;
             ctrl4Gallery.Height = 22;
@@ -1999,13 +1999,13 @@ namespace SollaTro
                 strId = ctrl.Id;
             }
 
-            ZwRibbonControls.ZwComboBox4MtextAutoHeight ly = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4426"));
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4427"));
-            ly.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4428"));
-            ly.SelectedIndex = 0;
+            ZwRibbonControls.ZwComboBox4MtextAutoHeight comboBox = new ZwRibbonControls.ZwComboBox4MtextAutoHeight();
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4426"));
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4427"));
+            comboBox.Items.Add(ZcUd.UiCreatorResUtil.GetString("ID_RB4428"));
+            comboBox.SelectedIndex = 0;
 
-            ZcRi.ZwRibbonComboBoxBase ctrl4cbBox = new ZcRi.ZwRibbonComboBoxBase(strUID, parentElm, ly);
+            ZcRi.ZwRibbonComboBoxBase ctrl4cbBox = new ZcRi.ZwRibbonComboBoxBase(strUID, parentElm, comboBox);
             ctrl4cbBox.Data = data;
             ctrl4cbBox.Width = 80;
             ctrl4cbBox.Height = 22;
