@@ -291,12 +291,12 @@ namespace SollaTro
                             {
                                 if (f != null)
                                 {
-                                    string extern1 = System.IO.Path.GetExtension(f);
-                                    if (!string.IsNullOrEmpty(extern1))
+                                    string sExtension = System.IO.Path.GetExtension(f);
+                                    if (!string.IsNullOrEmpty(sExtension))
                                     {
-                                        if (string.Compare(extern1, ".bmp", true) == 0 ||
-                                            string.Compare(extern1, ".ico", true) == 0 ||
-                                            string.Compare(extern1, ".png", true) == 0)
+                                        if (string.Compare(sExtension, ".bmp", true) == 0 ||
+                                            string.Compare(sExtension, ".ico", true) == 0 ||
+                                            string.Compare(sExtension, ".png", true) == 0)
                                         {
                                             string tmpImage = f;
                                             if (!File.Exists(tmpImage))

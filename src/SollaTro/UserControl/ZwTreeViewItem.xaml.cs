@@ -926,20 +926,20 @@ namespace SollaTro
             if (SourceNode == null)
                 return;
 
-            CuiObject pTargetZWTreeViewItem = Tag as CuiObject;
-            if (pTargetZWTreeViewItem == null)
+            CuiObject pTargetObj = Tag as CuiObject;
+            if (pTargetObj == null)
                 return;
             #endregion
 
             #region //右子树鼠标不在NODE，兄弟关系为下侧
-            if (pTargetZWTreeViewItem.isBrother(SourceNode) == true)
+            if (pTargetObj.isBrother(SourceNode) == true)
                 m_bIsBrother = true; 
             #endregion
 
             m_bIsCousin = false;
             #region
             ZwTreeViewItem pTargetCommandNode = null;
-            if (pTargetZWTreeViewItem.IsContainer == true)
+            if (pTargetObj.IsContainer == true)
             {
                 pTargetCommandNode = this;
                 var pCuiTargetZWTreeViewItem = pTargetCommandNode.Tag as CuiObject;
@@ -1146,7 +1146,7 @@ namespace SollaTro
             if (SourceNode != null && TargetNode != null && SourceNode != TargetNode)
             {
                 ZwTreeViewItem pTargetCommandNode = null;
-                CuiObject pTargetZWTreeViewItem = null;
+                CuiObject pTargetObj = null;
 
                 //Target
                 if (TargetNode.IsContainer == true)
@@ -1155,13 +1155,13 @@ namespace SollaTro
 
                     if (m_bIsBrother == true && m_bIsCousin == false)
                     {
-                        pTargetZWTreeViewItem = TargetNode;
+                        pTargetObj = TargetNode;
                         pTargetCommandNode = Parent == null ? null : Parent as ZwTreeViewItem;
                     }
                 }
                 else
                 {
-                    pTargetZWTreeViewItem = TargetNode;
+                    pTargetObj = TargetNode;
                     pTargetCommandNode = Parent == null ? null : Parent as ZwTreeViewItem;
                 }
                 if (pTargetCommandNode == null)
@@ -1185,7 +1185,7 @@ namespace SollaTro
                     }
 
                     var bInsertBefore = !m_bIsAfterLast;
-                    if (cuiOjbect.insertCuiObject(pTargetZWTreeViewItem, SourceNode, bAllowDuplicate, bInsertBefore, op) == true)
+                    if (cuiOjbect.insertCuiObject(pTargetObj, SourceNode, bAllowDuplicate, bInsertBefore, op) == true)
                     {
                         if (m_bIsBrother == true && m_bIsCousin == false)
                         {
@@ -1221,7 +1221,7 @@ namespace SollaTro
                         }
  
 
-                        var pFocused = pTargetCommandNode.NeedFocusedNode(pTargetZWTreeViewItem, false, bInsertBefore);
+                        var pFocused = pTargetCommandNode.NeedFocusedNode(pTargetObj, false, bInsertBefore);
                         #region
                         if (pFocused != null)
                         {
@@ -1356,10 +1356,10 @@ namespace SollaTro
             }
             #endregion
             #region
-            var features = new List<CuiObjectMenuCommand>();
-            pCuiObject.getMenuCommands(features);
+            var menuCommands = new List<CuiObjectMenuCommand>();
+            pCuiObject.getMenuCommands(menuCommands);
 
-            foreach (var item in features)
+            foreach (var item in menuCommands)
             {
                 //the data's Delete takes the node away: the item of its parent is refreshed, not its own
                 ZwTreeViewItemContextMenuCommand pCommand = item is DeleteCuiObjectMenuCmd
